@@ -1,0 +1,178 @@
+using WelreNo;
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class AOEChangeMoveSpeed : MonoBehaviour
+{
+	public bool hitAlly;
+	public float speed;
+	public float radius;
+	public bool interconnection;
+	private List<Unit> units;
+
+	/// <summary>
+	/// Static and shared by every zone with interconnection, so overlapping zones change a unit's
+	/// speed only once.
+	/// </summary>
+	private static List<AOEChangeMoveSpeed.RefCounter> shareUnits = new List<AOEChangeMoveSpeed.RefCounter>();
+
+	private void Start()
+	{
+		this.units = new List<Unit>();
+		Vector3 position = base.transform.position;
+		Vector3 localScale = base.transform.localScale;
+		// Start uses half of the x scale times radius, matching the trigger size after localScale
+		// is multiplied by radius below.
+		Collider[] array = Physics.OverlapSphere(position, localScale.x * this.radius * 0.5f, Singleton<GameManager>.Instance.unitLayer | Singleton<GameManager>.Instance.heroLayer);
+		// Ally checks use the player's team, not the caster's.
+		Team team = Singleton<GameManager>.Instance.GetTeam(Singleton<GameManager>.Instance.playerTeam);
+		Collider[] array2 = array;
+		for (int i = 0; i < array2.Length; i++)
+		{
+			Collider collider = array2[i];
+			Unit component = collider.GetComponent<Unit>();
+			if (this.hitAlly || !team.IsAllied(component.team))
+			{
+				if (this.interconnection)
+				{
+					// The first zone to touch a unit applies the speed change and starts its count
+					// at 1; later zones only add to the count.
+					AOEChangeMoveSpeed.RefCounter refCounter = AOEChangeMoveSpeed.shareUnits.Find((AOEChangeMoveSpeed.RefCounter a) => a.unit == component);
+					if (refCounter == null)
+					{
+						component.moveHandler.speed.AddRelative(this.speed);
+						component.moveHandler.UpdateAgent();
+						AOEChangeMoveSpeed.shareUnits.Add(new AOEChangeMoveSpeed.RefCounter
+						{
+							unit = component,
+							counter = 1
+						});
+					}
+					else
+					{
+						refCounter.counter++;
+					}
+				}
+				else
+				{
+					component.moveHandler.speed.AddRelative(this.speed);
+					component.moveHandler.UpdateAgent();
+				}
+				this.units.Add(component);
+			}
+		}
+		// Done after the overlap test so it does not change the radius used above.
+		base.transform.localScale *= this.radius;
+	}
+
+	private void OnDestroy()
+	{
+		foreach (Unit current in this.units)
+		{
+			Unit u = current;
+			// Units destroyed in the meantime are skipped, and their shared entries stay in the
+			// list.
+			if (u != null)
+			{
+				if (this.interconnection)
+				{
+					AOEChangeMoveSpeed.RefCounter refCounter = AOEChangeMoveSpeed.shareUnits.Find((AOEChangeMoveSpeed.RefCounter t) => t.unit == u);
+					if (refCounter != null)
+					{
+						refCounter.counter--;
+						// Only when the last overlapping zone lets go is the speed change undone
+						// and the entry removed.
+						if (refCounter.counter == 0)
+						{
+							u.moveHandler.speed.AddRelative(-this.speed);
+							u.moveHandler.UpdateAgent();
+							AOEChangeMoveSpeed.shareUnits.Remove(refCounter);
+						}
+					}
+				}
+				else
+				{
+					// Without interconnection each zone undoes exactly the change it made.
+					u.moveHandler.speed.AddRelative(-this.speed);
+					u.moveHandler.UpdateAgent();
+				}
+			}
+		}
+	}
+
+	private void OnTriggerEnter(Collider c)
+	{
+		Unit component = c.GetComponent<Unit>();
+		// The units list stops a unit already inside from being counted twice.
+		if (!(component != null) || this.units.Contains(component))
+		{
+			return;
+		}
+		Team team = Singleton<GameManager>.Instance.GetTeam(Singleton<GameManager>.Instance.playerTeam);
+		if (!this.hitAlly && team.IsAllied(component.team))
+		{
+			return;
+		}
+		if (this.interconnection)
+		{
+			AOEChangeMoveSpeed.RefCounter refCounter = AOEChangeMoveSpeed.shareUnits.Find((AOEChangeMoveSpeed.RefCounter t) => t.unit == component);
+			if (refCounter == null)
+			{
+				component.moveHandler.speed.AddRelative(this.speed);
+				component.moveHandler.UpdateAgent();
+				AOEChangeMoveSpeed.shareUnits.Add(new AOEChangeMoveSpeed.RefCounter
+				{
+					unit = component,
+					counter = 1
+				});
+			}
+			else
+			{
+				refCounter.counter++;
+			}
+		}
+		else
+		{
+			component.moveHandler.speed.AddRelative(this.speed);
+			component.moveHandler.UpdateAgent();
+		}
+		this.units.Add(component);
+	}
+
+	private void OnTriggerExit(Collider c)
+	{
+		Unit component = c.GetComponent<Unit>();
+		if (!(component != null) || !this.units.Contains(component))
+		{
+			return;
+		}
+		if (this.interconnection)
+		{
+			AOEChangeMoveSpeed.RefCounter refCounter = AOEChangeMoveSpeed.shareUnits.Find((AOEChangeMoveSpeed.RefCounter t) => t.unit == component);
+			if (refCounter != null)
+			{
+				refCounter.counter--;
+				if (refCounter.counter == 0)
+				{
+					component.moveHandler.speed.AddRelative(-this.speed);
+					component.moveHandler.UpdateAgent();
+					AOEChangeMoveSpeed.shareUnits.Remove(refCounter);
+				}
+			}
+		}
+		else
+		{
+			component.moveHandler.speed.AddRelative(-this.speed);
+			component.moveHandler.UpdateAgent();
+		}
+		// The unit is dropped last, so a later entry into the zone applies the change again.
+		this.units.Remove(component);
+	}
+
+	private class RefCounter
+	{
+		public int counter;
+		public Unit unit;
+	}
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+using WelreNo;
+
+public class BuildingsCapture : Capture {
+} // class BuildingsCapture

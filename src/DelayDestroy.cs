@@ -1,0 +1,14 @@
+using WelreNo;
+using System;
+using UnityEngine;
+
+[RequireComponent(typeof(AttackTracker))]
+public class DelayDestroy : MonoBehaviour
+{
+	private void Start()
+	{
+		AttackTracker component = base.GetComponent<AttackTracker>();
+		// The projectile lives exactly one attack cooldown of the handler, in seconds.
+		UnityEngine.Object.Destroy(base.gameObject, (float)component.ah.cooldown);
+	}
+}

@@ -1,0 +1,38 @@
+using UnityEngine;
+
+[RequireComponent(typeof(WelreNo.ResourceManagerConnector))]
+public class IncomesOverTime : MonoBehaviour {
+	public float interval;
+	
+	[ListResource]
+	public float[] incomesPerInterval;
+	
+	float lastTime=0;
+	WelreNo.ResourceManager rm;
+	
+	void Start()
+	{
+		rm = GetComponent<WelreNo.ResourceManagerConnector>().resourceManager;
+	}
+	
+	void Update()
+	{
+		// Pays at most once per frame. Example: enabled at time 10 with interval 2, it pays on
+		// each of the next five frames until lastTime catches up. An interval of 0 pays every
+		// frame.
+		if(lastTime < WelreNo.GameManager.time) {
+			for(int i=0;i < incomesPerInterval.Length;++i) {
+				rm.resources[i] += incomesPerInterval[i];
+			}
+			lastTime += interval;
+		}
+	}
+}
+
+public class IncomesOverTimeCapture : IncomesOverTime {
+	void Captured()
+	{
+		// While disabled, Update pays nothing.
+		enabled = true;
+	}
+}

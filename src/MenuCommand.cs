@@ -1,0 +1,17 @@
+using WelreNo;
+using UnityEngine;
+
+public class MenuCommand : ShortcutCommand
+{
+	public GUIComponent menu;
+
+	public override void OnCommand()
+	{
+		GUIMainMenu guimainMenu = FindObjectOfType(typeof(GUIMainMenu)) as GUIMainMenu;
+		// The menu opens only when no other menu is currently shown.
+		if (guimainMenu.currentMenu == null)
+		{
+			GUIMainMenu.ChangeMenu(menu, false);
+		}
+	}
+}

@@ -1,0 +1,5 @@
+using WelreNo;
+
+public class NoAttackHandler : AttackHandler
+{
+}

@@ -1,0 +1,18 @@
+using WelreNo;
+using System;
+using UnityEngine;
+
+public class PlayScaledAnimationOnDestroy : MonoBehaviour
+{
+	public GameObject fx;
+	public float timeBeforeEnd;
+	public float scale;
+
+	private void OnDestroy()
+	{
+		GameObject gameObject = UnityEngine.Object.Instantiate(this.fx, base.transform.position, Quaternion.identity) as GameObject;
+		// Multiplies the prefab's own scale, so a scale of 2 doubles its size.
+		gameObject.transform.localScale *= this.scale;
+		UnityEngine.Object.Destroy(gameObject, this.timeBeforeEnd);
+	}
+}

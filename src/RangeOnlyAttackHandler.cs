@@ -1,0 +1,5 @@
+using WelreNo;
+
+public class RangeOnlyAttackHandler : AttackHandler
+{
+}

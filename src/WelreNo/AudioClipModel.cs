@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace WelreNo {
+	[System.Serializable]
+	public class AudioClipModel {
+		public AudioClip clip;
+		public int model;
+	}
+
+
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace WelreNo {
+	[System.Serializable]
+	public class AudioRandomClipModel {
+		public AudioClip[] clips;
+		public int model;
+	}
+
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+namespace WelreNo
+{ 
+	public class UnitsEditor : MonoBehaviour 
+	{
+		/// <summary>
+		/// Turns its object off as soon as it wakes, so the panel stays hidden in the game.
+		/// </summary>
+		void Awake()
+		{
+			gameObject.SetActive(false);
+		}
+	}
+}
