@@ -37,6 +37,9 @@ namespace UnityEngine
         /// <summary>Exceptions thrown by the game's callbacks (logged and passed over, as the engine does).</summary>
         public static readonly List<Exception> exceptions = new List<Exception>();
 
+        /// <summary>A GameObject that is not in the scene: a prefab the host makes (its scripts never run; Instantiate copies it into the scene).</summary>
+        public static GameObject NewPrefab(string name) { return GameObject.CreateAsset(name); }
+
         public static IEnumerable<GameObject> SceneObjects { get { return objects.Where(g => !g.destroyed).ToArray(); } }
 
         /// <summary>Empties the scene and the clock (a fresh start of the program).</summary>

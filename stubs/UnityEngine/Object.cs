@@ -76,7 +76,9 @@ namespace UnityEngine
                 if (type.IsAssignableFrom(typeof(GameObject))) found.Add(go);
                 found.AddRange(go.components.Where(c => type.IsInstanceOfType(c)));
             }
-            return found.ToArray();
+            Array typed = Array.CreateInstance(type, found.Count);
+            Array.Copy(found.ToArray(), typed, found.Count);
+            return (Object[])typed;
         }
     }
 
@@ -87,6 +89,7 @@ namespace UnityEngine
         {
             var so = (ScriptableObject)Activator.CreateInstance(type, true);
             so.name = "";
+            GameObject.FillDefaults(so, 0);
             Engine.Call(so, "Awake");
             Engine.Call(so, "OnEnable");
             return so;
@@ -140,6 +143,7 @@ namespace UnityEngine
             var c = (Component)Activator.CreateInstance(type, true);
             c.gameObject = this;
             c.name = name;
+            FillDefaults(c, 0);
             components.Add(c);
             if (activeInHierarchy) Engine.Activate(c);
             return c;
@@ -214,7 +218,10 @@ namespace UnityEngine
             copy.name = name + "(Clone)";
             foreach (var pair in map)
                 if (pair.Key is Component src && !(src is Transform))
+                {
                     CopyFields(src, (Component)pair.Value, map);
+                    FillDefaults(pair.Value, 0);
+                }
             copy.RegisterTree(parent);
             return copy;
         }
@@ -249,10 +256,41 @@ namespace UnityEngine
 
         internal static void CopyFields(object src, object dst, Dictionary<Object, Object> map, int depth = 0)
         {
-            for (Type t = src.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Object) && t != typeof(object); t = t.BaseType)
+            foreach (FieldInfo f in SerializedFields(src.GetType()))
+                f.SetValue(dst, CloneValue(f.GetValue(src), map, depth));
+        }
+
+        static IEnumerable<FieldInfo> SerializedFields(Type type)
+        {
+            for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(ScriptableObject) && t != typeof(object); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     if (((f.IsPublic && !f.IsNotSerialized) || f.IsDefined(typeof(SerializeField), false)) && !f.IsInitOnly)
-                        f.SetValue(dst, CloneValue(f.GetValue(src), map, depth));
+                        yield return f;
+        }
+
+        // As the engine's serializer does for a new script: a serialized field never holds null, but for
+        // references to engine objects (strings are empty, arrays and lists empty, [Serializable] classes made).
+        internal static void FillDefaults(object o, int depth)
+        {
+            if (depth > 7) return;
+            foreach (FieldInfo f in SerializedFields(o.GetType()))
+            {
+                Type t = f.FieldType;
+                object v = f.GetValue(o);
+                if (v == null)
+                {
+                    if (t == typeof(string)) v = "";
+                    else if (t.IsArray) v = Array.CreateInstance(t.GetElementType(), 0);
+                    else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) v = Activator.CreateInstance(t);
+                    else if (t.IsClass && t.IsSerializable && !typeof(Object).IsAssignableFrom(t) && !t.IsAbstract && !typeof(Delegate).IsAssignableFrom(t))
+                        v = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                            ? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
+                    if (v == null) continue;
+                    f.SetValue(o, v);
+                }
+                if (v != null && !(v is string) && !(v is Object) && v.GetType().IsClass && v.GetType().IsSerializable && !(v is IList))
+                    FillDefaults(v, depth + 1);
+            }
         }
 
         static object CloneValue(object v, Dictionary<Object, Object> map, int depth)
