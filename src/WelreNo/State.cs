@@ -9,6 +9,5 @@ namespace WelreNo
     [Serializable]
     public class State
     {
-        public string name;
     }
 }

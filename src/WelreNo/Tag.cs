@@ -8,6 +8,5 @@ namespace WelreNo
     [Serializable]
     public class Tag
     {
-        public string name;
     }
 }

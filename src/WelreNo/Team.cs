@@ -9,7 +9,6 @@ namespace WelreNo
     [Serializable]
     public class Team
     {
-        public string name;
         public int allies;
 
         public bool IsAllied(int teamFlag)

@@ -22,7 +22,6 @@ namespace WelreNo
         public GameObject animator;
 
         // RUN-TIME
-        public GameManager gameManager { get; private set; }
         public MoveHandler moveHandler { get; private set; }
         public AttackHandler[] attackHandlers { get; private set; }
         public DefendHandler defendHandler { get; private set; }
@@ -43,6 +42,7 @@ namespace WelreNo
         public List<Order> orders { get { return this.__orders; } }
         public List<Status> status { get { return this.__status; } }
 
+        private GameManager gameManager;
         private StateMachine stateMachine;
         private bool started;
 

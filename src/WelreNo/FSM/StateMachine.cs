@@ -113,7 +113,7 @@ namespace WelreNo.FSM
         /// <summary>
         /// The unit was hit: offered to the states from the leaf up, until one takes it.
         /// </summary>
-        public void OnAttacked()
+        private void OnAttacked()
         {
             for (int i = this.states.Count - 1; i >= 0 && i < this.states.Count; i--)
                 if (this.states[i].OnAttacked())
@@ -123,7 +123,7 @@ namespace WelreNo.FSM
         /// <summary>
         /// The unit's agent stopped: offered to the states from the leaf up, until one takes it.
         /// </summary>
-        public void OnMouvementFinished()
+        private void OnMouvementFinished()
         {
             for (int i = this.states.Count - 1; i >= 0 && i < this.states.Count; i--)
                 if (this.states[i].OnMouvementFinished())
