@@ -51,9 +51,9 @@ public class Avatar_lvl1 : SkillModel
 
 	public void ResetPipelineModels(){
 		pipelineModels.Clear();
-		ScriptEngine.Script.PipelineModel pipelineModel;
+		Script.PipelineModel pipelineModel;
 
-		pipelineModel = new ScriptEngine.Script.PipelineModel(0, 25, false, null);
+		pipelineModel = new Script.PipelineModel(0, 25, false, null);
 		var action0 = ScriptableObject.CreateInstance<InstantiateGameObject>();
 		action0.Init(0, "ScriptEngine/SkillModels/Avatar_lvl1/FX_sldt_avatar_char", 5, (int)GameManager.TargetTypes.AllyHero, false);
 		pipelineModel.actionsModels.Add(action0);

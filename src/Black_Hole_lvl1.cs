@@ -45,10 +45,10 @@ public class Black_Hole_lvl1 : SkillModel
 
 	public void ResetPipelineModels(){
 		pipelineModels.Clear();
-		ScriptEngine.Script.PipelineModel pipelineModel;
+		Script.PipelineModel pipelineModel;
 
 		// The second constructor argument and the action's first argument are both 15.
-		pipelineModel = new ScriptEngine.Script.PipelineModel(0, 15, false, null);
+		pipelineModel = new Script.PipelineModel(0, 15, false, null);
 		var action0 = ScriptableObject.CreateInstance<GravityHole>();
 		action0.Init(15, false, 4, "ScriptEngine/Actions/GravityHole/GravityHoleAnimation");
 		pipelineModel.actionsModels.Add(action0);

@@ -44,11 +44,11 @@ public class Bladestorm_lvl1 : SkillModel
 
 	public void ResetPipelineModels(){
 		pipelineModels.Clear();
-		ScriptEngine.Script.PipelineModel pipelineModel;
+		Script.PipelineModel pipelineModel;
 
 		// Both actions share this pipeline and are added in order: the effect first, then the
 		// damage.
-		pipelineModel = new ScriptEngine.Script.PipelineModel(0, 2, false, null);
+		pipelineModel = new Script.PipelineModel(0, 2, false, null);
 		var action0 = ScriptableObject.CreateInstance<InstantiateGameObject>();
 		action0.Init(0, "ScriptEngine/SkillModels/Bladestorm_lvl1/FX_sldt_tempete_lame", 3, (int)GameManager.TargetTypes.AllyHero, false);
 		pipelineModel.actionsModels.Add(action0);

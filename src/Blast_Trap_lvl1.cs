@@ -44,10 +44,10 @@ public class Blast_Trap_lvl1 : SkillModel
 
 	public void ResetPipelineModels(){
 		pipelineModels.Clear();
-		ScriptEngine.Script.PipelineModel pipelineModel;
+		Script.PipelineModel pipelineModel;
 
 		// The pipeline constructor gets 0 for both its first and second arguments.
-		pipelineModel = new ScriptEngine.Script.PipelineModel(0, 0, false, null);
+		pipelineModel = new Script.PipelineModel(0, 0, false, null);
 		var action0 = ScriptableObject.CreateInstance<InstantiateGameObject>();
 		// The target type is passed as a raw 3 here, not through the TargetTypes enum.
 		action0.Init(0, "ScriptEngine/SkillModels/Blast_Trap_lvl1/Blast_Trap", 100, 3, true);

@@ -45,10 +45,10 @@ public class Charge_lvl1 : SkillModel
 
 	public void ResetPipelineModels(){
 		pipelineModels.Clear();
-		ScriptEngine.Script.PipelineModel pipelineModel;
+		Script.PipelineModel pipelineModel;
 
 		// The first pipeline has AttractiveCharge followed by AOEDamage.
-		pipelineModel = new ScriptEngine.Script.PipelineModel(0, 0.4f, false, null);
+		pipelineModel = new Script.PipelineModel(0, 0.4f, false, null);
 		var action0 = ScriptableObject.CreateInstance<AttractiveCharge>();
 		action0.Init(0.35f, 80, 2, 4);
 		pipelineModel.actionsModels.Add(action0);
@@ -63,7 +63,7 @@ public class Charge_lvl1 : SkillModel
 
 		// The reassignment is safe because the first model is already added to the list; the
 		// effect gets its own pipeline.
-		pipelineModel = new ScriptEngine.Script.PipelineModel(0, 1, false, null);
+		pipelineModel = new Script.PipelineModel(0, 1, false, null);
 		var action2 = ScriptableObject.CreateInstance<InstantiateGameObject>();
 		action2.Init(1, "ScriptEngine/SkillModels/Charge_lvl1/FX_sldt_charge", 1, (int)GameManager.TargetTypes.AllyHero, false);
 		pipelineModel.actionsModels.Add(action2);

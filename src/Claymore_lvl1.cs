@@ -46,9 +46,9 @@ public class Claymore_lvl1 : SkillModel
 
 	public void ResetPipelineModels(){
 		pipelineModels.Clear();
-		ScriptEngine.Script.PipelineModel pipelineModel;
+		Script.PipelineModel pipelineModel;
 
-		pipelineModel = new ScriptEngine.Script.PipelineModel(0, 3, false, null);
+		pipelineModel = new Script.PipelineModel(0, 3, false, null);
 		var action0 = ScriptableObject.CreateInstance<InstantiateGameObject>();
 		// The target type is the raw value 3, and the last argument is true.
 		action0.Init(3, "ScriptEngine/SkillModels/Claymore_lvl1/grenade", 3, 3, true);

@@ -23,7 +23,7 @@ public class CreateTurretContext : WelreNo.InputContext {
 		gm = Singleton<WelreNo.GameManager>.Instance;
 	
 		// Spawned far above the map so it is out of view until the first raycast moves it.
-		preview = Instantiate (turret.preview, new Vector3 (0, 100000, 0), Quaternion.identity) as GameObject;
+		preview = Object.Instantiate (turret.preview, new Vector3 (0, 100000, 0), Quaternion.identity) as GameObject;
 		// Both placement materials take the preview's texture so the tint keeps the turret's look.
 		gm.sellSettings.towerOff.mainTexture = preview.GetComponentInChildren<Renderer>().sharedMaterial.mainTexture;
 		gm.sellSettings.towerOn.mainTexture = preview.GetComponentInChildren<Renderer>().sharedMaterial.mainTexture;
@@ -50,7 +50,7 @@ public class CreateTurretContext : WelreNo.InputContext {
 			gm.buildingCaptured[i].SendMessage ("StopShowTuretPosition" ,SendMessageOptions.DontRequireReceiver);
 		}
 
-		Destroy (preview);
+		Object.Destroy (preview);
 	}
 
 	public override bool OnGUI () {

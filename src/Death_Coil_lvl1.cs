@@ -44,9 +44,9 @@ public class Death_Coil_lvl1 : SkillModel
 
 	public void ResetPipelineModels(){
 		pipelineModels.Clear();
-		ScriptEngine.Script.PipelineModel pipelineModel;
+		Script.PipelineModel pipelineModel;
 
-		pipelineModel = new ScriptEngine.Script.PipelineModel(0, 0, false, null);
+		pipelineModel = new Script.PipelineModel(0, 0, false, null);
 		var action0 = ScriptableObject.CreateInstance<HealDamageHeadSeeker>();
 		// All the numeric arguments go to HealDamageHeadSeeker as given.
 		action0.Init(0, 64, 50, 128, 100, 3, "ScriptEngine/Actions/HealDamageHeadSeeker/DeathCoilAnimation");

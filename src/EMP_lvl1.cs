@@ -44,9 +44,9 @@ public class EMP_lvl1 : SkillModel
 
 	public void ResetPipelineModels(){
 		pipelineModels.Clear();
-		ScriptEngine.Script.PipelineModel pipelineModel;
+		Script.PipelineModel pipelineModel;
 
-		pipelineModel = new ScriptEngine.Script.PipelineModel(0, 0.1f, false, null);
+		pipelineModel = new Script.PipelineModel(0, 0.1f, false, null);
 		var action0 = ScriptableObject.CreateInstance<AOEChangePointQuantifier>();
 		// A change of -10000 is applied by AOEChangePointQuantifier over the area arguments.
 		action0.Init(0, false, 4, 1, -10000);

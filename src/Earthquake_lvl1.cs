@@ -44,9 +44,9 @@ public class Earthquake_lvl1 : SkillModel
 
 	public void ResetPipelineModels(){
 		pipelineModels.Clear();
-		ScriptEngine.Script.PipelineModel pipelineModel;
+		Script.PipelineModel pipelineModel;
 
-		pipelineModel = new ScriptEngine.Script.PipelineModel(0, 1.5f, false, null);
+		pipelineModel = new Script.PipelineModel(0, 1.5f, false, null);
 		var action0 = ScriptableObject.CreateInstance<ShakeCamera>();
 		// The shake's first argument is 1.5, the same as its pipeline's second argument.
 		action0.Init(1.5f, 15, 0.5f);
@@ -54,7 +54,7 @@ public class Earthquake_lvl1 : SkillModel
 		pipelineModels.Add(pipelineModel);
 
 		// This pipeline's first argument is 1.5, so it lines up with the end of the shake.
-		pipelineModel = new ScriptEngine.Script.PipelineModel(1.5f, 6, false, null);
+		pipelineModel = new Script.PipelineModel(1.5f, 6, false, null);
 		var action1 = ScriptableObject.CreateInstance<AOEChangeStatesAction>();
 		// The state action's first argument is 6, matching this pipeline's second argument.
 		action1.Init(6, false, 12, 10000, 8, 0);

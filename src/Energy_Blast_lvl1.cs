@@ -45,9 +45,9 @@ public class Energy_Blast_lvl1 : SkillModel
 
 	public void ResetPipelineModels(){
 		pipelineModels.Clear();
-		ScriptEngine.Script.PipelineModel pipelineModel;
+		Script.PipelineModel pipelineModel;
 
-		pipelineModel = new ScriptEngine.Script.PipelineModel(0, 0.5f, false, null);
+		pipelineModel = new Script.PipelineModel(0, 0.5f, false, null);
 		var action0 = ScriptableObject.CreateInstance<AOEDamage>();
 		// This is physical AOEDamage with a first argument of 1, while the pipeline is given 0.5.
 		action0.Init(1, false, 0, 4, 15, (int)GameManager.DamageTypes.Physical);
@@ -62,7 +62,7 @@ public class Energy_Blast_lvl1 : SkillModel
 
 		// The effect has its own pipeline, so the first model must be added before this
 		// reassignment.
-		pipelineModel = new ScriptEngine.Script.PipelineModel(0, 0, false, null);
+		pipelineModel = new Script.PipelineModel(0, 0, false, null);
 		var action2 = ScriptableObject.CreateInstance<InstantiateGameObject>();
 		// NotSet is passed as the target type for this effect.
 		action2.Init(0, "ources/Projects/1 Project/Group 1/FX_tech_energy_blast", 0.5f, (int)GameManager.TargetTypes.NotSet, false);

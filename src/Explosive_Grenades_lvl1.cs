@@ -46,9 +46,9 @@ public class Explosive_Grenades_lvl1 : SkillModel
 
 	public void ResetPipelineModels(){
 		pipelineModels.Clear();
-		ScriptEngine.Script.PipelineModel pipelineModel;
+		Script.PipelineModel pipelineModel;
 
-		pipelineModel = new ScriptEngine.Script.PipelineModel(0, 0.1f, false, null);
+		pipelineModel = new Script.PipelineModel(0, 0.1f, false, null);
 		var action0 = ScriptableObject.CreateInstance<DamageThrowOnArea>();
 		// The two resource paths are the thrown object and its explosion effect; the numbers pass
 		// straight to the action.

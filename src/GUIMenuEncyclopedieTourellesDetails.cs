@@ -59,10 +59,10 @@ public class GUIMenuEncyclopedieTourellesDetails : WelreNo.GUIComponent {
 		// Quarter width per stat, although only three stats are shown.
 		tempRect2.width = rect.width / 4;
 		
-		GUI.Label (tempRect2 , new GUIContent (attackHandler.damage.ToString ("0.#") , gm.graphics.attackDamageIcon));
+		GUI.Label (tempRect2 , new GUIContent (((float)attackHandler.damage).ToString ("0.#") , gm.graphics.attackDamageIcon));
 		tempRect2.x += tempRect2.width;
 		
-		GUI.Label (tempRect2 , new GUIContent (attackHandler.range.ToString ("0.#"), gm.graphics.attackRangeIcon));
+		GUI.Label (tempRect2 , new GUIContent (((float)attackHandler.range).ToString ("0.#"), gm.graphics.attackRangeIcon));
 		tempRect2.x += tempRect2.width;
 		
 		// Shown as attacks per second; a cooldown of 0.5 reads as 2. A zero cooldown gives

@@ -26,7 +26,7 @@ public class GUIUnitStats : GUIComponent
     /// <summary>
     /// Undocumented variable
     /// </summary>
-    [CustomSettingFlag(CustomSetting.Tag)]
+    [CustomSettingFlags(CustomSetting.Tag)]
     public int turretTag;
 
     private GameManager gm;

@@ -44,10 +44,10 @@ public class Great_Health_lvl1 : SkillModel
 
 	public void ResetPipelineModels(){
 		pipelineModels.Clear();
-		ScriptEngine.Script.PipelineModel pipelineModel;
+		Script.PipelineModel pipelineModel;
 
 		// Both timing arguments are 0 for this pipeline.
-		pipelineModel = new ScriptEngine.Script.PipelineModel(0, 0f, false, null);
+		pipelineModel = new Script.PipelineModel(0, 0f, false, null);
 		var action0 = ScriptableObject.CreateInstance<PowerUpPointsQuantifier>();
 		// PowerUpPointsQuantifier gets the arguments 0, 0 and 50.
 		action0.Init(0, 0, 50);

@@ -8,7 +8,7 @@ public class IndirectCriticalNoStackAttackHandler : AttackHandler, ICriticalAtta
 {
 	public StatModifier criticalChance = new StatModifier(0f, 100f, 0f);
 	public StatModifier criticalBonus = new StatModifier(0f, 10000f, 100f);
-	[CustomSettingFlag(CustomSetting.State)]
+	[CustomSettingFlags(CustomSetting.State)]
 	public int states;
 
 	/// <summary>

@@ -7,7 +7,7 @@ public class InvisibleState : MonoBehaviour
 	/// <summary>
 	/// Used as a bit mask against the unit's states.
 	/// </summary>
-	[CustomSettingFlag(CustomSetting.State)]
+	[CustomSettingFlags(CustomSetting.State)]
     public int invisibleState;
     public Renderer[] meshes;
     public Shader shader;

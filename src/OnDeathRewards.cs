@@ -1,5 +1,4 @@
 using WelreNo;
-using WelreNo.Plugin;
 using UnityEngine;
 
 [RequireComponent(typeof(Unit), typeof(MetaData))]

@@ -1,6 +1,5 @@
 using UnityEngine;
 using WelreNo;
-using WelreNo.Plugin;
 
 public class OverallStatusBonus : MonoBehaviour 
 {

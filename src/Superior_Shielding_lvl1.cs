@@ -1,5 +1,4 @@
 using WelreNo;
-using WelreNo.ScriptEngine.Script;
 using WelreNo.ScriptEngine;
 using System;
 using UnityEngine;

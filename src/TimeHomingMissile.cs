@@ -52,7 +52,7 @@ public class TimeHomingMissile : MonoBehaviour
 				{
 					AttackTracker at = GetComponent<AttackTracker>();
                     
-					Damage damage = at.unit.filters.OnAttackDamage(at.ah.GetDamage(this.target.defendHandler));
+					float damage = at.unit.filters.OnAttackDamage(at.ah.GetDamage(this.target.defendHandler));
                
                     this.target.defendHandler.DefendFrom(at.unit, damage);
 	                       	

@@ -37,10 +37,10 @@ public class GUIInGameDefeat : GUIComponent
 		rect.x = (Screen.width - rect.width) * 0.5f;
 		GUI.Label(rect, "Défaite", GUI.skin.FindStyle("H1"));
 		
-		defeatPosition.ProcessLoopData(1, out rect);
+		defeatPosition.ProcessLoopData(1, ref rect);
 		GUI.DrawTexture(rect, GameManager.Instance.graphics.defeatImage);
 		
-		position.ProcessLoopData(2, out rect);
+		position.ProcessLoopData(2, ref rect);
         // Pause is re-applied on every GUI pass while this overlay is enabled, so nothing else can
         // resume the game underneath it.
         GameManager.Instance.timeScale = 0;
@@ -107,10 +107,10 @@ public class GUIInGameVictory : GUIComponent
 		rect.x = (Screen.width - rect.width) * 0.5f;
 		GUI.Label(rect, "Victoire", GUI.skin.FindStyle("H1"));
 		
-		victoryPosition.ProcessLoopData(1, out rect);
+		victoryPosition.ProcessLoopData(1, ref rect);
 		GUI.DrawTexture(rect, GameManager.Instance.graphics.defeatImage);
 
-		position.ProcessLoopData(2, out rect);
+		position.ProcessLoopData(2, ref rect);
         // Same pause rule as the defeat overlay: time stays at zero for as long as this screen is
         // drawn.
         GameManager.Instance.timeScale = 0;
@@ -163,7 +163,7 @@ public class GUIQG : GUIComponent
 	private void Awake()
 	{
         gm = GameManager.Instance;
-        pqPosition.ProcessLoopData(1, out rect);
+        pqPosition.ProcessLoopData(1, ref rect);
         PQBackground = new Texture2D((int)pqPosition.absoluteWidth, (int)pqPosition.absoluteHeight);
 		
 		this.u = GameManager.Instance.headQuarter;
@@ -194,13 +194,13 @@ public class GUIQG : GUIComponent
             // The float cast avoids integer division. For example, 30 of 120 gives 0.25.
             quantity = pqHQ.value / (float)pqHQ.maxValue;
         }
-        hqPosition.ProcessLoopData(1, out rect);
+        hqPosition.ProcessLoopData(1, ref rect);
         Color bkc = GUI.color;
         GUI.color = from + to * (1 - quantity);
         GUI.DrawTexture(rect, gm.graphics.headQuarterHalfWireframe);
         GUI.color = bkc;
 
-        pqPosition.ProcessLoopData(1, out rect);
+        pqPosition.ProcessLoopData(1, ref rect);
         // At full health the stored absolute width is used directly instead of scaling by 1.
         if (quantity != 1)
         {
@@ -392,7 +392,7 @@ public class GUICredits : GUIComponent
 
     public override void OnNGNGUI()
     {
-        position.ProcessLoopData(pitch, out rect);
+        position.ProcessLoopData(pitch, ref rect);
         // The placer height is used as the artwork height, and each cell gets a 20-pixel name
         // strip above it.
         float buttonHeight = rect.height;
@@ -505,10 +505,10 @@ public class GUILoadLevel : GUIComponent
 		rect.height = Screen.height;
 		GUI.DrawTexture(rect, blackBackground);
 		
-		levelPosition.ProcessLoopData(1, out rect);
+		levelPosition.ProcessLoopData(1, ref rect);
 		GUI.Label(rect, "Mission " + levelToLoad, GUI.skin.FindStyle("TitleEncyclopedia"));
 
-		startButtonPosition.ProcessLoopData(1, out rect);
+		startButtonPosition.ProcessLoopData(1, ref rect);
 		if (async == null)
 		{
 			GUI.Button(rect, "Initializing");
@@ -534,7 +534,7 @@ public class GUILoadLevel : GUIComponent
             GUI.Button(rect, "Loading... " + (int)(async.progress * 100) + "%");
 		}
 		
-		contentPosition.ProcessLoopData(1, out rect);
+		contentPosition.ProcessLoopData(1, ref rect);
 		rect.height = 50;
 		GUI.Label(rect, levels[levelToLoad].nameLevel);
 		rect.y += rect.height + 15;
@@ -597,7 +597,7 @@ public class GUIMainMenu : GUIComponent
 		bool inside = false;
 		// The placer spreads its layout across all menu entries, and each entry then steps by
 		// xLoop and yLoop.
-		position.ProcessLoopData(menus.Length, out rect);
+		position.ProcessLoopData(menus.Length, ref rect);
 		foreach (Menu m in menus)
 		{
 			// The non-empty tooltip is only a marker. GUI.tooltip becomes non-empty while this
@@ -640,7 +640,7 @@ public class GUIMainMenu : GUIComponent
 	{
 		// Gizmo drawing uses an upward y axis, so y and height are negated, and the loop steps y
 		// the other way.
-		position.ProcessLoopData(menus.Length, out rect);
+		position.ProcessLoopData(menus.Length, ref rect);
 		rect.height = -rect.height;
 		rect.y = -rect.y;
 		foreach(Menu m in menus)
@@ -669,7 +669,7 @@ public class GUIMainMenu : GUIComponent
 		gm.audioSources.clickMenu.Play();
 	}
 	
-	public static void ChangeMenu(GUIComponent component, bool showMenu)
+	public static void ChangeMenu(GUIComponent component, bool showMenu = false)
 	{
 		// Relies on a GUIMainMenu being present in the scene; the first one found handles the
 		// change.
@@ -774,7 +774,7 @@ public class GUIMenuBackground : GUIComponent
 		// The cached values must be recomputed after changing x and y, or the placer would keep
 		// the old offset.
 		positionGrill.ProcessCachedVariables();
-		positionGrill.ProcessLoopData(1, out rect);
+		positionGrill.ProcessLoopData(1, ref rect);
 		// The offset is negated so the grill moves up and left. The 10% enlargement keeps its
 		// edges covering the screen while it moves.
 		rect.x = -rect.x;
@@ -783,9 +783,9 @@ public class GUIMenuBackground : GUIComponent
 		rect.height *= 1.1f;
 		GUI.DrawTexture(rect, grill);
 		
-		positionBottom.ProcessLoopData(1, out rect);
+		positionBottom.ProcessLoopData(1, ref rect);
 		GUI.DrawTexture(rect, bottom);
-		positionTitle.ProcessLoopData(1, out rect);
+		positionTitle.ProcessLoopData(1, ref rect);
         GUI.DrawTexture(rect, title);
         // The logo sound plays once for each lifetime of this component.
         if (!easterEggLogo && rect.Contains(Event.current.mousePosition))
@@ -813,7 +813,7 @@ public class GUIMenuEncyclopedie : GUIComponent
 
 	public override void OnNGNGUI()
 	{
-		position.ProcessLoopData(3, out rect);
+		position.ProcessLoopData(3, ref rect);
 		if (GUI.Button(rect, "Personnages"))
 		{
 			GUIMainMenu.ChangeMenu(encyclopediePersonnages, false);
@@ -863,13 +863,13 @@ public class GUIMenuEncyclopedieEnnemis : GUIComponent
 
     public override void OnNGNGUI()
     {
-        positionReturn.ProcessLoopData(1, out rect);
+        positionReturn.ProcessLoopData(1, ref rect);
         if (GUI.Button(rect, "Retour"))
         {
             GUIMainMenu.ChangeMenu(parent, true);
         }
 
-        position.ProcessLoopData(pitch, out rect);
+        position.ProcessLoopData(pitch, ref rect);
         float buttonHeight = rect.height;
         float loopStartBackgroundX = rect.x;
         int i = 0;
@@ -924,19 +924,19 @@ public class GUIMenuEncyclopedieEnnemisDetails : GUIComponent
 
     public override void OnNGNGUI()
     {
-        positionReturn.ProcessLoopData(1, out rect);
+        positionReturn.ProcessLoopData(1, ref rect);
         if (GUI.Button(rect, "Retour"))
         {
             GUIMainMenu.ChangeMenu(parent, false);
         }
 
-        nameHero.ProcessLoopData(1, out rect);
+        nameHero.ProcessLoopData(1, ref rect);
         // Set by the enemy list before switching here, so this screen expects a selection to
         // exist.
         GUIMenuEncyclopedieEnnemis.Ennemy e = GUIMenuEncyclopedieEnnemis.selectedEnnemy;
         GUI.Label(rect, e.name, GUI.skin.FindStyle("TitleEncyclopedia"));
 
-        position.ProcessLoopData(1, out rect);
+        position.ProcessLoopData(1, ref rect);
 
         Rect bc = rect;
         // The artwork is a fixed 128 by 128 square near the left edge. The description starts 128
@@ -985,14 +985,14 @@ public class GUIMenuEncyclopediePersonnages : GUIComponent
 
     public override void OnNGNGUI()
     {
-        positionReturn.ProcessLoopData(1, out rect);
+        positionReturn.ProcessLoopData(1, ref rect);
         if (GUI.Button(rect, "Retour"))
         {
             GUIMainMenu.ChangeMenu(parent, true);
         }
 
         // All heroes are laid out as one run, stepped only by xLoop, with no row wrapping.
-        position.ProcessLoopData(heroes.Length, out rect);
+        position.ProcessLoopData(heroes.Length, ref rect);
         float buttonHeight = rect.height;
         rect.height = rect.width;
         foreach (Hero h in heroes)

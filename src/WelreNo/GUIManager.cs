@@ -108,7 +108,7 @@ namespace WelreNo
         */
         public void AddInputContext(InputContext ic)
         {
-            if (ic.type == InputContext.TYPE.FOREGROUND)
+            if (ic.type == InputContext.Type.Foreground)
             {
                 // There is only one foreground context at a time. Setting a new one calls OnLeave
                 // on the previous one.
@@ -128,7 +128,7 @@ namespace WelreNo
         {
             // Clearing cancel lets the same context object be added again later.
             ic.cancel = false;
-            if (ic.type == InputContext.TYPE.FOREGROUND)
+            if (ic.type == InputContext.Type.Foreground)
             {
                 this.__foregroundInputContext.OnLeave();
                 this.__foregroundInputContext = null;

@@ -13,6 +13,18 @@ namespace WelreNo
     [ExecuteInEditMode]
     public class GameManager : Singleton<GameManager>
     {
+        // Skill models cast these to int for AOEDamage.Position: Physical is 0, Myself.
+        public enum DamageTypes
+        {
+            Physical
+        }
+        // Skill models cast these to int for InstantiateGameObject.Position: NotSet is 0,
+        // MyPosition, and AllyHero is 1, FollowMe (the effect follows the casting hero).
+        public enum TargetTypes
+        {
+            NotSet,
+            AllyHero
+        }
         [Serializable]
         public class GameConfigs
         {
@@ -179,7 +191,7 @@ namespace WelreNo
 
         public float timeScale = 1f;
 
-        [CustomSettingFlag(CustomSetting.Team)]
+        [CustomSettingFlags(CustomSetting.Team)]
         public int playerTeam;
         public bool multiSelection;
         public Unit[] startSelectedUnits;

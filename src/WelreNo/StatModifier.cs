@@ -8,7 +8,7 @@ namespace WelreNo
     [System.Serializable]
     public class StatModifier
     {
-        public StatModifier(float _min, float _max, float v)
+        public StatModifier(float _min, float _max, float v = 0f)
         {
             __value = v;
             // 100 means no percentage bonus.

@@ -18,7 +18,8 @@ namespace WelreNo.ScriptEngine
 
 			public int actionModelIndex;
 
-			public PipelineModel(float _waitTime, float _duration)
+			// Some skill models pass two more arguments, always false and null; they set nothing.
+			public PipelineModel(float _waitTime, float _duration, bool _unused = false, object _unusedData = null)
 			{
 				actionsModels = new List<ActionModel>();
 				waitTime = _waitTime;
