@@ -18,8 +18,7 @@ public class UtilityTests
 
         ArrayList near = octree.GetNodes(2f, 0f, 0f, 16);
         Assert.Equal(2, near.Count);
-        Assert.Contains("origin", near);
-        Assert.Contains("east", near);
+        Assert.True(near.Contains("origin") && near.Contains("east"));
         Assert.Empty(octree.GetNodes(50f, 0f, -50f, 16));
         Assert.Equal(new object[] { "outside the bounds" }, octree.GetNodes(295f, 0f, 0f, 16).ToArray());
     }
