@@ -88,25 +88,44 @@ namespace WelreNo
         }
 
         /// <summary>
-        /// Moves the texture from one screen rect to the other over time seconds, drawing it once
-        /// per frame. Start it from OnGUI: the first step draws there, the next ones at the end of
-        /// each frame.
+        /// Moves the texture from one screen rect to the other over time seconds. A coroutine
+        /// cannot draw the GUI itself, so a helper object draws the texture in its OnGUI and
+        /// destroys itself at the end, even if the caller is gone by then.
         /// </summary>
         public static IEnumerator LerpTexture(Rect from, Rect to, float time, Texture2D texture)
         {
-            float elapsed = 0f;
-            while (true)
+            LerpedTexture drawer = new GameObject("LerpTexture").AddComponent<LerpedTexture>();
+            drawer.from = from;
+            drawer.to = to;
+            drawer.time = time;
+            drawer.texture = texture;
+            while (drawer)
+                yield return null;
+        }
+
+        class LerpedTexture : MonoBehaviour
+        {
+            public Rect from;
+            public Rect to;
+            public float time;
+            public Texture2D texture;
+            float elapsed;
+
+            void Update()
             {
-                float t = time > 0f ? Mathf.Min(elapsed / time, 1f) : 1f;
+                this.elapsed += Time.deltaTime;
+                if (this.elapsed >= this.time)
+                    Destroy(this.gameObject);
+            }
+
+            void OnGUI()
+            {
+                float t = this.time > 0f ? Mathf.Min(this.elapsed / this.time, 1f) : 1f;
                 GUI.DrawTexture(new Rect(
-                    from.x + (to.x - from.x) * t,
-                    from.y + (to.y - from.y) * t,
-                    from.width + (to.width - from.width) * t,
-                    from.height + (to.height - from.height) * t), texture);
-                if (t >= 1f)
-                    yield break;
-                yield return new WaitForEndOfFrame();
-                elapsed += Time.deltaTime;
+                    this.from.x + (this.to.x - this.from.x) * t,
+                    this.from.y + (this.to.y - this.from.y) * t,
+                    this.from.width + (this.to.width - this.from.width) * t,
+                    this.from.height + (this.to.height - this.from.height) * t), this.texture);
             }
         }
 
