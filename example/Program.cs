@@ -90,7 +90,8 @@ public static class Program
             string what = d.text != null && d.text.Length > 0 ? "\"" + d.text.Replace("\n", "\\n") + "\"" : "";
             if (d.texture != null) what += (what.Length > 0 ? " " : "") + "<" + d.texture + ">";
             output.WriteLine(string.Format(CultureInfo.InvariantCulture, "{0,-13} {1} at {2:0},{3:0} size {4:0}x{5:0}{6}{7}",
-                d.kind, what, r.x, r.y, r.width, r.height, d.value != null ? " " + d.value : "", d.enabled ? "" : " (disabled)"));
+                d.kind, what, r.x, r.y, r.width, r.height, d.value != null ? " " + d.value : "", d.enabled ? "" : " (disabled)")
+                + (d.color.a < 1f ? string.Format(CultureInfo.InvariantCulture, " alpha {0:0.00}", d.color.a) : ""));
         }
     }
 

@@ -152,11 +152,6 @@ public static partial class Scenes
         GUIPlacer grid = Placer(0.35f, 0.25f, 0.12f, 0.2f, false);
         GUIPlacer title = Placer(0.35f, 0.12f, 0.4f, 0.08f);
 
-        var main = Add<GUIMainMenu>(go, m =>
-        {
-            m.position = Placer(0.05f, 0.3f, 0.2f, 0.06f);
-            m.offsetHoverButton = new Vector2(-10f, 0f);
-        });
         var background = Add<GUIMenuBackground>(go, b =>
         {
             b.rotatePoint1.rotatingPoint = point1;
@@ -172,6 +167,11 @@ public static partial class Scenes
             b.title = Tex("title");
             b.positionTitle = Placer(0.05f, 0.05f, 0.3f, 0.15f);
             b.easterEggSource = Sound(go, "easterEgg");
+        });
+        var main = Add<GUIMainMenu>(go, m =>
+        {
+            m.position = Placer(0.05f, 0.3f, 0.2f, 0.06f);
+            m.offsetHoverButton = new Vector2(-10f, 0f);
         });
         var loader = Add<GUILoadLevel>(go, l =>
         {
@@ -232,7 +232,7 @@ public static partial class Scenes
         Add<GUIManager>(go, m => m.skin = gm.skin);
 
         GameObject intro = Obj("LogoTransition");
-        Add<LogoTransition>(intro, l => { l.components = new GUIComponent[] { main, background }; l.wheel = wheel; l.theme = Sound(intro, "theme"); });
+        Add<LogoTransition>(intro, l => { l.components = new GUIComponent[] { main, background }; l.wheel = wheel; l.theme = Sound(wheel, "theme"); });
         Activate(go, intro);
     }
 

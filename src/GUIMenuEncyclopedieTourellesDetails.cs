@@ -67,7 +67,7 @@ public class GUIMenuEncyclopedieTourellesDetails : WelreNo.GUIComponent {
 		
 		// Shown as attacks per second; a cooldown of 0.5 reads as 2. A zero cooldown gives
 		// infinity.
-		GUI.Label (tempRect2 , new GUIContent ((1 / attackHandler.cooldown).ToString ("0.#"), gm.graphics.attackSpeedIcon));
+		GUI.Label (tempRect2 , new GUIContent ((1 / (float)attackHandler.cooldown).ToString ("0.#"), gm.graphics.attackSpeedIcon));
 		
 		rect.y += 100;
 		rect.height = tempRect.height - rect.height;

@@ -33,9 +33,9 @@ public class GUIMenuOptionsVideo : WelreNo.GUIComponent {
 		for (int i = 0; i < Screen.resolutions.Length; i++) {
 			if (Screen.resolutions [i].width == Screen.currentResolution.width) {
 				if (Screen.resolutions [i].height == Screen.currentResolution.height) {
-					// screenSize is an index into Screen.resolutions, while the grid shows indices
-					// into the filtered labels, so the two can refer to different entries.
-					screenSize = i;
+					// screenSize indexes the filtered labels the grid shows: the label of this
+					// resolution, if offered, is added next.
+					screenSize = li.Count;
 				}
 			}
 
@@ -110,9 +110,9 @@ public class GUIMenuOptionsVideo : WelreNo.GUIComponent {
 		rect.y += position.yLoop;
 		if(GUI.Button (rect, "Apply")) {
 			
-			if (Screen.currentResolution.width != Screen.resolutions [screenSize].width &&
-					Screen.currentResolution.height != Screen.resolutions [screenSize].height &&
-					screenSize < screenSizeLabels.Length) {
+			if (screenSize < screenSizeLabels.Length &&
+					Screen.currentResolution.width != int.Parse (screenSizeLabels [screenSize].Split ('x') [0]) &&
+					Screen.currentResolution.height != int.Parse (screenSizeLabels [screenSize].Split ('x') [1])) {
 				
 				string res = screenSizeLabels [screenSize];
 				

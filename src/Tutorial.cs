@@ -108,7 +108,7 @@ public class GUIInGameVictory : GUIComponent
 		GUI.Label(rect, "Victoire", GUI.skin.FindStyle("H1"));
 		
 		victoryPosition.ProcessLoopData(1, ref rect);
-		GUI.DrawTexture(rect, GameManager.Instance.graphics.defeatImage);
+		GUI.DrawTexture(rect, GameManager.Instance.graphics.victoryImage);
 
 		position.ProcessLoopData(2, ref rect);
         // Same pause rule as the defeat overlay: time stays at zero for as long as this screen is

@@ -73,23 +73,26 @@ namespace UnityEngine
             scroll = 0f;
         }
 
-        // The OnGUI events of this frame: Layout, the input that changed, then Repaint.
+        // The OnGUI events of this frame: each input event that changed after a Layout, then Layout and Repaint.
         internal static IEnumerable<Event> FrameEvents()
         {
-            var list = new List<Event> { Make(EventType.Layout) };
+            var input = new List<Event>();
             for (int b = 0; b < buttons.Length; b++)
             {
-                if (buttons[b] && !buttonsBefore[b]) list.Add(Make(EventType.MouseDown, b));
-                else if (buttons[b] && guiMouse != guiMouseBefore) list.Add(Make(EventType.MouseDrag, b));
+                if (buttons[b] && !buttonsBefore[b]) input.Add(Make(EventType.MouseDown, b));
+                else if (buttons[b] && guiMouse != guiMouseBefore) input.Add(Make(EventType.MouseDrag, b));
             }
-            foreach (KeyCode k in held) if (!before.Contains(k)) list.Add(Make(EventType.KeyDown, 0, k));
+            foreach (KeyCode k in held) if (!before.Contains(k)) input.Add(Make(EventType.KeyDown, 0, k));
             for (int b = 0; b < buttons.Length; b++)
-                if (!buttons[b] && buttonsBefore[b]) list.Add(Make(EventType.MouseUp, b));
-            foreach (KeyCode k in before) if (!held.Contains(k)) list.Add(Make(EventType.KeyUp, 0, k));
-            if (scroll != 0f) list.Add(Make(EventType.ScrollWheel));
-            list.Add(Make(EventType.Layout));
-            list.Add(Make(EventType.Repaint));
-            foreach (Event e in list) yield return e;
+                if (!buttons[b] && buttonsBefore[b]) input.Add(Make(EventType.MouseUp, b));
+            foreach (KeyCode k in before) if (!held.Contains(k)) input.Add(Make(EventType.KeyUp, 0, k));
+            if (scroll != 0f) input.Add(Make(EventType.ScrollWheel));
+            input.Add(Make(EventType.Repaint));
+            foreach (Event e in input)
+            {
+                yield return Make(EventType.Layout);
+                yield return e;
+            }
         }
 
         static Event Make(EventType type, int button = 0, KeyCode key = KeyCode.None)
