@@ -182,3 +182,34 @@ public class MenuTests
         Assert.True(Engine.quitRequested);
     }
 }
+
+// The pause menu and the end screens of a level.
+public class InGameMenuTests
+{
+    [Fact]
+    public void EscapeOpensThePauseMenuWhichStopsTimeAndEscapeResumes()
+    {
+        Play.Start("Level1");
+        Play.Do("frames 2", "key Escape");
+        Assert.Contains("\"Resume\"", Play.Screen());
+        Assert.Equal(0f, Time.timeScale);
+        Play.Do("key Escape");
+        Assert.DoesNotContain("\"Resume\"", Play.Screen());
+        Assert.Equal(1f, Time.timeScale);
+    }
+
+    [Fact]
+    public void ThePauseMenuOpensTheOptionsAndGoesBackToTheMainMenu()
+    {
+        Play.Start("Level1");
+        Play.Do("frames 2", "key Escape");
+        Play.Click("Options");
+        Play.Click("Audio");
+        Play.Click("Retour");
+        Play.Click("Retour");
+        Assert.Contains("\"Main Menu\"", Play.Screen());
+        Play.Click("Main Menu");
+        Assert.Equal("MainMenu", Engine.loadedLevelName);
+        Assert.Equal(1f, Time.timeScale);
+    }
+}
