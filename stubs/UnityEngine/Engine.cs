@@ -169,9 +169,12 @@ namespace UnityEngine
             if (obj.destroyed) return;
             if (obj is GameObject go)
             {
+                // The components of the object can still be found while their OnDestroy runs, as in Unity.
+                foreach (GameObject g in go.transform.Hierarchy().ToArray())
+                    foreach (Component c in g.components.ToArray()) DestroyComponent(c, false);
                 foreach (GameObject g in go.transform.Hierarchy().ToArray())
                 {
-                    foreach (Component c in g.components.ToArray()) DestroyComponent(c);
+                    foreach (Component c in g.components.ToArray()) c.destroyed = true;
                     g.destroyed = true;
                     objects.Remove(g);
                 }
@@ -189,11 +192,11 @@ namespace UnityEngine
             else obj.destroyed = true;
         }
 
-        static void DestroyComponent(Component c)
+        static void DestroyComponent(Component c, bool mark = true)
         {
             if (c.awoken && c.isEnabled && c.gameObject.activeInHierarchy) Call(c, "OnDisable");
             if (c.awoken) Call(c, "OnDestroy");
-            c.destroyed = true;
+            c.destroyed = mark;
             coroutines.RemoveAll(co => co.owner == c);
             invocations.RemoveAll(i => i.owner == c);
         }
