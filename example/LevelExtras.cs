@@ -72,7 +72,7 @@ public static partial class Scenes
         GameObject miniCamera = Obj("MinimapCamera", null, 0f, 60f, 0f);
         miniCamera.tag = "Mini-Map";
         miniCamera.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
-        Camera eye = Add<Camera>(miniCamera, c => { c.orthographic = true; c.orthographicSize = 30f; });
+        Camera eye = Add<Camera>(miniCamera, c => { c.orthographic = true; c.orthographicSize = 60f; });
         Add<MinimapTextureGenerator>(miniCamera);
         level.objects.Add(miniCamera);
         GUIMinimap minimap = Add<GUIMinimap>(level.gui, m =>
@@ -83,9 +83,10 @@ public static partial class Scenes
             m.camHeight = 30f;
             m.camYOffset = 10f;
             m.enabled = true;
+            // The units placed in the scene are listed here; the ones made in play carry an agent.
+            foreach (Unit u in own)
+                m.icons.Add(new GUIMinimap.Icon { gameObject = u.gameObject, icon = Tex(u == level.hq ? "minimapQG" : "minimapHero") });
         });
-        foreach (Unit u in own)
-            Add<GUIMinimapAgent>(u.gameObject, a => { a.normalIcon = Tex("minimapHero"); a.selectedIcon = Tex("minimapHeroSelected"); });
         foreach (GameObject prefab in level.unitPrefabs)
             Add<GUIMinimapAgent>(prefab, a => a.normalIcon = Tex("minimapEnemy"));
 

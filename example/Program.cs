@@ -8,7 +8,7 @@ using WelreNo;
 /// <summary>
 /// The engine's part: builds the scene asked for, runs frames, feeds typed input and prints what the GUI drew.
 /// Commands, one a line: frames N, mouse X Y, click X Y [left|right], drag X1 Y1 X2 Y2, key NAME, hold NAME,
-/// release NAME, screen, units, load SCENE. Coordinates are GUI pixels from the top-left corner.
+/// release NAME, scroll N (the mouse wheel for one frame), screen, units, load SCENE. Coordinates are GUI pixels from the top-left corner.
 /// </summary>
 public static class Program
 {
@@ -64,6 +64,7 @@ public static class Program
                 case "key": Input.SetKey(Key(w[1]), true); Engine.Frame(); Input.SetKey(Key(w[1]), false); Engine.Frame(); break;
                 case "hold": Input.SetKey(Key(w[1]), true); break;
                 case "release": Input.SetKey(Key(w[1]), false); break;
+                case "scroll": Input.SetScroll(F(w[1])); Engine.Frame(); break;
                 case "screen": PrintScreen(output); break;
                 case "units": PrintUnits(output); break;
                 case "load": Engine.LoadLevel(w[1]); break;
