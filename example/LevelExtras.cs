@@ -20,7 +20,7 @@ public static partial class Scenes
         GameObject sound = Engine.NewPrefab("PooledSound");
         Add<AudioAgent>(sound);
         GameObject spamSound = Engine.NewPrefab("PooledSpamSound");
-        Add<AudioAgent>(spamSound, a => a.indexModel = 1);
+        Add<AudioAgent>(spamSound);
         Add<AudioSpamAgent>(spamSound, s => { s.source = spamSound.audio; s.channel = 0; });
         Add<AudioPool>(audio, p => { p.models = new[] { sound, spamSound }; p.countPerModel = 4; });
         level.objects.Add(audio);
@@ -43,6 +43,20 @@ public static partial class Scenes
             });
             level.objects.Add(music);
         }
+
+        // An alarm rings when machines come near the headquarters.
+        GameObject alarm = Obj("Alarme");
+        alarm.layer = 2;
+        Add<SphereCollider>(alarm, c => { c.isTrigger = true; c.radius = 12f; });
+        AudioSource siren = Add<AudioSource>(alarm, a => a.volume = 0.8f);
+        Add<AudioRandomizerOnTrigger>(alarm, t =>
+        {
+            t.clips.source = siren;
+            t.clips.clips = new[] { ExtrasClip("alarm1"), ExtrasClip("alarm2") };
+            t.clips.addRandomVolume = 0.2f;
+            t.anyTags = Mechanic;
+        });
+        level.objects.Add(alarm);
 
         // Dying enemies cry out through the spam-limited pooled sources.
         foreach (GameObject prefab in level.unitPrefabs)

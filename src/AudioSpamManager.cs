@@ -68,6 +68,7 @@ public class AudioSpamManager : Singleton<AudioSpamManager>
 								
 								bestCandidate.distance = dist.sqrMagnitude;
 								bestCandidate.source = s;
+								break;
 							}
 						}
 					}

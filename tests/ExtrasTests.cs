@@ -92,4 +92,140 @@ public class ExtrasTests
         Near(new Vector3(30f, 0f, -20f), Gm.heroes[1].transform.position);
         Assert.Equal(new Vector3(0f, 35f, -20f), Cam.position);
     }
+
+    [Fact]
+    public void TheCameraMovesByArrowKeysScreenEdgesHeightKeysAndTheWheel()
+    {
+        Play.Start("Level1");
+        Play.Do("frames 2", "hold UpArrow", "frames 30", "release UpArrow");
+        Assert.True(Cam.position.z > -15f && Cam.position.y == 35f);
+        Play.Do("mouse 1022 300", "frames 30", "mouse 500 300");
+        Assert.True(Cam.position.x > 5f);
+        Play.Do("hold Home", "frames 200", "release Home");
+        Assert.Equal(40f, Cam.position.y);
+        Vector3 before = Cam.position;
+        Play.Do("scroll 1");
+        Near(before + Cam.forward * 20f, Cam.position);
+    }
+
+    [Fact]
+    public void TheCameraStaysOverTheMapAndBetweenItsHeights()
+    {
+        Play.Start("Level1");
+        Play.Do("frames 2", "hold LeftArrow", "hold End", "frames 600", "release LeftArrow", "release End");
+        Assert.Equal(-43f, Cam.position.x);
+        Assert.Equal(8f, Cam.position.y);
+        Play.Do("scroll 5");
+        Assert.Equal(8f, Cam.position.y);
+    }
+
+    [Fact]
+    public void KeysCentreTheCameraOnTheHeadquartersAndOnTheSelectedUnit()
+    {
+        Play.Start("Level1");
+        Play.Do("frames 2", "click " + At(Gm.heroes[1].transform.position), "click " + OnMinimap(30f, 30f), "key F");
+        Near(new Vector3(4f, 0f, 6f) - Cam.forward * (35f / -Cam.forward.y), Cam.position);
+        Play.Do("key Space");
+        Near(Vector3.zero - Cam.forward * (35f / -Cam.forward.y), Cam.position);
+    }
+
+    static AudioSource Pooled(string clip)
+    {
+        return Object.FindObjectsOfType(typeof(AudioAgent)).Cast<AudioAgent>().Select(a => a.audio).FirstOrDefault(a => a.clip && a.clip.name == "Sounds/" + clip);
+    }
+
+    [Fact]
+    public void AnAttackOnTheHeadquartersPingsTheMinimapWarnsOnceThroughThePoolAndTurnsTheMusic()
+    {
+        Play.Start("Level1");
+        Play.Do("frames 2");
+        Unit drone = Spawn(new Vector3(0f, 0f, -30f));
+        drone.AddOrder(new Order(Order.Type.Attack, Vector3.zero, Gm.headQuarter.gameObject), false);
+        Play.Do("frames 340");
+        Assert.Contains("<GUI/minimapCircle>", Play.Screen());
+        AudioSource warn = Pooled("warnHQ");
+        Assert.True(warn.isPlaying && Pooled("warnHQVoice").isPlaying);
+        Assert.Same(Cam, warn.transform.parent);
+
+        Play.Do("frames 100");
+        Assert.False(warn.gameObject.activeSelf);
+        Assert.Same(AudioPool.Instance.transform, warn.transform.parent);
+        Assert.True(Gm.headQuarter.defendHandler.pointsQuantifiers[0].value < 1990f);
+        Assert.Null(Pooled("warnHQ"));
+        AudioSource music = GameObject.Find("Ambiance").audio;
+        Assert.Equal("Sounds/loop2", music.clip.name);
+        Assert.True(music.isPlaying);
+    }
+
+    [Fact]
+    public void AnEnemyShowsOnTheMinimapUntilItDiesThenCriesOneOfItsClips()
+    {
+        Play.Start("Level1");
+        Play.Do("frames 2");
+        Unit drone = Spawn(new Vector3(-4f, 0f, 0f));
+        Play.Do("frames 1");
+        Assert.Contains("<GUI/minimapEnemy>", Play.Screen());
+        Play.Do("click " + At(Gm.heroes[0].transform.position), "click " + At(drone.transform.position) + " right");
+        for (int i = 0; i < 30 && drone; i++) Play.Do("frames 10");
+        Assert.False(drone);
+        Assert.DoesNotContain("<GUI/minimapEnemy>", Play.Screen());
+        AudioSource cry = Pooled("death1") ?? Pooled("death2");
+        Assert.True(cry.isPlaying && !cry.mute);
+        Assert.NotNull(cry.GetComponent<AudioSpamAgent>());
+    }
+
+    [Fact]
+    public void APooledSoundGoesBackToThePoolOfItsModel()
+    {
+        Play.Start("Level1");
+        Play.Do("frames 2");
+        AudioClip clip = (AudioClip)Resources.Load("Sounds/test", typeof(AudioClip));
+        AudioSource first = AudioPool.Instance.Play(Vector3.zero, clip, 1);
+        Play.Do("frames 60");
+        Assert.Same(first, AudioPool.Instance.Play(Vector3.zero, clip, 1));
+        Assert.Null(AudioPool.Instance.Play(Vector3.zero, clip, 0).GetComponent<AudioSpamAgent>());
+    }
+
+    [Fact]
+    public void TheSpamManagerKeepsOnlyTheNearestSoundsOfAChannel()
+    {
+        Play.Start("Level1");
+        Play.Do("frames 2");
+        AudioClip clip = (AudioClip)Resources.Load("Sounds/test", typeof(AudioClip));
+        AudioSource near = AudioPool.Instance.Play(Cam.position + new Vector3(10f, 0f, 0f), clip, 1);
+        AudioSource mid = AudioPool.Instance.Play(Cam.position + new Vector3(0f, 0f, 20f), clip, 1);
+        AudioSource far = AudioPool.Instance.Play(Cam.position + new Vector3(-30f, 0f, 0f), clip, 1);
+        Play.Do("frames 1");
+        Assert.False(near.mute);
+        Assert.False(mid.mute);
+        Assert.True(far.mute);
+    }
+
+    [Fact]
+    public void AnAlarmRingsOneOfItsClipsWhenAMachineComesNearTheHeadquarters()
+    {
+        Play.Start("Level1");
+        Play.Do("frames 2");
+        AudioSource siren = GameObject.Find("Alarme").audio;
+        Unit drone = Spawn(new Vector3(0f, 0f, -30f));
+        drone.AddOrder(new Order(Order.Type.Attack, Vector3.zero, Gm.headQuarter.gameObject), false);
+        Play.Do("frames 150");
+        Assert.False(siren.isPlaying);
+        Play.Do("frames 100");
+        Assert.True(siren.isPlaying);
+        Assert.Contains(siren.clip.name, new[] { "Sounds/alarm1", "Sounds/alarm2" });
+        Assert.InRange(siren.volume, 0.8f, 1f);
+    }
+
+    [Fact]
+    public void TheEditorOnlyObjectTurnsItselfOffInPlay()
+    {
+        Play.Start("Level1");
+        Play.Do("frames 1");
+        GameObject editor = Engine.SceneObjects.First(g => g.name == "Editor");
+        Assert.False(editor.activeSelf);
+        Assert.Empty(editor.GetComponent<EditorManager>().GetTools());
+        Assert.Equal(1f, editor.GetComponent<GridTool>().width);
+        Assert.Empty(Engine.exceptions);
+    }
 }

@@ -26,6 +26,7 @@ namespace WelreNo {
 				for (int j = 0; j < this.countPerModel; j++) 
 				{
 					GameObject go = Instantiate( this.models[i] ) as GameObject;
+					go.GetComponent<AudioAgent>().indexModel = i;
 					go.SetActive(false);
 					go.transform.parent = this.transform;
 					this.pools[i].Push(go);
