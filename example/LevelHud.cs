@@ -19,6 +19,11 @@ public static partial class Scenes
         gm.pointsQuantifiers[1].texture = Tex("barreBouclier");
         gm.resources[0].icon = Tex("argent");
 
+        // The portrait bar and the toggle bar read the skill slots of every hero: an empty Skills where the skills part gave none.
+        foreach (Unit hero in level.heroes)
+            if (hero.GetComponent<Skills>() == null)
+                Add<Skills>(hero.gameObject);
+
         Add<GUIInterface>(go, i => i.enabled = true);
         Add<GUIResourceManager>(go, r => { r.enabled = true; r.position = Placer(0.45f, 0.01f, 0.1f, 0.04f, false); });
         Add<GUIQG>(go, q =>
