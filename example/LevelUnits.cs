@@ -37,35 +37,84 @@ public static partial class Scenes
     static partial void Units(Level level)
     {
         built = level;
-        level.hq = Headquarters();
+        GameObject shot = Projectile("Balle", 30f);
+        level.hq = Headquarters(shot);
         level.objects.Add(level.hq.gameObject);
 
-        GameObject shot = Projectile("Balle", 30f);
+        // The marker left where a move order was given (loaded by name by the selection).
+        GameObject marker = Engine.NewPrefab("ClickMoveFeedback");
+        Add<Renderer>(marker);
+        Add<ClickMoveFeedback>(marker, c => c.speedScale = 2f);
+        Resources.Register("ClickMoveFeedback", marker);
+
         level.heroes.Add(HeroUnit("Miroslav Vasiliev", -4f, 6f, shot, 15f, 10f, 1f));
         level.heroes.Add(HeroUnit("Ingénieur", 4f, 6f, shot, 10f, 15f, 0.8f));
         foreach (Unit hero in level.heroes)
             level.objects.Add(hero.gameObject);
 
-        level.unitPrefabs.Add(Enemy("Drone", shot, 40f, 4f, 10f, 10f));
+        level.unitPrefabs.Add(Enemy("Drone", shot, 40f, 4f, 4f, 10f, 10f));
+        level.unitPrefabs.Add(Enemy("Rôdeur", shot, 60f, 6f, 1f, 20f, 15f));
+
+        // Orders and selection by key; Shift queues the orders given at once.
+        GameObject keys = level.shortcuts;
+        Add<MoveCommand>(keys, c => { c.type = EventType.KeyDown; c.keycode = KeyCode.M; });
+        Add<AttackCommand>(keys, c => { c.type = EventType.KeyDown; c.keycode = KeyCode.A; });
+        Add<PatrolCommand>(keys, c => { c.type = EventType.KeyDown; c.keycode = KeyCode.P; });
+        Add<HoldCommand>(keys, c => { c.type = EventType.KeyDown; c.keycode = KeyCode.H; });
+        Add<HoldCommand>(keys, c => { c.type = EventType.KeyDown; c.keycode = KeyCode.H; c.shift = true; });
+        Add<StopCommand>(keys, c => { c.type = EventType.KeyDown; c.keycode = KeyCode.S; });
+        Add<StopCommand>(keys, c => { c.type = EventType.KeyDown; c.keycode = KeyCode.S; c.shift = true; });
+        Add<FocusHeroCommand>(keys, c => { c.type = EventType.KeyDown; c.keycode = KeyCode.F1; c.function = true; c.heroIndex = 0; });
+        Add<FocusHeroCommand>(keys, c => { c.type = EventType.KeyDown; c.keycode = KeyCode.F2; c.function = true; c.heroIndex = 1; });
+        Add<SelectAllHeroesCommand>(keys, c => { c.type = EventType.KeyDown; c.keycode = KeyCode.F3; c.function = true; });
+        Add<FocusNextSelectionCommand>(keys, c => { c.type = EventType.KeyDown; c.keycode = KeyCode.Tab; });
+        // The range overlay while R is held.
+        GameObject circle = Engine.NewPrefab("CercleDePortee");
+        Add<Renderer>(circle);
+        MetaViewCommand meta = Add<MetaViewCommand>(keys, c => { c.type = EventType.KeyDown; c.keycode = KeyCode.R; c.rangeFeedback = circle; c.requireAnyTags = Mechanic; });
+        Add<MetaViewDisablerCommand>(keys, c => { c.type = EventType.KeyUp; c.keycode = KeyCode.R; c.metaView = meta; });
     }
 
-    static Unit Headquarters()
+    static Unit Headquarters(GameObject shot)
     {
         GameObject go = Obj("QG", null, 0f, 0f, 0f);
         go.layer = UnitLayer;
         go.transform.localScale = new Vector3(4f, 3f, 4f);
-        Add<Renderer>(go);
+        var look = new Material(Shader.Find("Diffuse")) { name = "QG" };
+        Add<Renderer>(go, r => r.sharedMaterial = look);
         Add<BoxCollider>(go);
         Unit u = Add<Unit>(go, x => { x.destroyOnDeath = false; x.icon = Tex("QG"); });
+        // It never walks: it only turns its cannon.
+        Add<RotateOnlyMoveHandler>(go, m => { m.displayName = "Tourelle du QG"; m.lateralAcceleration.Set(360f); });
+        AudioSource sound = Add<AudioSource>(go, a => a.clip = (AudioClip)Resources.Load("Sounds/QGTir", typeof(AudioClip)));
+        Add<IndirectCriticalAttackHandler>(go, a =>
+        {
+            a.displayName = "Canon du QG";
+            a.damage.Set(20f);
+            a.range.Set(12f);
+            a.cooldown.Set(2f);
+            a.criticalChance.Set(25f);
+            a.criticalBonus.Set(100f);
+            a.outputObject = shot;
+            a.outputPosition = go.transform;
+            a.audioRandomizer.source = sound;
+            a.audioRandomizer.clips = new[] { sound.clip };
+        });
         Add<NormalDefendHandler>(go, d =>
         {
             d.displayName = "Quartier général";
             d.tags = Building;
             d.pointsQuantifiers = new List<PointsQuantifier> { new PointsQuantifier(0, 2000f, 2000f, 0f, true, true) };
         });
-        // It never moves, but the creeps' idle scan reads the move handler of every unit.
-        Add<NoMoveHandler>(go);
-        Add<IdleStateMachine>(go);
+        Add<AttackStateMachine>(go);
+        // The walls redden as the headquarters loses its points, and flash when hit.
+        Add<MaterialColorFunctionOfPQ>(go, m => { m.reference = u; m.pointsQuantifier = 0; m.shaderColorName = "_Color"; m.from = Color.white; m.to = Color.red; });
+        Add<FadeShaderOnDefend>(go, f => { f.material = look; f.time = 0.5f; f.color = Color.yellow; });
+
+        // Enemies that get through to the walls hurt the headquarters and are gone.
+        GameObject zone = Obj("Zone du QG", go);
+        Add<SphereCollider>(zone, c => { c.isTrigger = true; c.radius = 0.7f; });
+        Add<DeadZoneScript>(zone, z => z.buildingHQ = go);
         return u;
     }
 
@@ -103,11 +152,32 @@ public static partial class Scenes
         });
         Add<MetaData>(go, m => m.characteristics = new float[] { 1f, 0f, 0f, 0f, 0f });
         Add<MoveOrAttackStateMachine>(go);
+        // The voice: a line when selected, and one for move, attack and patrol orders.
+        AudioSource lines = Add<AudioSource>(Obj("Voix", go));
+        Add<SelectionRandomDialog>(go, d => d.audioRandomizer = Lines(lines, name, "Selection"));
+        Add<OrderDialog>(go, d =>
+        {
+            d.moveAudioRandomizer = Lines(lines, name, "Deplacement");
+            d.attackAudioRandomizer = Lines(lines, name, "Attaque");
+            d.patrolAudioRandomizer = Lines(lines, name, "Patrouille");
+        });
+        Add<LightHeroesSystem>(go, l => { l.NormalLight = new Color(0.2f, 0.4f, 1f); l.SelectionLight = Color.green; });
+        Add<HeroCollision>(go);
+        Add<RespawnHero>(go, r => { r.position = new Vector3(x, 0f, z); r.respawnTime = 5f; });
         return u;
     }
 
+    static AudioRandomizer Lines(AudioSource source, string hero, string kind)
+    {
+        var lines = new AudioRandomizer { source = source, addRandomVolume = 0.1f };
+        lines.clips = new AudioClip[2];
+        for (int i = 0; i < lines.clips.Length; i++)
+            lines.clips[i] = AudioClip.Create(hero + kind + (i + 1), 44100, 1, 44100, false, false);   // one second each
+        return lines;
+    }
+
     /// <summary>An enemy of the waves: walks to its orders and shoots what it meets.</summary>
-    static GameObject Enemy(string name, GameObject shot, float health, float range, float damage, float cost)
+    static GameObject Enemy(string name, GameObject shot, float health, float speed, float range, float damage, float cost)
     {
         GameObject prefab = Engine.NewPrefab(name);
         prefab.layer = UnitLayer;
@@ -115,7 +185,7 @@ public static partial class Scenes
         Add<SphereCollider>(prefab);
         Add<Unit>(prefab, u => { u.team = 1 << 1; u.icon = Tex(name); });
         Add<NavMeshAgent>(prefab);
-        Add<MoveHumanHandler>(prefab, m => { m.displayName = "Vol"; m.speed.Set(4f); });
+        Add<MoveHumanHandler>(prefab, m => { m.displayName = "Vol"; m.speed.Set(speed); });
         AudioSource sound = Add<AudioSource>(prefab, a => a.clip = (AudioClip)Resources.Load("Sounds/" + name + "Tir", typeof(AudioClip)));
         Add<IndirectAttackHandler>(prefab, a =>
         {
