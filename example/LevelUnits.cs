@@ -127,7 +127,7 @@ public static partial class Scenes
         Add<SphereCollider>(go);
         Unit u = Add<Unit>(go, v => { v.destroyOnDeath = false; v.icon = Tex(name); });
         Add<NavMeshAgent>(go);
-        Add<MoveHumanHandler>(go, m => m.displayName = "Marche");
+        Add<MoveHumanHandler>(go, m => { m.displayName = "Marche"; m.lateralAcceleration.Set(720f); });
         AudioSource voice = Add<AudioSource>(go, a => a.clip = (AudioClip)Resources.Load("Sounds/" + name + "Tir", typeof(AudioClip)));
         Add<IndirectAttackHandler>(go, a =>
         {
@@ -185,7 +185,7 @@ public static partial class Scenes
         Add<SphereCollider>(prefab);
         Add<Unit>(prefab, u => { u.team = 1 << 1; u.icon = Tex(name); });
         Add<NavMeshAgent>(prefab);
-        Add<MoveHumanHandler>(prefab, m => { m.displayName = "Vol"; m.speed.Set(speed); });
+        Add<MoveHumanHandler>(prefab, m => { m.displayName = "Vol"; m.speed.Set(speed); m.lateralAcceleration.Set(360f); });
         AudioSource sound = Add<AudioSource>(prefab, a => a.clip = (AudioClip)Resources.Load("Sounds/" + name + "Tir", typeof(AudioClip)));
         Add<IndirectAttackHandler>(prefab, a =>
         {

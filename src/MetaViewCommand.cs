@@ -51,6 +51,7 @@ public class MetaViewCommand : ShortcutCommand
 				else
 				{
 					this.rangeFeedbackPool[i].SetActive(true);
+					this.rangeFeedbackPool[i].transform.position = unit.transform.position;
 					
 					Vector3 scale = new Vector3(unit.attackHandlers[0].range, 1.0f, 0.0f);
 					scale.x += scale.x;

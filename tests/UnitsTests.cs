@@ -169,3 +169,146 @@ public class UnitsTests
         Assert.Empty(Engine.exceptions);
     }
 }
+
+// The state machines, the weapons, damage, death and respawn in the level.
+public class UnitsFightTests
+{
+    static GameManager Gm { get { return GameManager.Instance; } }
+    static Unit Hero(int i) { return Gm.heroes[i]; }
+    static PointsQuantifier Pool(Unit u, int index) { return u.defendHandler.pointsQuantifiers.First(q => q.index == index); }
+
+    static Unit Spawn(int prefab, float x, float z)
+    {
+        var go = (GameObject)Object.Instantiate(Scenes.built.unitPrefabs[prefab], new Vector3(x, 0f, z), Quaternion.identity);
+        return go.GetComponent<Unit>();
+    }
+
+    static void Level()
+    {
+        Play.Start("Level1");
+        Play.Do("frames 2");
+    }
+
+    [Fact]
+    public void AnIdleHeroEngagesAnEnemyInRangeAndKillsIt()
+    {
+        Level();
+        Unit drone = Spawn(0, -4, 18);
+        Play.Do("frames 400");
+        Assert.False(drone);
+        // Back at its post after the chase.
+        Assert.True((Hero(0).transform.position - new Vector3(-4, 0, 6)).magnitude < 0.5f);
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
+    public void TheHeadquartersCannonShootsEnemiesThatComeInReach()
+    {
+        Level();
+        Unit drone = Spawn(0, 0, -30);
+        drone.AddOrder(new Order(Order.Type.Move, new Vector3(0, 0, -9), null), false);
+        Play.Do("frames 700");
+        Assert.False(drone);
+        Assert.Equal(2000f, Pool(Gm.headQuarter, 0).value);
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
+    public void AnEnemyThatReachesTheHeadquartersHurtsItAndDies()
+    {
+        Level();
+        Unit prowler = Spawn(1, 0, -16);
+        prowler.AddOrder(new Order(Order.Type.Attack, Vector3.zero, Gm.headQuarter.gameObject), false);
+        Play.Do("frames 300");
+        Assert.False(prowler);
+        // Its weapon hits once, at full damage.
+        Assert.Equal(1980f, Pool(Gm.headQuarter, 0).value);
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
+    public void AHeroOnHoldShootsFromWhereItStandsAndAPatrolGoesBackAndForth()
+    {
+        Level();
+        Play.Do("key F1", "key H");
+        Unit far = Spawn(0, -4, 25);
+        far.AddOrder(new Order(Order.Type.Hold, Vector3.zero, null), false);
+        Play.Do("frames 100");
+        Assert.Equal(new Vector3(-4, 0, 6), Hero(0).transform.position);
+        Assert.Equal(40f, Pool(far, 0).value);
+
+        Unit near = Spawn(0, -4, 14);
+        near.AddOrder(new Order(Order.Type.Hold, Vector3.zero, null), false);
+        Play.Do("frames 200");
+        Assert.False(near);
+        Assert.Equal(new Vector3(-4, 0, 6), Hero(0).transform.position);
+
+        Hero(1).SetOrder(new Order(Order.Type.Patrol, new Vector3(12, 0, 6), null));
+        float farthest = 0f;
+        for (int i = 0; i < 40; i++)
+        {
+            Play.Do("frames 10");
+            farthest = Mathf.Max(farthest, Hero(1).transform.position.x);
+        }
+        Assert.True(farthest > 11.5f);
+        Assert.True(Hero(1).transform.position.x < 11f);
+        Assert.Equal(Order.Type.Patrol, Hero(1).orders[0].type);
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
+    public void ShieldSoaksDamageFirstRegrowsAndADeadHeroComesBackAtItsPost()
+    {
+        Level();
+        Unit hero = Hero(0);
+        hero.defendHandler.DefendFrom(null, 130f);
+        Assert.Equal(0f, Pool(hero, 1).value);
+        Assert.Equal(170f, Pool(hero, 0).value);
+        Play.Do("frames 50");
+        Assert.Equal(5f, Pool(hero, 1).value, 1);
+
+        hero.transform.position = new Vector3(-10, 0, 0);
+        hero.defendHandler.DefendFrom(null, 500f);
+        Play.Do("frames 2");
+        Assert.False(hero.gameObject.activeSelf);
+        Assert.Equal(1, hero.states & Gm.gameConfigs.deadState);
+        Play.Do("frames 260");
+        Assert.True(hero.gameObject.activeSelf);
+        Assert.Equal(0, hero.states);
+        Assert.Equal(200f, Pool(hero, 0).value);
+        Assert.Equal(new Vector3(-4, 0, 6), hero.transform.position);
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
+    public void TheHeadquartersWallsRedden()
+    {
+        Level();
+        Unit hq = Gm.headQuarter;
+        hq.defendHandler.DefendFrom(null, 1000f);
+        Play.Do("frames 40");
+        Color c = hq.GetComponent<Renderer>().sharedMaterial.GetColor("_Color");
+        Assert.Equal(new Color(1f, 0.5f, 0.5f), c);
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
+    public void TheRangeOverlayShowsWhileRIsHeldAndFollowsTheUnits()
+    {
+        Level();
+        Unit drone = Spawn(0, 20, 20);
+        Play.Do("frames 1", "hold R", "frames 1");
+        GameObject circle = GameObject.Find("CercleDePortee(Clone)");
+        Assert.True(circle.activeSelf);
+        Assert.Equal(new Vector3(20, 0, 20), circle.transform.position);
+        Assert.Equal(new Vector3(8, 1, 8), circle.transform.localScale);
+        Play.Do("release R", "frames 1");
+        Assert.False(circle.activeSelf);
+
+        drone.transform.position = new Vector3(25, 0, 20);
+        Play.Do("hold R", "frames 1", "release R");
+        Assert.True(circle.activeSelf);
+        Assert.Equal(new Vector3(25, 0, 20), circle.transform.position);
+        Assert.Empty(Engine.exceptions);
+    }
+}
