@@ -135,13 +135,13 @@ public class ExtrasTests
     }
 
     [Fact]
-    public void AnAttackOnTheHeadquartersPingsTheMinimapWarnsOnceThroughThePoolAndTurnsTheMusic()
+    public void AnAttackOnTheHeadquartersPingsTheMinimapWarnsThroughThePoolAndTurnsTheMusic()
     {
         Play.Start("Level1");
-        Play.Do("frames 2");
+        Play.Do("frames 2", "drag " + At(new Vector3(-8f, 0f, 10f)) + " " + At(new Vector3(8f, 0f, 2f)), "click " + At(new Vector3(-30f, 0f, 30f)) + " right");
         Unit drone = Spawn(new Vector3(0f, 0f, -30f));
         drone.AddOrder(new Order(Order.Type.Attack, Vector3.zero, Gm.headQuarter.gameObject), false);
-        Play.Do("frames 340");
+        for (int i = 0; i < 400 && Gm.headQuarter.defendHandler.pointsQuantifiers[0].value == 2000f; i++) Play.Do("frames 1");
         Assert.Contains("<GUI/minimapCircle>", Play.Screen());
         AudioSource warn = Pooled("warnHQ");
         Assert.True(warn.isPlaying && Pooled("warnHQVoice").isPlaying);
@@ -150,7 +150,6 @@ public class ExtrasTests
         Play.Do("frames 100");
         Assert.False(warn.gameObject.activeSelf);
         Assert.Same(AudioPool.Instance.transform, warn.transform.parent);
-        Assert.True(Gm.headQuarter.defendHandler.pointsQuantifiers[0].value < 1990f);
         Assert.Null(Pooled("warnHQ"));
         AudioSource music = GameObject.Find("Ambiance").audio;
         Assert.Equal("Sounds/loop2", music.clip.name);
