@@ -9,7 +9,7 @@ using WelreNo;
 /// </summary>
 public static partial class Scenes
 {
-    public static readonly List<string> build = new List<string> { "Splash", "MainMenu", "Level1" };
+    public static readonly List<string> build = new List<string> { "Splash", "MainMenu", "Level1", "Tutorial" };
 
     /// <summary>A fresh start of the program on the scene of that name.</summary>
     public static void Start(string scene)
@@ -27,6 +27,7 @@ public static partial class Scenes
             case "Splash": Splash(); break;
             case "MainMenu": MainMenu(); break;
             case "Level1": Level1(); break;
+            case "Tutorial": Tutorial(); break;
             default: throw new ArgumentException("no scene " + scene);
         }
     }
