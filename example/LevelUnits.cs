@@ -79,10 +79,11 @@ public static partial class Scenes
     {
         GameObject go = Obj("QG", null, 0f, 0f, 0f);
         go.layer = UnitLayer;
-        go.transform.localScale = new Vector3(4f, 3f, 4f);
         var look = new Material(Shader.Find("Diffuse")) { name = "QG" };
-        Add<Renderer>(go, r => r.sharedMaterial = look);
-        Add<BoxCollider>(go);
+        GameObject model = Obj("Modèle", go, 0f, 1.5f, 0f);
+        model.transform.localScale = new Vector3(4f, 3f, 4f);
+        Add<Renderer>(model, r => r.sharedMaterial = look);
+        Add<BoxCollider>(go, c => { c.size = new Vector3(4f, 3f, 4f); c.center = new Vector3(0f, 1.5f, 0f); });
         Unit u = Add<Unit>(go, x => { x.destroyOnDeath = false; x.icon = Tex("QG"); });
         // It never walks: it only turns its cannon.
         Add<RotateOnlyMoveHandler>(go, m => { m.displayName = "Tourelle du QG"; m.lateralAcceleration.Set(360f); });
@@ -108,12 +109,12 @@ public static partial class Scenes
         });
         Add<AttackStateMachine>(go);
         // The walls redden as the headquarters loses its points, and flash when hit.
-        Add<MaterialColorFunctionOfPQ>(go, m => { m.reference = u; m.pointsQuantifier = 0; m.shaderColorName = "_Color"; m.from = Color.white; m.to = Color.red; });
+        Add<MaterialColorFunctionOfPQ>(model, m => { m.reference = u; m.pointsQuantifier = 0; m.shaderColorName = "_Color"; m.from = Color.white; m.to = Color.red; });
         Add<FadeShaderOnDefend>(go, f => { f.material = look; f.time = 0.5f; f.color = Color.yellow; });
 
         // Enemies that get through to the walls hurt the headquarters and are gone.
         GameObject zone = Obj("Zone du QG", go);
-        Add<SphereCollider>(zone, c => { c.isTrigger = true; c.radius = 0.7f; });
+        Add<SphereCollider>(zone, c => { c.isTrigger = true; c.radius = 2.8f; });
         Add<DeadZoneScript>(zone, z => z.buildingHQ = go);
         return u;
     }

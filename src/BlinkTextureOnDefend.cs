@@ -14,6 +14,7 @@ public class BlinkTextureOnDefend : MonoBehaviour
 	float maxShowTime;
 	
 	bool call = false;
+	bool show = false;
 
 	void Reset()
 	{
@@ -31,7 +32,7 @@ public class BlinkTextureOnDefend : MonoBehaviour
 	
 	/// <summary>
 	/// Drawing is only valid inside OnGUI, so the defend hook only sets a flag and the blink
-	/// restarts here.
+	/// restarts here; the coroutine only tells when the texture shows.
 	/// </summary>
 	void OnGUI()
 	{
@@ -42,6 +43,8 @@ public class BlinkTextureOnDefend : MonoBehaviour
 			this.StopAllCoroutines();
 			StartCoroutine(Fade());
 		}
+		if(show)
+			GUI.DrawTexture(rect, texture);
 	}
 
 	void OnDefend(Unit u)
@@ -56,10 +59,7 @@ public class BlinkTextureOnDefend : MonoBehaviour
 		// The blink stops if the game is paused with timeScale at 0.
 		for(int i = 0; i < repeat && GameManager.Instance.timeScale != 0f; )
 		{
-			if(timepassed < maxShowTime)
-			{
-				GUI.DrawTexture(rect, texture);
-			}
+			show = timepassed < maxShowTime;
 			
 			yield return new WaitForEndOfFrame();
 			
@@ -71,5 +71,6 @@ public class BlinkTextureOnDefend : MonoBehaviour
 				i++;
 			}
 		}
+		show = false;
 	}
 }

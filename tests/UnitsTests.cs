@@ -36,11 +36,14 @@ public class UnitsTests
     {
         Level();
         Unit hq = Gm.headQuarter;
-        Unit drone = Spawn(0, 0, -30);
-        drone.AddOrder(new Order(Order.Type.Attack, hq.transform.position, hq.gameObject), false);
+        // Three, as a wave sends them: the cannon of the headquarters shoots the first ones.
+        for (int i = 0; i < 3; i++)
+        {
+            Unit drone = Spawn(0, i * 2 - 2, -30);
+            drone.AddOrder(new Order(Order.Type.Attack, hq.transform.position, hq.gameObject), false);
+        }
         Play.Do("frames 400");
 
-        Assert.True(drone.transform.position.z > -10f);
         Assert.True(hq.defendHandler.pointsQuantifiers[0].value < 2000f);
         Assert.Empty(Engine.exceptions);
     }
@@ -287,7 +290,7 @@ public class UnitsFightTests
         Unit hq = Gm.headQuarter;
         hq.defendHandler.DefendFrom(null, 1000f);
         Play.Do("frames 40");
-        Color c = hq.GetComponent<Renderer>().sharedMaterial.GetColor("_Color");
+        Color c = hq.GetComponentInChildren<Renderer>().sharedMaterial.GetColor("_Color");
         Assert.Equal(new Color(1f, 0.5f, 0.5f), c);
         Assert.Empty(Engine.exceptions);
     }

@@ -1,0 +1,152 @@
+using System.Globalization;
+using System.Linq;
+using UnityEngine;
+using WelreNo;
+using Xunit;
+
+// The in-game HUD of the level.
+public class HudTests
+{
+    static GameManager Gm { get { return GameManager.Instance; } }
+    static Unit Hero(int i) { return Gm.heroes[i]; }
+
+    static GUIDraw Drawn(string texture) { return GUI.drawn.FirstOrDefault(d => d.texture == texture); }
+
+    static string At(Vector3 p)
+    {
+        Vector3 s = Camera.main.WorldToScreenPoint(p);
+        return string.Format(CultureInfo.InvariantCulture, "{0:0} {1:0}", s.x, Screen.height - s.y);
+    }
+
+    static void Level()
+    {
+        Play.Start("Level1");
+        Play.Do("frames 2");
+    }
+
+    [Fact]
+    public void TheFrameAndTheMoneyAreDrawn()
+    {
+        Level();
+        string screen = Play.Screen();
+        Assert.Contains("Texture       <GUI/backgroundInterface> at 0,0 size 1024x768", screen);
+        Assert.Contains("Label         \"500\" <GUI/argent>", screen);
+    }
+
+    [Fact]
+    public void TheHeadquartersGaugeShrinksAndTurnsYellowWhenHit()
+    {
+        Level();
+        Gm.headQuarter.defendHandler.DefendFrom(null, 1000f);
+        Play.Do("frames 1");
+        GUIDraw wireframe = Drawn("GUI/headQuarterHalfWireframe");
+        GUIDraw bar = Drawn("GUI/backgroundPQ");
+        GUIDraw fill = GUI.drawn[GUI.drawn.IndexOf(bar) - 1];
+        Assert.Equal(bar.rect.width / 2, fill.rect.width, 1);
+        Assert.Equal(new Color(1f, 0.5f, 0.5f), wireframe.color);
+    }
+
+    [Fact]
+    public void APortraitClickSelectsItsHeroAndALowShieldBlinks()
+    {
+        Level();
+        Play.Do("click 40 90");
+        Assert.Equal(new[] { Hero(0) }, Gm.selectionsUnits[0]);
+        Assert.Equal(Drawn("GUI/Miroslav Vasiliev").rect, Drawn("GUI/selectedHero").rect);
+        // The bars under the portrait: shield then health.
+        Assert.Equal(61f, Drawn("GUI/barreBouclier").rect.width, 0);
+
+        Hero(1).defendHandler.DefendFrom(null, 80f);
+        Play.Do("frames 1");
+        Assert.Equal(12f, GUI.drawn.Last(d => d.texture == "GUI/barreBouclier" && d.rect.x < 20f).rect.width, 0);
+        GUIDraw blink = GUI.drawn.Last(d => d.texture == "GUI/selectedHero");
+        Assert.Equal(Drawn("GUI/Ingénieur").rect, blink.rect);
+        Assert.Equal(Color.red, blink.color);
+    }
+
+    [Fact]
+    public void AnArrowPointsAtAHeroOffTheScreen()
+    {
+        Level();
+        Assert.DoesNotContain(GUI.drawn, d => d.texture == "GUI/flecheHeros");
+        Hero(1).transform.position = new Vector3(60, 0, 6);
+        Play.Do("frames 2");
+        GUIDraw arrow = Drawn("GUI/flecheHeros");
+        Assert.True(arrow.rect.x + arrow.rect.width > 1000f);
+        Assert.NotNull(Drawn("GUI/Ingénieur"));
+    }
+
+    [Fact]
+    public void TheSelectedUnitShowsItsPortraitStatsAndPools()
+    {
+        Level();
+        Play.Do("key F2");
+        GameObject portrait = GameObject.Find("CameraPortrait(Clone)");
+        Assert.Equal(Hero(1).transform, portrait.transform.parent);
+        string screen = Play.Screen();
+        foreach (string line in new[] { "\"Bouclier\"", "\"PV\"", "\"<b>10</b>\"", "\"Portée\"", "\"<b>15</b>\"", "\"Vitesse\"", "\"100/100\"", "\"200/200\"" })
+            Assert.Contains(line, screen);
+    }
+
+    [Fact]
+    public void EveryUnitOnScreenHasItsOverheadBars()
+    {
+        Level();
+        Play.Do("frames 1");
+        // Two bars for each hero, one for the headquarters.
+        Assert.Equal(5, GUI.drawn.Count(d => d.texture == "GUI/cadreBarre"));
+        Hero(0).defendHandler.DefendFrom(null, 150f);
+        Play.Do("frames 1");
+        Assert.Contains(GUI.drawn, d => d.texture == "GUI/cadreBarre" && d.rect.width == 70f);
+        // The health bar of the hit hero: a quarter gone.
+        Assert.Contains(GUI.drawn, d => d.texture == "" && Mathf.Abs(d.rect.width - 70f * 150f / 200f) < 0.01f);
+    }
+
+    [Fact]
+    public void SelectedUnitsGetRingsAndTheHeadquartersItsRangeCircle()
+    {
+        Level();
+        Play.Do("key F3");
+        var rings = Object.FindObjectsOfType(typeof(Renderer)).Cast<Renderer>().Where(r => r.gameObject.name == "AnneauSelection(Clone)").ToArray();
+        Assert.Equal(2, rings.Length);
+        Assert.Contains(rings, r => r.transform.parent == Hero(0).transform);
+
+        Play.Do("click " + At(Gm.headQuarter.transform.position + Vector3.up));
+        GameObject circle = GameObject.Find("CercleDePortee(Clone)");
+        Assert.Equal(Gm.headQuarter.transform, circle.transform.parent);
+        Assert.Equal(24f, circle.transform.lossyScale.x, 1);
+    }
+
+    [Fact]
+    public void TheTargetOfTheSelectedHeroIsMarked()
+    {
+        Level();
+        var drone = ((GameObject)Object.Instantiate(Scenes.built.unitPrefabs[0], new Vector3(-4, 0, 30), Quaternion.identity)).GetComponent<Unit>();
+        drone.AddOrder(new Order(Order.Type.Hold, Vector3.zero, null), false);
+        Play.Do("key F1", "frames 1", "click " + At(drone.transform.position) + " right", "frames 1");
+        Assert.Equal(drone.transform, GameObject.Find("MarqueCible(Clone)").transform.parent);
+    }
+
+    [Fact]
+    public void TheOrderPanelGivesOrdersAndShowsTheirTips()
+    {
+        Level();
+        Play.Do("key F1", "mouse 793 676");
+        Assert.Contains("\"Déplacer (M)\"", Play.Screen());
+        Play.Do("click 793 676", "click " + At(new Vector3(-8, 0, 2)));
+        Assert.Equal(Order.Type.Move, Hero(0).orders[0].type);
+        Play.Do("click 959 726");
+        Assert.Equal(Order.Type.Hold, Hero(0).orders[0].type);
+    }
+
+    [Fact]
+    public void TheScreenFlashesWhenTheHeadquartersIsHit()
+    {
+        Level();
+        Gm.headQuarter.defendHandler.DefendFrom(null, 10f);
+        Play.Do("frames 2");
+        Assert.Contains(GUI.drawn, d => d.texture == "GUI/flashRouge");
+        Play.Do("frames 60");
+        Assert.DoesNotContain(GUI.drawn, d => d.texture == "GUI/flashRouge");
+    }
+}
