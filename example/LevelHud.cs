@@ -25,7 +25,9 @@ public static partial class Scenes
                 Add<Skills>(hero.gameObject);
 
         Add<GUIInterface>(go, i => i.enabled = true);
-        Add<GUIResourceManager>(go, r => { r.enabled = true; r.position = Placer(0.45f, 0.01f, 0.1f, 0.04f, false); });
+        // The money counter, unless the economy part already put it up.
+        if (go.GetComponent<GUIResourceManager>() == null)
+            Add<GUIResourceManager>(go, r => { r.enabled = true; r.position = Placer(0.45f, 0.01f, 0.1f, 0.04f, false); });
         Add<GUIQG>(go, q =>
         {
             q.enabled = true;
