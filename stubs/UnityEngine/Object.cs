@@ -12,7 +12,8 @@ namespace UnityEngine
         static int nextId = 1;
         int id = nextId++;
         internal bool destroyed;
-        public string name { get; set; }
+        string objectName;
+        public virtual string name { get { return objectName; } set { objectName = value; } }
 
         public int GetInstanceID() { return id; }
         public override string ToString() { return name; }
@@ -142,7 +143,6 @@ namespace UnityEngine
                     if (needed != null && GetComponent(needed) == null) AddComponent(needed);
             var c = (Component)Activator.CreateInstance(type, true);
             c.gameObject = this;
-            c.name = name;
             FillDefaults(c, 0);
             components.Add(c);
             if (activeInHierarchy) Engine.Activate(c);
@@ -238,7 +238,6 @@ namespace UnityEngine
                 if (c.destroyed) continue;
                 var cc = (Component)Activator.CreateInstance(c.GetType(), true);
                 cc.gameObject = copy;
-                cc.name = name;
                 copy.components.Add(cc);
                 map[c] = cc;
             }
