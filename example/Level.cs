@@ -108,6 +108,20 @@ public static partial class Scenes
         level.victory = Add<GUIInGameVictory>(go, v => { v.position = Placer(0.3f, 0.7f, 0.2f, 0.06f, false); v.victoryPosition = Placer(0.3f, 0.2f, 0.4f, 0.4f); v.nextLevel = "MainMenu"; });
         Add<MenuCommand>(level.shortcuts, c => { c.type = EventType.KeyUp; c.keycode = KeyCode.Escape; c.menu = pause; });
 
+        // The keys of the order panel's buttons, on their corners while the panel shows, and of the heroes by their portraits.
+        var hints = new List<GUIShortcutsOnScreen.GUIShortcut>();
+        GUIComponent panel = go.GetComponent<GUISelectionCommands>();
+        System.Type[] orders = { typeof(MoveCommand), typeof(AttackCommand), typeof(PatrolCommand), typeof(StopCommand), typeof(HoldCommand) };
+        for (int i = 0; i < orders.Length; i++)
+            if (panel != null && level.shortcuts.GetComponent(orders[i]) != null)
+                hints.Add(new GUIShortcutsOnScreen.GUIShortcut { command = (ShortcutCommand)level.shortcuts.GetComponent(orders[i]), position = new Vector2((768f + i * 55.2f) / 1024f, 0.83f), require = panel });
+        Add<GUIShortcutsOnScreen>(go, h => { h.enabled = true; h.shortcuts = hints.ToArray(); });
+        var heroKeys = new List<GUISelectionHeroes.GUIShortcut>();
+        FocusHeroCommand[] focus = level.shortcuts.GetComponents<FocusHeroCommand>();
+        for (int i = 0; i < focus.Length; i++)
+            heroKeys.Add(new GUISelectionHeroes.GUIShortcut { command = focus[i], position = new Vector2(0.07f, (61.4f + i * 81.4f) / 768f) });
+        Add<GUISelectionHeroes>(go, h => { h.enabled = true; h.shortcuts = heroKeys.ToArray(); });
+
         GameObject rules = Obj("WinLoose");
         if (level.hq != null)
             Add<WinLooseManager>(rules, w => { w.defeatComponent = level.defeat; w.BuildingsToProtect = new[] { level.hq.gameObject }; w.pointQuantifierIndexToCheck = 0; });

@@ -212,4 +212,14 @@ public class InGameMenuTests
         Assert.Equal("MainMenu", Engine.loadedLevelName);
         Assert.Equal(1f, Time.timeScale);
     }
+
+    [Fact]
+    public void TheShortcutKeysShowOnTheOrderPanelAndByTheHeroPortraits()
+    {
+        Play.Start("Level1");
+        Play.Do("frames 2");
+        string screen = Play.Screen();
+        Assert.Contains("Label         \"M\" at 768,637", screen);
+        Assert.Contains("Label         \"F2\" at 72,143", screen);
+    }
 }
