@@ -13,13 +13,13 @@ public class IncomesOverTime : MonoBehaviour {
 	void Start()
 	{
 		rm = GetComponent<WelreNo.ResourceManagerConnector>().resourceManager;
+		lastTime = WelreNo.GameManager.time;
 	}
 	
 	void Update()
 	{
-		// Pays at most once per frame. Example: enabled at time 10 with interval 2, it pays on
-		// each of the next five frames until lastTime catches up. An interval of 0 pays every
-		// frame.
+		// Pays at most once per frame, from the time it was first enabled. An interval of 0 pays
+		// every frame.
 		if(lastTime < WelreNo.GameManager.time) {
 			for(int i=0;i < incomesPerInterval.Length;++i) {
 				rm.resources[i] += incomesPerInterval[i];

@@ -169,9 +169,13 @@ namespace UnityEngine
             if (obj.destroyed) return;
             if (obj is GameObject go)
             {
-                foreach (GameObject g in go.transform.Hierarchy().ToArray())
+                GameObject[] all = go.transform.Hierarchy().ToArray();
+                // Every component gets its OnDestroy before any is gone, so they still find each other there.
+                foreach (GameObject g in all)
+                    foreach (Component c in g.components.ToArray()) DestroyComponent(c, false);
+                foreach (GameObject g in all)
                 {
-                    foreach (Component c in g.components.ToArray()) DestroyComponent(c);
+                    foreach (Component c in g.components) c.destroyed = true;
                     g.destroyed = true;
                     objects.Remove(g);
                 }
@@ -189,11 +193,11 @@ namespace UnityEngine
             else obj.destroyed = true;
         }
 
-        static void DestroyComponent(Component c)
+        static void DestroyComponent(Component c, bool gone = true)
         {
             if (c.awoken && c.isEnabled && c.gameObject.activeInHierarchy) Call(c, "OnDisable");
             if (c.awoken) Call(c, "OnDestroy");
-            c.destroyed = true;
+            c.destroyed = gone;
             coroutines.RemoveAll(co => co.owner == c);
             invocations.RemoveAll(i => i.owner == c);
         }
