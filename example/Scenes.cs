@@ -52,7 +52,7 @@ public static partial class Scenes
 
     static void Activate(params GameObject[] objects)
     {
-        foreach (GameObject go in objects) go.SetActive(true);
+        Engine.Activate(objects);
     }
 
     static Texture2D Tex(string name) { return (Texture2D)Resources.Load("GUI/" + name, typeof(Texture2D)); }

@@ -67,6 +67,14 @@ namespace UnityEngine
             SceneLoader?.Invoke(name);
         }
 
+        /// <summary>Activates the objects as a scene load does: all of them are active before the first one wakes.</summary>
+        public static void Activate(params GameObject[] objects)
+        {
+            GameObject[] waking = objects.Where(g => !g.activeSelf).ToArray();
+            foreach (GameObject go in waking) go.active = true;
+            foreach (GameObject go in waking) if (go.activeInHierarchy) ActiveChanged(go, true);
+        }
+
         /// <summary>Runs one frame of the game.</summary>
         public static void Frame()
         {

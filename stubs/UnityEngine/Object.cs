@@ -100,7 +100,7 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
         internal bool inScene, keepOnLoad;
-        bool active = true;
+        internal bool active = true;
         public int layer;
         public string tag = "Untagged";
 
