@@ -177,13 +177,12 @@ namespace UnityEngine
             if (obj.destroyed) return;
             if (obj is GameObject go)
             {
-                GameObject[] all = go.transform.Hierarchy().ToArray();
-                // Every component gets its OnDestroy before any is gone, so they still find each other there.
-                foreach (GameObject g in all)
+                // The components of the object can still be found while their OnDestroy runs, as in Unity.
+                foreach (GameObject g in go.transform.Hierarchy().ToArray())
                     foreach (Component c in g.components.ToArray()) DestroyComponent(c, false);
-                foreach (GameObject g in all)
+                foreach (GameObject g in go.transform.Hierarchy().ToArray())
                 {
-                    foreach (Component c in g.components) c.destroyed = true;
+                    foreach (Component c in g.components.ToArray()) c.destroyed = true;
                     g.destroyed = true;
                     objects.Remove(g);
                 }
@@ -201,11 +200,11 @@ namespace UnityEngine
             else obj.destroyed = true;
         }
 
-        static void DestroyComponent(Component c, bool gone = true)
+        static void DestroyComponent(Component c, bool mark = true)
         {
             if (c.awoken && c.isEnabled && c.gameObject.activeInHierarchy) Call(c, "OnDisable");
             if (c.awoken) Call(c, "OnDestroy");
-            c.destroyed = gone;
+            c.destroyed = mark;
             coroutines.RemoveAll(co => co.owner == c);
             invocations.RemoveAll(i => i.owner == c);
         }
