@@ -68,10 +68,9 @@ public static partial class Scenes
         Add<BuildingsSystem>(refineryZone, z => { z.buildings = new[] { refinery.gameObject }; z.conditionToCapture = new[] { outpost }; z.allZoneToCapture = true; });
         level.objects.Add(refineryZone);
 
-        // The shop, the radial upgrade menu, the money counter and the wave counter.
+        // The shop, the radial upgrade menu and the wave counter (the money counter is in the HUD).
         Add<GUITurretsShop>(level.gui, s => { s.position = Placer(0.9f, 0.3f, 0.06f, 0.08f); s.enabled = true; });
         Add<GUIBuildingUpgrade>(level.gui, b => { b.sellAnglePosition = 180f; b.enabled = true; });
-        Add<GUIResourceManager>(level.gui, r => { r.resourceManager = 0; r.position = Placer(0.45f, 0.01f, 0.1f, 0.04f); r.enabled = true; });
         Add<GUISpawnCount>(level.gui, c => { c.position = Placer(0.02f, 0.02f, 0.3f, 0.04f); c.TimerFlashing = 0.25f; c.font = (Font)Resources.Load("Fonts/Vague", typeof(Font)); c.enabled = true; });
         GameObject pathLine = Engine.NewPrefab("Chemin");
         Add<CustomLineRenderer>(pathLine);
@@ -93,9 +92,6 @@ public static partial class Scenes
         Vector3 hq = level.hq != null ? level.hq.transform.position : Vector3.zero;
         GameObject north = Spawner("Spawn nord", level, new Vector3(0f, 0f, 34f), new Vector3(0f, 0f, 12f), hq);
         GameObject east = Spawner("Spawn est", level, new Vector3(34f, 0f, 4f), new Vector3(12f, 0f, 4f), hq);
-        var everyUnit = new List<int>();
-        for (int i = 0; i < level.unitPrefabs.Count; i++)
-            everyUnit.Add(i);
         Add<DataManagerSpawnPoint>(gm.gameObject, d =>
         {
             d.m_pSpawnsPoints = new List<GameObject> { north, east };
@@ -103,7 +99,7 @@ public static partial class Scenes
             d.m_pUnits = new List<GameObject>(level.unitPrefabs);
             d.m_pDelayUnit = level.unitPrefabs.ConvertAll(u => 1f);
             d.m_pDataWavesKeys = new List<string> { "Nord", "Est" };
-            d.m_pDataWaveValues = new List<DataSpawn> { Waves(everyUnit, 20, 30, 40), Waves(everyUnit, 0, 20, 30) };
+            d.m_pDataWaveValues = new List<DataSpawn> { Waves(level.unitPrefabs.Count, 20, 30, 45), Waves(level.unitPrefabs.Count, 0, 20, 30) };
             d.m_pPriorityKey = new List<GameObject> { north, east };
             d.m_pPriorityValue = new List<DataSpawnPriority> { Priority("Nord"), Priority("Est") };
             d.m_fWaitBetweenWave = 20f;
@@ -239,15 +235,18 @@ public static partial class Scenes
         return go;
     }
 
-    /// <summary>The quotas of one spawner, wave by wave; any unit may be picked.</summary>
-    static DataSpawn Waves(List<int> units, params int[] quotas)
+    /// <summary>The quotas of one spawner, wave by wave: the first wave sends the first unit only, the next ones any.</summary>
+    static DataSpawn Waves(int units, params int[] quotas)
     {
         var data = new DataSpawn();
         foreach (int q in quotas)
         {
+            var limit = new DataLimit { limits = new List<int> { 0 } };
+            for (int i = 1; i < units && data.m_pQuotas.Count > 0; i++)
+                limit.limits.Add(i);
             data.m_pQuotas.Add(q);
             data.m_pThresholds.Add(0);
-            data.m_pLimits.Add(new DataLimit { limits = new List<int>(units) });
+            data.m_pLimits.Add(limit);
         }
         return data;
     }

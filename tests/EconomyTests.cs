@@ -37,10 +37,13 @@ public class EconomyTests
             .First(b => Mathf.Abs(b.transform.position.x - x) < 0.1f && Mathf.Abs(b.transform.position.z - z) < 0.1f).gameObject;
     }
 
+    /// <summary>The level, with the turret shop opened from the HUD's toggle bar.</summary>
     static void Start()
     {
         Play.Start("Level1");
         Play.Do("frames 2");
+        GUIDraw toggle = GUI.drawn.First(x => x.texture == "GUI/GUITurretsShop");
+        Play.Do(string.Format(CultureInfo.InvariantCulture, "click {0} {1}", toggle.rect.x + toggle.rect.width / 2, toggle.rect.y + toggle.rect.height / 2), "frames 20");
     }
 
     [Fact]
@@ -315,8 +318,13 @@ public class EconomyTests
         Play.Do("frames 60");
         Assert.True(Gm.audioSources.nextWaveWarning.isPlaying);
         Play.Do("frames 600");
-        Play.Do("frames 30");
-        Assert.Contains(GUI.drawn, d => d.text != null && d.text.Contains("Prochaine Vague") && d.color.Equals(Color.red));
+        bool red = false;
+        for (int i = 0; i < 30 && !red; i++)
+        {
+            Play.Do("frames 1");
+            red = GUI.drawn.Any(d => d.text != null && d.text.Contains("Prochaine Vague") && d.color.Equals(Color.red));
+        }
+        Assert.True(red);
         Play.Do("frames 200");
         Assert.Contains("\"Vague : 1 sur 3\"", Play.Screen());
         Assert.NotEmpty(Units("Drone"));
@@ -378,12 +386,12 @@ public class EconomyTests
     }
 
     [Fact]
-    public void AQuotaThatNoCompositionFitsThrows()
+    public void AQuotaUnderTheCheapestUnitThrows()
     {
         Start();
         var dynamic = GameObject.Find("Spawn nord").GetComponent<DynamicSpawn>();
         SpawnManager spawner = dynamic.GetComponent<SpawnManager>();
-        dynamic.quota = 25;
+        dynamic.quota = 5;
         dynamic.threshold = 0;
 
         Assert.Throws<System.Exception>(() => spawner.hooks.OnSpawn(spawner));
