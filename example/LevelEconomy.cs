@@ -71,7 +71,7 @@ public static partial class Scenes
         // The shop, the radial upgrade menu and the wave counter (the money counter is in the HUD).
         Add<GUITurretsShop>(level.gui, s => { s.position = Placer(0.9f, 0.3f, 0.06f, 0.08f); s.enabled = true; });
         Add<GUIBuildingUpgrade>(level.gui, b => { b.sellAnglePosition = 180f; b.enabled = true; });
-        Add<GUISpawnCount>(level.gui, c => { c.position = Placer(0.02f, 0.02f, 0.3f, 0.04f); c.TimerFlashing = 0.25f; c.font = (Font)Resources.Load("Fonts/Vague", typeof(Font)); c.enabled = true; });
+        Add<GUISpawnCount>(level.gui, c => { c.position = Placer(0.6f, 0.01f, 0.25f, 0.04f); c.TimerFlashing = 0.25f; c.font = (Font)Resources.Load("Fonts/Vague", typeof(Font)); c.enabled = true; });
         GameObject pathLine = Engine.NewPrefab("Chemin");
         Add<CustomLineRenderer>(pathLine);
         Add<GUISpawnPath>(level.gui, p => p.m_PathObject = pathLine);
