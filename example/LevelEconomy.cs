@@ -45,10 +45,9 @@ public static partial class Scenes
         // pays an income once captured.
         GameObject outpost = Obj("Zone avant-poste", null, -16f, 0f, 8f);
         Unit outpostUnit = CaptureBuilding(outpost, "Avant-poste", 0f, 0f);
-        Capture outpostCapture = outpostUnit.GetComponent<Capture>();
         TurretPosition(outpostUnit.gameObject, -3.5f, -3.5f, false);
         TurretPosition(outpostUnit.gameObject, 3.5f, -3.5f, false);
-        var outpostZone = Add<BuildingsSystem>(outpost, z => { z.buildings = new[] { outpostUnit.gameObject }; z.conditionToCapture = new GameObject[0]; });
+        Add<BuildingsSystem>(outpost, z => { z.buildings = new[] { outpostUnit.gameObject }; z.conditionToCapture = new GameObject[0]; });
         level.objects.Add(outpost);
 
         GameObject refineryZone = Obj("Zone raffinerie", null, -16f, 0f, -6f);
