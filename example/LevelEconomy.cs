@@ -199,12 +199,8 @@ public static partial class Scenes
         plane.SetActive(false);
         Unit u = Add<Unit>(go, v => { v.icon = Tex(name); v.destroyOnDeath = false; });
         Add<NoMoveHandler>(go, m => m.displayName = name);
-        Add<NoDefendHandler>(go, d =>
-        {
-            d.displayName = name;
-            d.tags = 1 << 2;
-            d.pointsQuantifiers = new List<PointsQuantifier> { new PointsQuantifier(0, 1000f, 1000f, 0f, false, false) };
-        });
+        // It cannot be destroyed: no points to lose.
+        Add<NoDefendHandler>(go, d => { d.displayName = name; d.tags = 1 << 2; d.pointsQuantifiers = new List<PointsQuantifier>(); });
         Add<Capture>(go, c =>
         {
             c.range = 7f;
