@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 using WelreNo;
@@ -6,6 +7,7 @@ public static partial class Scenes
 {
     const int UnitLayer = 8, HeroLayer = 9, GroundLayer = 10;
     const int Organic = 1 << 0, Mechanic = 1 << 1, Building = 1 << 2;
+    const int Stunned = 1 << 1, Invisible = 1 << 2;
 
     /// <summary>The level last built: the tests spawn its unit prefabs.</summary>
     public static Level built;
@@ -54,6 +56,7 @@ public static partial class Scenes
 
         level.unitPrefabs.Add(Enemy("Drone", shot, 40f, 4f, 4f, 10f, 10f));
         level.unitPrefabs.Add(Enemy("Rôdeur", shot, 60f, 6f, 1f, 20f, 15f));
+        Variants(level);
 
         // Orders and selection by key; Shift queues the orders given at once.
         GameObject keys = level.shortcuts;
@@ -162,7 +165,20 @@ public static partial class Scenes
             d.attackAudioRandomizer = Lines(lines, name, "Attaque");
             d.patrolAudioRandomizer = Lines(lines, name, "Patrouille");
         });
+        HighlightableObject glow = Add<HighlightableObject>(go);
         Add<LightHeroesSystem>(go, l => { l.NormalLight = new Color(0.2f, 0.4f, 1f); l.SelectionLight = Color.green; });
+        // Hidden in the smoke: a see-through look and no glow.
+        Renderer body = go.GetComponent<Renderer>();
+        body.sharedMaterial = new Material(Shader.Find("Diffuse")) { name = name };
+        Add<InvisibleState>(go, i =>
+        {
+            i.invisibleState = Invisible;
+            i.meshes = new[] { body };
+            i.visibleMaterial = body.sharedMaterial;
+            i.invisibleMaterial = new Material(Shader.Find("Transparent/Diffuse")) { name = name + " invisible" };
+            i.m_Ho = glow;
+            i.lhs = go.GetComponent<LightHeroesSystem>();
+        });
         Add<HeroCollision>(go);
         Add<RespawnHero>(go, r => { r.position = new Vector3(x, 0f, z); r.respawnTime = 5f; });
         return u;
@@ -180,6 +196,13 @@ public static partial class Scenes
     /// <summary>An enemy of the waves: walks to its orders and shoots what it meets.</summary>
     static GameObject Enemy(string name, GameObject shot, float health, float speed, float range, float damage, float cost)
     {
+        return Enemy<IndirectAttackHandler, NormalDefendHandler>(name, shot, health, speed, range, damage, cost);
+    }
+
+    /// <summary>An enemy with this weapon and this defence; set gives the weapon its own values.</summary>
+    static GameObject Enemy<TWeapon, TDefence>(string name, GameObject shot, float health, float speed, float range, float damage, float cost, Action<TWeapon> set = null)
+        where TWeapon : AttackHandler where TDefence : DefendHandler
+    {
         GameObject prefab = Engine.NewPrefab(name);
         prefab.layer = UnitLayer;
         Add<Renderer>(prefab);
@@ -188,17 +211,20 @@ public static partial class Scenes
         Add<NavMeshAgent>(prefab);
         Add<MoveHumanHandler>(prefab, m => { m.displayName = "Vol"; m.speed.Set(speed); m.lateralAcceleration.Set(360f); });
         AudioSource sound = Add<AudioSource>(prefab, a => a.clip = (AudioClip)Resources.Load("Sounds/" + name + "Tir", typeof(AudioClip)));
-        Add<IndirectAttackHandler>(prefab, a =>
+        Add<TWeapon>(prefab, a =>
         {
             a.displayName = "Laser";
             a.damage.Set(damage);
             a.range.Set(range);
+            // A hero hidden in the smoke is not seen.
+            a.blockedByAnyTargetStates |= Invisible;
             a.outputObject = shot;
             a.outputPosition = prefab.transform;
             a.audioRandomizer.source = sound;
             a.audioRandomizer.clips = new[] { sound.clip };
+            if (set != null) set(a);
         });
-        Add<NormalDefendHandler>(prefab, d =>
+        Add<TDefence>(prefab, d =>
         {
             d.displayName = name;
             d.tags = Mechanic;
@@ -217,5 +243,125 @@ public static partial class Scenes
         Add<DirectMoveToTarget>(prefab, m => m.speed = speed);
         Add<BasicAttack>(prefab);
         return prefab;
+    }
+
+    /// <summary>
+    /// The other enemies, each with its own weapon or defence, as prefabs for the waves; an enemy outpost in the
+    /// north (a watchtower and one of each); a slow field in front of it and a smoke cloud west of the heroes.
+    /// </summary>
+    static void Variants(Level level)
+    {
+        // A homing missile that keeps to the ground; the launcher carries three.
+        GameObject missile = Engine.NewPrefab("Missile");
+        Add<NavMeshAgent>(missile, a => { a.speed = 12f; a.acceleration = 100f; });
+        Add<TimeHomingMissile>(missile, m => m.lifeTime = 4f);
+        level.unitPrefabs.Add(Enemy<IndirectAmmoAttackHandler, DefenseLessDefendHandler>("Artilleur", missile, 50f, 3f, 9f, 15f, 20f, a =>
+        {
+            a.displayName = "Lance-missiles";
+            a.maxAmmo.Set(3f);
+            a.cooldown.Set(1.5f);
+        }));
+        Unit artillery = level.unitPrefabs[level.unitPrefabs.Count - 1].GetComponent<Unit>();
+        Add<AnimationOnDeath>(artillery.gameObject, d => { d.untargetable = Stunned; d.dissolveShader = Shader.Find("Dissolve"); d.clouds = Tex("nuages"); });
+
+        // An ice shard: it stuns what it hits, and the gun waits for the stun to wear off before shooting it again.
+        GameObject ice = Projectile("Glace", 25f);
+        GameObject stun = Engine.NewPrefab("Gel");
+        Add<ChangeStatesStatus>(stun, t => { t.states = Stunned; t.durationRemaining = 2f; });
+        Add<StatusOnDestroy>(ice, o => o.status = stun.GetComponents<Status>());
+        GameObject frost = Engine.NewPrefab("Givre");
+        Add<Renderer>(frost);
+        Add<PlayAnimationOnDestroy>(ice, p => { p.fx = frost; p.timeBeforeEnd = 1f; });
+        level.unitPrefabs.Add(Enemy<IndirectCriticalNoStackAttackHandler, NormalDefendHandler>("Cryo", ice, 50f, 3f, 7f, 5f, 20f, a =>
+        {
+            a.displayName = "Canon à glace";
+            a.cooldown.Set(0.5f);
+            a.states = Stunned;
+            a.criticalChance.Set(10f);
+        }));
+
+        // An arc that jumps on to the nearest other hero, at half its strength.
+        GameObject arc = Engine.NewPrefab("Arc");
+        Add<DirectMoveToTarget>(arc, m => m.speed = 40f);
+        Add<ChainAttack>(arc, c => { c.range = 12f; c.reduction = 0f; c.chainReduction = 50f; c.maxChain = 1; });
+        level.unitPrefabs.Add(Enemy("Tesla", arc, 50f, 3f, 7f, 20f, 20f));
+
+        // A lobbed shell that bursts where the target stood and stuns everyone around.
+        GameObject shell = Engine.NewPrefab("Obus");
+        Add<BellMoveToPosition>(shell, b => { b.amplitude = 5f; b.timeToTarget = 1.5f; });
+        Add<BasicAttack>(shell);
+        Add<AOEStatusOnDestroy>(shell, o => { o.AOE = 3f; o.status = stun.GetComponents<Status>(); });
+        GameObject blast = Engine.NewPrefab("Explosion");
+        Add<Renderer>(blast);
+        Add<PlayScaledAnimationOnDestroy>(shell, p => { p.fx = blast; p.timeBeforeEnd = 1f; p.scale = 3f; });
+        level.unitPrefabs.Add(Enemy<IndirectAttackHandler, NormalDefendHandler>("Mortier", shell, 50f, 3f, 14f, 15f, 25f, a => a.cooldown.Set(3f)));
+
+        // A grenade lobbed after the target as it runs.
+        GameObject grenade = Engine.NewPrefab("Grenade");
+        Add<BellMoveToTarget>(grenade, b => { b.amplitude = 3f; b.timeToTarget = 1f; });
+        Add<BasicAttack>(grenade);
+        level.unitPrefabs.Add(Enemy<IndirectAttackHandler, NormalDefendHandler>("Grenadier", grenade, 50f, 3f, 8f, 15f, 20f, a => a.cooldown.Set(2f)));
+
+        // A rocket that flies to where the target stood.
+        GameObject rocket = Engine.NewPrefab("Roquette");
+        Add<DirectMoveToPosition>(rocket, m => m.speed = 20f);
+        Add<BasicAttack>(rocket);
+        level.unitPrefabs.Add(Enemy<IndirectAttackHandler, NormalDefendHandler>("Roquettier", rocket, 50f, 3f, 10f, 15f, 20f, a => a.cooldown.Set(2f)));
+
+        // A mine laid at its feet: it goes off a second after an enemy comes near.
+        GameObject mine = Engine.NewPrefab("Mine");
+        Add<SphereCollider>(mine, c => c.isTrigger = true);
+        Add<DestroyOnTrigger>(mine, d => { d.radius = 4f; d.delayDestroy = 1f; });
+        Add<BasicAttack>(mine);
+        Add<PlayAnimationOnDestroy>(mine, p => { p.fx = blast; p.timeBeforeEnd = 1f; });
+        level.unitPrefabs.Add(Enemy<IndirectAttackHandler, NormalDefendHandler>("Sapeur", mine, 50f, 4f, 3f, 30f, 20f, a => a.cooldown.Set(3f)));
+
+        // The outpost: a tower nothing can hurt, whose beam burns the first enemy in reach for one cooldown.
+        GameObject beam = Engine.NewPrefab("Rayon");
+        Add<LookTowardTarget>(beam);
+        Add<DelayDestroy>(beam);
+        Add<BasicAttack>(beam);
+        GameObject tower = Obj("Tour de guet", null, 0f, 0f, 50f);
+        tower.layer = UnitLayer;
+        Add<Renderer>(tower);
+        Add<BoxCollider>(tower);
+        Add<Unit>(tower, u => { u.team = 1 << 1; u.destroyOnDeath = false; u.icon = Tex("Tour de guet"); });
+        Add<RotateOnlyMoveHandler>(tower, m => { m.displayName = "Tourelle"; m.lateralAcceleration.Set(360f); });
+        AttackHandler gun = Add<IndirectAttackHandler>(tower, a =>
+        {
+            a.displayName = "Rayon";
+            a.damage.Set(15f);
+            a.range.Set(10f);
+            a.cooldown.Set(1.5f);
+            a.outputObject = beam;
+            a.outputPosition = tower.transform;
+        });
+        Add<NoDefendHandler>(tower, d => { d.displayName = "Tour de guet"; d.tags = Building; d.pointsQuantifiers = new List<PointsQuantifier>(); });
+        Add<NearestHeroExternalUseAttackHandler>(tower, e => e.ah = gun);
+        level.objects.Add(tower);
+        for (int i = 2; i < level.unitPrefabs.Count; i++)
+            level.objects.Add(Outpost(level.unitPrefabs[i], -21f + (i - 2) * 6f, 56f));
+
+        // The slow field in front of the outpost: enemies walk through it at half speed.
+        GameObject field = Obj("Champ de ralentissement", null, 0f, 0f, 38f);
+        Add<SphereCollider>(field, c => c.isTrigger = true);
+        Add<AOEChangeMoveSpeed>(field, z => { z.speed = -50f; z.radius = 8f; z.interconnection = true; });
+        level.objects.Add(field);
+
+        // The smoke cloud west of the heroes' post: who stands in it is invisible.
+        GameObject smoke = Obj("Fumigène", null, -14f, 0f, 16f);
+        Add<SphereCollider>(smoke, c => c.isTrigger = true);
+        Add<AOEChangeStates>(smoke, z => { z.states = Invisible; z.radius = 6f; });
+        level.objects.Add(smoke);
+    }
+
+    /// <summary>A unit of the prefab placed in the scene, holding its ground.</summary>
+    static GameObject Outpost(GameObject prefab, float x, float z)
+    {
+        GameObject go = (GameObject)UnityEngine.Object.Instantiate(prefab, new Vector3(x, 0f, z), Quaternion.Euler(0f, 180f, 0f));
+        go.name = prefab.name;
+        go.SetActive(false);
+        go.GetComponent<Unit>().AddOrder(new Order(Order.Type.Hold, go.transform.position, null), false);
+        return go;
     }
 }

@@ -301,7 +301,8 @@ public class UnitsFightTests
         Level();
         Unit drone = Spawn(0, 20, 20);
         Play.Do("frames 1", "hold R", "frames 1");
-        GameObject circle = GameObject.Find("CercleDePortee(Clone)");
+        // One circle a mechanical unit: the drone's is the last handed out.
+        GameObject circle = Object.FindObjectsOfType(typeof(Transform)).Cast<Transform>().Last(t => t.name == "CercleDePortee(Clone)").gameObject;
         Assert.True(circle.activeSelf);
         Assert.Equal(new Vector3(20, 0, 20), circle.transform.position);
         Assert.Equal(new Vector3(8, 1, 8), circle.transform.localScale);
