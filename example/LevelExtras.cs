@@ -5,7 +5,7 @@ using WelreNo;
 
 public static partial class Scenes
 {
-    const int FogLayer = 11;
+    const int IgnoreRaycast = 2;    // hit only by rays that ask for this layer
 
     /// <summary>Fog of war, minimap and its warnings, audio, the camera's moves, and the editor-only tools.</summary>
     static partial void Extras(Level level)
@@ -46,8 +46,8 @@ public static partial class Scenes
 
         // An alarm rings when machines come near the headquarters.
         GameObject alarm = Obj("Alarme");
-        alarm.layer = 2;
-        Add<SphereCollider>(alarm, c => { c.isTrigger = true; c.radius = 12f; });
+        alarm.layer = IgnoreRaycast;
+        Add<BoxCollider>(alarm, c => { c.isTrigger = true; c.size = new Vector3(24f, 2f, 24f); });
         AudioSource siren = Add<AudioSource>(alarm, a => a.volume = 0.8f);
         Add<AudioRandomizerOnTrigger>(alarm, t =>
         {
@@ -62,9 +62,9 @@ public static partial class Scenes
         foreach (GameObject prefab in level.unitPrefabs)
             Add<PlayAudioRandomClipModelOnDestroy>(prefab, p => p.clipModel = new AudioRandomClipModel { clips = new[] { ExtrasClip("death1"), ExtrasClip("death2") }, model = 1 });
 
-        // Fog of war: a flat box over the map on its own layer, whose texture the player's units reveal.
+        // Fog of war: a flat box over the map, out of the way of the clicks, whose texture the player's units reveal.
         GameObject fog = Obj("FogOfWar", null, 0f, 3f, 0f);
-        fog.layer = FogLayer;
+        fog.layer = IgnoreRaycast;
         fog.transform.localScale = new Vector3(128f, 0.1f, 128f);
         Add<BoxCollider>(fog);
         var fogTexture = new Texture2D(128, 128) { name = "FogOfWar" };
@@ -75,7 +75,7 @@ public static partial class Scenes
             f.mode = FogOfWarMaster.Mode.OnSightOnly;
             f.visibleColor = Color.clear;
             f.hiddenColor = Color.black;
-            f.fogLayer = 1 << FogLayer;
+            f.fogLayer = 1 << IgnoreRaycast;
             f.groundLayer = level.gm.groundLayer;
         });
         level.objects.Add(fog);
@@ -91,11 +91,11 @@ public static partial class Scenes
         level.objects.Add(miniCamera);
         GUIMinimap minimap = Add<GUIMinimap>(level.gui, m =>
         {
-            m.rect = new Rect(0.78f, 0.02f, 0.2f, 0.2f);
+            m.rect = new Rect(0.6f, 0.85f, 0.146f, 0.146f);
             m.minimapMaterial = new Material(Shader.Find("Unlit/Texture")) { name = "Minimap" };
-            m.camWidth = 40f;
-            m.camHeight = 30f;
-            m.camYOffset = 10f;
+            m.camWidth = 70f;
+            m.camHeight = 45f;
+            m.camYOffset = 19f;
             m.enabled = true;
             // The units placed in the scene are listed here; the ones made in play carry an agent.
             foreach (Unit u in own)

@@ -18,12 +18,18 @@ public class ExtrasTests
     }
 
     /// <summary>The minimap panel's pixel for a world point (its camera looks down at the map's centre).</summary>
-    static string OnMinimap(float x, float z)
+    static Vector2 Minimap(float x, float z)
     {
         Camera eye = Engine.SceneObjects.First(g => g.tag == "Mini-Map").GetComponent<Camera>();
         Vector3 v = eye.WorldToViewportPoint(new Vector3(x, 0f, z));
-        Rect r = new Rect(0.78f * 1024, 0.02f * 768, 0.2f * 1024, 0.2f * 768);
-        return string.Format(CultureInfo.InvariantCulture, "{0:0} {1:0}", r.x + v.x * r.width, r.y + (1f - v.y) * r.height);
+        Rect r = Object.FindObjectOfType<GUIMinimap>().rect;
+        return new Vector2(r.x + v.x * r.width, r.y + (1f - v.y) * r.height);
+    }
+
+    static string OnMinimap(float x, float z)
+    {
+        Vector2 p = Minimap(x, z);
+        return string.Format(CultureInfo.InvariantCulture, "{0:0} {1:0}", p.x, p.y);
     }
 
     /// <summary>Equal to within the minimap's pixel (about one world unit).</summary>
@@ -66,10 +72,13 @@ public class ExtrasTests
         Play.Start("Level1");
         Play.Do("frames 3");
         string screen = Play.Screen();
-        Assert.Contains("Texture       <> at 799,15 size 205x154", screen);
+        Rect r = Object.FindObjectOfType<GUIMinimap>().rect;
+        Assert.Contains(string.Format(CultureInfo.InvariantCulture, "Texture       <> at {0:0},{1:0} size {2:0}x{3:0}", r.x, r.y, r.width, r.height), screen);
         Assert.Equal(2, screen.Split('\n').Count(l => l.Contains("<GUI/minimapHero>")));
-        Assert.Contains("<GUI/minimapQG> at 899,90", screen);
-        Assert.Contains("<> at 881,93 size 40x1", screen);
+        Vector2 hq = Minimap(0f, 0f) - new Vector2(2f, 2f);
+        Assert.Contains(string.Format(CultureInfo.InvariantCulture, "<GUI/minimapQG> at {0:0},{1:0}", hq.x, hq.y), screen);
+        Vector2 frame = Minimap(0f, -20f) - new Vector2(35f, 22.5f + 19f);
+        Assert.Contains(string.Format(CultureInfo.InvariantCulture, "<> at {0:0},{1:0} size 70x1", frame.x, frame.y), screen);
         Assert.False(GameObject.FindWithTag("Mini-Map"));
         Assert.True(GUIManager.Instance.gameObject.activeSelf);
     }
