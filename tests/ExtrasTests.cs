@@ -226,6 +226,24 @@ public class ExtrasTests
     }
 
     [Fact]
+    public void AWavePingsItsSpawnerOnTheMinimapAndStartsTheBattleMusic()
+    {
+        Play.Start("Level1");
+        Play.Do("frames 2");
+        Play.Click("Prêt");
+        Play.Do("frames 1");
+        GUIDraw ping = GUI.drawn.Single(d => d.texture == "GUI/minimapCircle");
+        Vector3 spawner = Object.FindObjectsOfType(typeof(SpawnManager)).Cast<SpawnManager>().Single(s => s.salves[0].IsSpawned()).transform.position;
+        Assert.Equal(Minimap(spawner.x, spawner.z), ping.rect.center);
+        Assert.Same(Cam, Pooled("warnSpawn").transform.parent);
+        AudioSource music = GameObject.Find("Ambiance").audio;
+        Assert.Equal("Sounds/introFight", music.clip.name);
+        Play.Do("frames 160");
+        Assert.Equal("Sounds/loop1", music.clip.name);
+        Assert.True(music.isPlaying);
+    }
+
+    [Fact]
     public void TheEditorOnlyObjectTurnsItselfOffInPlay()
     {
         Play.Start("Level1");
