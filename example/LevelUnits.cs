@@ -255,7 +255,7 @@ public static partial class Scenes
         GameObject missile = Engine.NewPrefab("Missile");
         Add<NavMeshAgent>(missile, a => { a.speed = 12f; a.acceleration = 100f; });
         Add<TimeHomingMissile>(missile, m => m.lifeTime = 4f);
-        level.unitPrefabs.Add(Enemy<IndirectAmmoAttackHandler, DefenseLessDefendHandler>("Artilleur", missile, 50f, 3f, 9f, 15f, 20f, a =>
+        level.unitPrefabs.Add(Enemy<IndirectAmmoAttackHandler, DefenseLessDefendHandler>("Artilleur", missile, 150f, 3f, 9f, 15f, 20f, a =>
         {
             a.displayName = "Lance-missiles";
             a.maxAmmo.Set(3f);
@@ -272,7 +272,7 @@ public static partial class Scenes
         GameObject frost = Engine.NewPrefab("Givre");
         Add<Renderer>(frost);
         Add<PlayAnimationOnDestroy>(ice, p => { p.fx = frost; p.timeBeforeEnd = 1f; });
-        level.unitPrefabs.Add(Enemy<IndirectCriticalNoStackAttackHandler, NormalDefendHandler>("Cryo", ice, 50f, 3f, 7f, 5f, 20f, a =>
+        level.unitPrefabs.Add(Enemy<IndirectCriticalNoStackAttackHandler, NormalDefendHandler>("Cryo", ice, 150f, 3f, 7f, 5f, 20f, a =>
         {
             a.displayName = "Canon à glace";
             a.cooldown.Set(0.5f);
@@ -284,7 +284,7 @@ public static partial class Scenes
         GameObject arc = Engine.NewPrefab("Arc");
         Add<DirectMoveToTarget>(arc, m => m.speed = 40f);
         Add<ChainAttack>(arc, c => { c.range = 12f; c.reduction = 0f; c.chainReduction = 50f; c.maxChain = 1; });
-        level.unitPrefabs.Add(Enemy("Tesla", arc, 50f, 3f, 7f, 20f, 20f));
+        level.unitPrefabs.Add(Enemy("Tesla", arc, 150f, 3f, 7f, 20f, 20f));
 
         // A lobbed shell that bursts where the target stood and stuns everyone around.
         GameObject shell = Engine.NewPrefab("Obus");
@@ -294,19 +294,19 @@ public static partial class Scenes
         GameObject blast = Engine.NewPrefab("Explosion");
         Add<Renderer>(blast);
         Add<PlayScaledAnimationOnDestroy>(shell, p => { p.fx = blast; p.timeBeforeEnd = 1f; p.scale = 3f; });
-        level.unitPrefabs.Add(Enemy<IndirectAttackHandler, NormalDefendHandler>("Mortier", shell, 50f, 3f, 14f, 15f, 25f, a => a.cooldown.Set(3f)));
+        level.unitPrefabs.Add(Enemy<IndirectAttackHandler, NormalDefendHandler>("Mortier", shell, 150f, 3f, 14f, 15f, 25f, a => a.cooldown.Set(3f)));
 
         // A grenade lobbed after the target as it runs.
         GameObject grenade = Engine.NewPrefab("Grenade");
         Add<BellMoveToTarget>(grenade, b => { b.amplitude = 3f; b.timeToTarget = 1f; });
         Add<BasicAttack>(grenade);
-        level.unitPrefabs.Add(Enemy<IndirectAttackHandler, NormalDefendHandler>("Grenadier", grenade, 50f, 3f, 8f, 15f, 20f, a => a.cooldown.Set(2f)));
+        level.unitPrefabs.Add(Enemy<IndirectAttackHandler, NormalDefendHandler>("Grenadier", grenade, 150f, 3f, 8f, 15f, 20f, a => a.cooldown.Set(2f)));
 
         // A rocket that flies to where the target stood.
         GameObject rocket = Engine.NewPrefab("Roquette");
         Add<DirectMoveToPosition>(rocket, m => m.speed = 20f);
         Add<BasicAttack>(rocket);
-        level.unitPrefabs.Add(Enemy<IndirectAttackHandler, NormalDefendHandler>("Roquettier", rocket, 50f, 3f, 10f, 15f, 20f, a => a.cooldown.Set(2f)));
+        level.unitPrefabs.Add(Enemy<IndirectAttackHandler, NormalDefendHandler>("Roquettier", rocket, 150f, 3f, 10f, 15f, 20f, a => a.cooldown.Set(2f)));
 
         // A mine laid at its feet: it goes off a second after an enemy comes near.
         GameObject mine = Engine.NewPrefab("Mine");
@@ -314,7 +314,7 @@ public static partial class Scenes
         Add<DestroyOnTrigger>(mine, d => { d.radius = 4f; d.delayDestroy = 1f; });
         Add<BasicAttack>(mine);
         Add<PlayAnimationOnDestroy>(mine, p => { p.fx = blast; p.timeBeforeEnd = 1f; });
-        level.unitPrefabs.Add(Enemy<IndirectAttackHandler, NormalDefendHandler>("Sapeur", mine, 50f, 4f, 3f, 30f, 20f, a => a.cooldown.Set(3f)));
+        level.unitPrefabs.Add(Enemy<IndirectAttackHandler, NormalDefendHandler>("Sapeur", mine, 150f, 4f, 3f, 30f, 20f, a => a.cooldown.Set(3f)));
 
         // The outpost: a tower nothing can hurt, whose beam burns the first enemy in reach for one cooldown.
         GameObject beam = Engine.NewPrefab("Rayon");
@@ -327,8 +327,11 @@ public static partial class Scenes
         Add<BoxCollider>(tower);
         Add<Unit>(tower, u => { u.team = 1 << 1; u.destroyOnDeath = false; u.icon = Tex("Tour de guet"); });
         Add<RotateOnlyMoveHandler>(tower, m => { m.displayName = "Tourelle"; m.lateralAcceleration.Set(360f); });
+        AudioSource hum = Add<AudioSource>(tower, a => a.clip = (AudioClip)Resources.Load("Sounds/RayonTir", typeof(AudioClip)));
         AttackHandler gun = Add<IndirectAttackHandler>(tower, a =>
         {
+            a.audioRandomizer.source = hum;
+            a.audioRandomizer.clips = new[] { hum.clip };
             a.displayName = "Rayon";
             a.damage.Set(15f);
             a.range.Set(10f);
