@@ -358,13 +358,12 @@ public static partial class Scenes
         level.objects.Add(smoke);
     }
 
-    /// <summary>A unit of the prefab placed in the scene, holding its ground.</summary>
+    /// <summary>A unit of the prefab placed in the scene, guarding its spot.</summary>
     static GameObject Outpost(GameObject prefab, float x, float z)
     {
         GameObject go = (GameObject)UnityEngine.Object.Instantiate(prefab, new Vector3(x, 0f, z), Quaternion.Euler(0f, 180f, 0f));
         go.name = prefab.name;
         go.SetActive(false);
-        go.GetComponent<Unit>().AddOrder(new Order(Order.Type.Hold, go.transform.position, null), false);
         return go;
     }
 }
