@@ -148,13 +148,10 @@ public class ExtrasTests
     {
         Play.Start("Level1");
         Play.Do("frames 2", "drag " + At(new Vector3(-8f, 0f, 10f)) + " " + At(new Vector3(8f, 0f, 2f)), "click " + At(new Vector3(-30f, 0f, 30f)) + " right", "frames 260");
-        string before = "";
-        Unit drone = Spawn(new Vector3(0f, 0f, -6f));
-        drone.hooks.onInteractionDelegate += x => before += " hit by " + x.origin + " " + x.value + " " + x.type + " at " + Time.time + "\n";
-        drone.hooks.onPreDeathDelegate += u => before += " died at " + Time.time + " " + u.defendHandler.pointsQuantifiers[0].value;
-        drone.AddOrder(new Order(Order.Type.Attack, Vector3.zero, Gm.headQuarter.gameObject), false);
+        for (int x = -2; x <= 2; x += 2)
+            Spawn(new Vector3(x, 0f, -6f)).AddOrder(new Order(Order.Type.Attack, Vector3.zero, Gm.headQuarter.gameObject), false);
         for (int i = 0; i < 400 && Gm.headQuarter.defendHandler.pointsQuantifiers[0].value == 2000f; i++) Play.Do("frames 1");
-        Assert.True(Play.Screen().Contains("<GUI/minimapCircle>"), before + string.Join("\n", Engine.exceptions) + Play.Do("units") + Gm.headQuarter.defendHandler.pointsQuantifiers[0].value + (drone ? drone.transform.position.ToString() : "dead"));
+        Assert.Contains("<GUI/minimapCircle>", Play.Screen());
         AudioSource warn = Pooled("warnHQ");
         Assert.True(warn.isPlaying && Pooled("warnHQVoice").isPlaying);
         Assert.Same(Cam, warn.transform.parent);
