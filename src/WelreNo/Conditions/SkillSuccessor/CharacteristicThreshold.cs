@@ -15,7 +15,7 @@ namespace WelreNo.Conditions.SkillSuccessor
         public CharacteristicThreshold()
         {
             this.gm = Singleton<GameManager>.Instance;
-            this.type = "CharacteristicThreshold";
+            this.type = "WelreNo.Conditions.SkillSuccessor.CharacteristicThreshold";
         }
 
         /// <summary>

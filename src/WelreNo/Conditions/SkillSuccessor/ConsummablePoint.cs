@@ -14,7 +14,7 @@ namespace WelreNo.Conditions.SkillSuccessor
         public ConsummablePoint()
         {
             this.gm = Singleton<GameManager>.Instance;
-            this.type = "ConsummablePoint";
+            this.type = "WelreNo.Conditions.SkillSuccessor.ConsummablePoint";
         }
 
         /// <summary>
