@@ -6,7 +6,7 @@ using WelreNo.ScriptEngine;
 
 public static partial class Scenes
 {
-    const int BaseTurretLayer = 11;
+    const int BaseTurretLayer = 12;
     // The characteristics of the rule set: level, experience, skill points, reward.
     const int LevelIndex = 0, ExperienceIndex = 1, SkillPointsIndex = 2, RewardIndex = 3;
 
@@ -20,6 +20,8 @@ public static partial class Scenes
         foreach (SkillModel model in gm.skillModels)
             Engine.Call(model, "Reset");
 
+        // The layer of the turret positions the mini turret is put on (project settings).
+        LayerMask.SetLayerName(BaseTurretLayer, "BaseTurret");
         gm.graphics.skillPlaceHolder = Tex("skillPlaceHolder");
         gm.graphics.backgroundSkills = Tex("backgroundSkills");
         gm.graphics.frameChoosen = Tex("frameChoosen");
@@ -126,14 +128,12 @@ public static partial class Scenes
             t.disableColor = Color.gray;
             t.timeLerp = 0.5f;
         });
-        // The successors offered above the skill bar once a slot has its skill.
-        GameObject upgrades = Obj("AmeliorationCompetences");
-        Add<GUIUnitSkillsUpgrade>(upgrades, u =>
+        // The skills offered above the skill bar (roots, then successors); before the GUIManager, so its click is not a selection.
+        Add<GUIUnitSkillsUpgrade>(go, u =>
         {
             u.position = Placer(0.52f, -0.3f, 0.03f, 0.04f, false, 15.5f);
             u.multiSuccessorsYOffset = -35f;
         });
-        level.objects.Add(upgrades);
 
         KeyCode[] keys = { KeyCode.Alpha1, KeyCode.Alpha2, KeyCode.Alpha3, KeyCode.Alpha4 };
         for (int i = 0; i < keys.Length; i++)
