@@ -145,7 +145,7 @@ public static partial class Scenes
             for (int i = 0; i < 2; i++)
             {
                 int slot = i;
-                Add<FocusHQSkillCommand>(level.shortcuts, c => { c.type = EventType.KeyDown; c.keycode = slot == 0 ? KeyCode.F5 : KeyCode.F6; c.skillIndex = slot; c.headQuarterSkills = level.hq.GetComponent<Skills>(); });
+                Add<FocusHQSkillCommand>(level.shortcuts, c => { c.type = EventType.KeyDown; c.keycode = slot == 0 ? KeyCode.F5 : KeyCode.F6; c.function = true; c.skillIndex = slot; c.headQuarterSkills = level.hq.GetComponent<Skills>(); });
             }
     }
 
