@@ -1,31 +1,317 @@
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using WelreNo;
 using Xunit;
 
-// The units of the level: the headquarters, the heroes, the enemies, their orders and their fights.
+// The units of the level: selection, orders, the state machines, fights, death and respawn.
 public class UnitsTests
 {
     static GameManager Gm { get { return GameManager.Instance; } }
+    static Unit Hero(int i) { return Gm.heroes[i]; }
+    static System.Collections.Generic.List<Unit> Selection { get { return Gm.selectionsUnits[0]; } }
 
-    static Unit Spawn(int prefab, Vector3 at)
+    static Unit Spawn(int prefab, float x, float z)
     {
-        GameObject go = (GameObject)Object.Instantiate(Scenes.built.unitPrefabs[prefab], at, Quaternion.identity);
+        var go = (GameObject)Object.Instantiate(Scenes.built.unitPrefabs[prefab], new Vector3(x, 0f, z), Quaternion.identity);
         return go.GetComponent<Unit>();
+    }
+
+    // Where a point of the ground or a unit is on the screen, in GUI pixels (y down).
+    static string At(Vector3 p)
+    {
+        Vector3 s = Camera.main.WorldToScreenPoint(p);
+        return string.Format(CultureInfo.InvariantCulture, "{0:0} {1:0}", s.x, Screen.height - s.y);
+    }
+    static string At(Unit u) { return At(u.transform.position + Vector3.up * 0.5f); }
+
+    static void Level()
+    {
+        Play.Start("Level1");
+        Play.Do("frames 2");
     }
 
     [Fact]
     public void AnEnemyOrderedToAttackTheHeadquartersWalksToItAndHurtsIt()
     {
-        Play.Start("Level1");
-        Play.Do("frames 2");
+        Level();
         Unit hq = Gm.headQuarter;
-        Unit drone = Spawn(0, new Vector3(0, 0, -30));
-        drone.AddOrder(new Order(Order.Type.Attack, hq.transform.position, hq.gameObject), false);
+        // Three, as a wave sends them: the cannon of the headquarters shoots the first ones.
+        for (int i = 0; i < 3; i++)
+        {
+            Unit drone = Spawn(0, i * 2 - 2, -30);
+            drone.AddOrder(new Order(Order.Type.Attack, hq.transform.position, hq.gameObject), false);
+        }
         Play.Do("frames 400");
 
-        Assert.True(drone.transform.position.z > -10f);
         Assert.True(hq.defendHandler.pointsQuantifiers[0].value < 2000f);
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
+    public void AClickSelectsAnOwnUnitAndADragBoxSelectsAllInside()
+    {
+        Level();
+        Unit drone = Spawn(0, 0, 12);
+        Play.Do("frames 1", "click " + At(Hero(0)));
+        Assert.Equal(new[] { Hero(0) }, Selection);
+
+        // Only the player's units: the box also holds the enemy.
+        Play.Do("drag " + At(new Vector3(-8, 0, 9)) + " " + At(new Vector3(8, 0, 3)));
+        Assert.Equal(2, Selection.Count);
+        Assert.Contains(Hero(1), Selection);
+        Assert.DoesNotContain(drone, Selection);
+
+        Play.Do("click " + At(drone));
+        Assert.Empty(Selection);
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
+    public void ARightClickMovesToTheGroundAttacksAnEnemyAndFollowsAFriend()
+    {
+        Level();
+        Play.Do("click " + At(Hero(0)));
+        Play.Do("click " + At(new Vector3(-10, 0, 0)) + " right");
+        Assert.Equal(Order.Type.Move, Hero(0).orders[0].type);
+        Assert.NotNull(GameObject.Find("ClickMoveFeedback(Clone)"));
+
+        // Shift queues the next order behind the move.
+        Play.Do("hold LeftShift", "click " + At(new Vector3(-10, 0, 10)) + " right", "release LeftShift");
+        Assert.Equal(2, Hero(0).orders.Count);
+        Play.Do("frames 200");
+        Assert.True((Hero(0).transform.position - new Vector3(-10, 0, 10)).magnitude < 1.5f);
+
+        Unit drone = Spawn(0, -10, 25);
+        Play.Do("frames 1", "click " + At(drone) + " right");
+        Assert.Equal(Order.Type.Attack, Hero(0).orders[0].type);
+        Assert.Equal(drone.gameObject, Hero(0).orders[0].target);
+
+        Play.Do("click " + At(Hero(1)) + " right");
+        Assert.Equal(Order.Type.Follow, Hero(0).orders[0].type);
+        Play.Do("frames 150");
+        Assert.True((Hero(0).transform.position - Hero(1).transform.position).magnitude < 3f);
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
+    public void AnOrderKeyWaitsForItsTargetAndARightClickCancelsIt()
+    {
+        Level();
+        Unit drone = Spawn(0, 0, 25);
+        Play.Do("key F1", "key M", "click " + At(new Vector3(-8, 0, 2)));
+        Assert.Equal(Order.Type.Move, Hero(0).orders[0].type);
+        Assert.Single(Selection);
+
+        Play.Do("key A", "click " + At(drone));
+        Assert.Equal(Order.Type.Attack, Hero(0).orders[0].type);
+
+        Play.Do("key P", "click " + At(new Vector3(-8, 0, 10)));
+        Assert.Equal(Order.Type.Patrol, Hero(0).orders[0].type);
+
+        // Cancelled: the next left click selects again.
+        Play.Do("key M", "click 600 500 right", "click " + At(Hero(1)));
+        Assert.Equal(Order.Type.Patrol, Hero(0).orders[0].type);
+        Assert.Equal(new[] { Hero(1) }, Selection);
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
+    public void HoldAndStopKeysOrderTheSelectionAndShiftQueuesThem()
+    {
+        Level();
+        Play.Do("key F3");
+        Assert.Equal(Gm.heroes, Selection);
+        Play.Do("key H");
+        Assert.All(Gm.heroes, h => Assert.Equal(Order.Type.Hold, h.orders[0].type));
+
+        Play.Do("hold LeftShift", "key S", "release LeftShift");
+        Assert.Equal(new[] { Order.Type.Hold, Order.Type.Stop }, Hero(0).orders.Select(o => o.type));
+
+        Play.Do("key S", "frames 3");
+        Assert.Empty(Hero(0).orders);
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
+    public void HeroKeysSelectAHeroThenCentreTheCameraAndTabCyclesTheLead()
+    {
+        Level();
+        Play.Do("key F2");
+        Assert.Equal(new[] { Hero(1) }, Selection);
+        Play.Do("key F2");
+        Vector3 centre = Camera.main.WorldToViewportPoint(Hero(1).transform.position);
+        Assert.Equal(0.5f, centre.x, 2);
+        Assert.Equal(0.5f, centre.y, 2);
+
+        Play.Do("key F3", "key Tab");
+        Assert.Equal(new[] { Hero(1), Hero(0) }, Selection);
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
+    public void TheLeadHeroSpeaksWhenSelectedAndWhenOrderedAndGlowsWhileSelected()
+    {
+        Level();
+        AudioSource voice = Hero(0).GetComponent<OrderDialog>().moveAudioRandomizer.source;
+        var glow = Hero(0).GetComponent<HighlightableObject>();
+        Assert.Equal(new Color(0.2f, 0.4f, 1f), glow.constantColor);
+
+        Play.Do("key F1");
+        Assert.True(voice.isPlaying);
+        Assert.StartsWith("Miroslav VasilievSelection", voice.clip.name);
+        Assert.Equal(Color.green, glow.constantColor);
+
+        // A line is never cut: the order waits for the selection line to end.
+        Play.Do("key M", "click " + At(new Vector3(-8, 0, 2)));
+        Assert.StartsWith("Miroslav VasilievSelection", voice.clip.name);
+        Play.Do("frames 50", "key M", "click " + At(new Vector3(-8, 0, 6)));
+        Assert.StartsWith("Miroslav VasilievDeplacement", voice.clip.name);
+        Play.Do("key F2");
+        Assert.Equal(new Color(0.2f, 0.4f, 1f), glow.constantColor);
+        Assert.Empty(Engine.exceptions);
+    }
+}
+
+// The state machines, the weapons, damage, death and respawn in the level.
+public class UnitsFightTests
+{
+    static GameManager Gm { get { return GameManager.Instance; } }
+    static Unit Hero(int i) { return Gm.heroes[i]; }
+    static PointsQuantifier Pool(Unit u, int index) { return u.defendHandler.pointsQuantifiers.First(q => q.index == index); }
+
+    static Unit Spawn(int prefab, float x, float z)
+    {
+        var go = (GameObject)Object.Instantiate(Scenes.built.unitPrefabs[prefab], new Vector3(x, 0f, z), Quaternion.identity);
+        return go.GetComponent<Unit>();
+    }
+
+    static void Level()
+    {
+        Play.Start("Level1");
+        Play.Do("frames 2");
+    }
+
+    [Fact]
+    public void AnIdleHeroEngagesAnEnemyInRangeAndKillsIt()
+    {
+        Level();
+        Unit drone = Spawn(0, -4, 18);
+        Play.Do("frames 400");
+        Assert.False(drone);
+        // Back at its post after the chase.
+        Assert.True((Hero(0).transform.position - new Vector3(-4, 0, 6)).magnitude < 0.5f);
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
+    public void TheHeadquartersCannonShootsEnemiesThatComeInReach()
+    {
+        Level();
+        Unit drone = Spawn(0, 0, -30);
+        drone.AddOrder(new Order(Order.Type.Move, new Vector3(0, 0, -9), null), false);
+        Play.Do("frames 700");
+        Assert.False(drone);
+        Assert.Equal(2000f, Pool(Gm.headQuarter, 0).value);
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
+    public void AnEnemyThatReachesTheHeadquartersHurtsItAndDies()
+    {
+        Level();
+        Unit prowler = Spawn(1, 0, -16);
+        prowler.AddOrder(new Order(Order.Type.Attack, Vector3.zero, Gm.headQuarter.gameObject), false);
+        Play.Do("frames 300");
+        Assert.False(prowler);
+        // Its weapon hits once, at full damage.
+        Assert.Equal(1980f, Pool(Gm.headQuarter, 0).value);
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
+    public void AHeroOnHoldShootsFromWhereItStandsAndAPatrolGoesBackAndForth()
+    {
+        Level();
+        Play.Do("key F1", "key H");
+        Unit far = Spawn(0, -4, 25);
+        far.AddOrder(new Order(Order.Type.Hold, Vector3.zero, null), false);
+        Play.Do("frames 100");
+        Assert.Equal(new Vector3(-4, 0, 6), Hero(0).transform.position);
+        Assert.Equal(40f, Pool(far, 0).value);
+
+        Unit near = Spawn(0, -4, 14);
+        near.AddOrder(new Order(Order.Type.Hold, Vector3.zero, null), false);
+        Play.Do("frames 200");
+        Assert.False(near);
+        Assert.Equal(new Vector3(-4, 0, 6), Hero(0).transform.position);
+
+        Hero(1).SetOrder(new Order(Order.Type.Patrol, new Vector3(12, 0, 6), null));
+        float farthest = 0f;
+        for (int i = 0; i < 40; i++)
+        {
+            Play.Do("frames 10");
+            farthest = Mathf.Max(farthest, Hero(1).transform.position.x);
+        }
+        Assert.True(farthest > 11.5f);
+        Assert.True(Hero(1).transform.position.x < 11f);
+        Assert.Equal(Order.Type.Patrol, Hero(1).orders[0].type);
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
+    public void ShieldSoaksDamageFirstRegrowsAndADeadHeroComesBackAtItsPost()
+    {
+        Level();
+        Unit hero = Hero(0);
+        hero.defendHandler.DefendFrom(null, 130f);
+        Assert.Equal(0f, Pool(hero, 1).value);
+        Assert.Equal(170f, Pool(hero, 0).value);
+        Play.Do("frames 50");
+        Assert.Equal(5f, Pool(hero, 1).value, 1);
+
+        hero.transform.position = new Vector3(-10, 0, 0);
+        hero.defendHandler.DefendFrom(null, 500f);
+        Play.Do("frames 2");
+        Assert.False(hero.gameObject.activeSelf);
+        Assert.Equal(1, hero.states & Gm.gameConfigs.deadState);
+        Play.Do("frames 260");
+        Assert.True(hero.gameObject.activeSelf);
+        Assert.Equal(0, hero.states);
+        Assert.Equal(200f, Pool(hero, 0).value);
+        Assert.Equal(new Vector3(-4, 0, 6), hero.transform.position);
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
+    public void TheHeadquartersWallsRedden()
+    {
+        Level();
+        Unit hq = Gm.headQuarter;
+        hq.defendHandler.DefendFrom(null, 1000f);
+        Play.Do("frames 40");
+        Color c = hq.GetComponentInChildren<Renderer>().sharedMaterial.GetColor("_Color");
+        Assert.Equal(new Color(1f, 0.5f, 0.5f), c);
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
+    public void TheRangeOverlayShowsWhileRIsHeldAndFollowsTheUnits()
+    {
+        Level();
+        Unit drone = Spawn(0, 20, 20);
+        Play.Do("frames 1", "hold R", "frames 1");
+        GameObject circle = GameObject.Find("CercleDePortee(Clone)");
+        Assert.True(circle.activeSelf);
+        Assert.Equal(new Vector3(20, 0, 20), circle.transform.position);
+        Assert.Equal(new Vector3(8, 1, 8), circle.transform.localScale);
+        Play.Do("release R", "frames 1");
+        Assert.False(circle.activeSelf);
+
+        drone.transform.position = new Vector3(25, 0, 20);
+        Play.Do("hold R", "frames 1", "release R");
+        Assert.True(circle.activeSelf);
+        Assert.Equal(new Vector3(25, 0, 20), circle.transform.position);
         Assert.Empty(Engine.exceptions);
     }
 }
