@@ -175,6 +175,7 @@ public static partial class Scenes
     {
         GameObject slot = Obj("Emplacement", parent, x, 0f, z);
         slot.tag = "turetPosition";
+        slot.layer = LayerMask.NameToLayer("BaseTurret");   // where the engineer's mini turret skill is put
         GameObject socle = Obj("Socle", slot);
         Add<Renderer>(socle);
         Add<SphereCollider>(slot, c => { c.radius = 1.5f; c.enabled = open; });

@@ -220,8 +220,11 @@ public static partial class Scenes
         Add<SphereCollider>(mini);
         Add<Unit>(mini, u => u.icon = Tex("MiniTurret"));
         Add<NoMoveHandler>(mini);
+        AudioSource sound = Add<AudioSource>(mini, a => a.clip = (AudioClip)Resources.Load("Sounds/MiniTurretTir", typeof(AudioClip)));
         Add<IndirectAttackHandler>(mini, a =>
         {
+            a.audioRandomizer.source = sound;
+            a.audioRandomizer.clips = new[] { sound.clip };
             a.displayName = "Mini tourelle";
             a.damage.Set(8f);
             a.range.Set(12f);

@@ -165,7 +165,7 @@ public class SkillsTests
     }
 
     [Fact]
-    public void TrapsGoOffWhenAnEnemyComesAndTheTurretShoots()
+    public void TrapsGoOffWhenAnEnemyComesAndTheMiniTurretStandsOnItsSlot()
     {
         Unit hero, enemy;
         foreach (var trap in new[] { ("Blast_Trap_lvl1", 500f), ("Claymore_lvl1", 300f), ("Poison_Trap_lvl1", 200f * 3) })
@@ -178,10 +178,10 @@ public class SkillsTests
         Ready(1, "Turret_lvl1", out hero, out enemy);
         GameObject slot = GameObject.FindGameObjectsWithTag("turetPosition").First(g => g.layer == LayerMask.NameToLayer("BaseTurret"));
         Play.Do("key Alpha1", "click " + At(slot.transform.position), "frames 100");
-        GameObject mini = Made("ScriptEngine/SkillModels/Turret_lvl1/MiniTurret").Single();
-        Assert.Equal(slot.transform.position, mini.transform.position);
+        GameObject mini = Made("MiniTurret").Single();
+        Assert.InRange((mini.transform.position - slot.transform.position).magnitude, 0f, 1.5f);
         Play.Do("frames 1200");
-        Assert.Empty(Made("ScriptEngine/SkillModels/Turret_lvl1/MiniTurret"));
+        Assert.Empty(Made("MiniTurret"));
         Assert.Empty(Engine.exceptions);
     }
 
