@@ -263,4 +263,84 @@ public class SkillsTests
         Assert.Empty(Engine.exceptions);
     }
 
+
+    static bool Aiming(string preview)
+    {
+        return Made("ScriptEngine/Previews/" + preview).Concat(Made(preview)).Any(g => g.activeSelf);
+    }
+
+    [Fact]
+    public void ASkillInCooldownShowsItsCountdownAndCannotBeUsedAgain()
+    {
+        Unit hero, enemy;
+        string key = Ready(0, "Explosive_Grenades_lvl1", out hero, out enemy);
+        Play.Do("key " + key, "click " + At(enemy.transform.position), "frames 2");
+        Assert.Contains(GUI.drawn, d => d.kind == "Label" && d.text == "9" && Mathf.Abs(d.rect.x - 633f) < 1f);
+        Play.Do("key " + key);
+        Assert.False(Aiming("DotPreview"));
+
+        Play.Do("frames 500");
+        Assert.DoesNotContain(GUI.drawn, d => d.kind == "Label" && Mathf.Abs(d.rect.x - 633f) < 1f && d.rect.y > 600f);
+        Play.Do("key " + key);
+        Assert.True(Aiming("DotPreview"));
+    }
+
+    [Fact]
+    public void TheRangeAndTheTargetDecideWhetherAClickCasts()
+    {
+        Unit hero, enemy;
+        string key = Ready(0, "Sticky_Bomb_lvl1", out hero, out enemy);
+        Play.Do("key " + key, "frames 2");
+        GameObject circle = Made("CircleRangeFeedback").Single();
+        Assert.Equal(new Vector3(50f, 1f, 50f), circle.transform.localScale);
+        Assert.Equal(hero.transform.position, circle.transform.position);
+
+        // The sticky bomb needs a unit: the ground is refused, and so is an enemy out of range.
+        Play.Do("mouse " + At(enemy.transform.position + new Vector3(3f, 0f, 0f)));
+        Assert.Equal(Color.grey, Made("DotPreview").Single().GetComponent<Renderer>().material.color);
+        Play.Do("click " + At(enemy.transform.position + new Vector3(3f, 0f, 0f)));
+        Unit far = Enemy(hero.transform.position + new Vector3(0f, 0f, 30f));
+        Play.Do("click " + At(far.transform.position));
+        Assert.True(hero.skills.slots[2].skill.cooldownRemaining <= 0f);
+        Play.Do("mouse " + At(enemy.transform.position));
+        Assert.Equal(Color.green, Made("DotPreview").Single().GetComponent<Renderer>().material.color);
+
+        // A right click stops aiming.
+        Play.Do("click " + At(enemy.transform.position) + " right", "frames 2");
+        Assert.False(Aiming("DotPreview"));
+        Assert.False(circle.activeSelf);
+        Assert.Equal(5000f, Health(enemy));
+    }
+
+    [Fact]
+    public void ACostIsPaidFromThePointsOfItsIndexAndBlocksTheSkillWhenShort()
+    {
+        Unit hero, enemy;
+        string key = Ready(0, "Sprint_lvl1", out hero, out enemy);
+        Gm.GetSkillModelReferenceFromName("Sprint_lvl1").values.Add(new ConstPointsQuantifier(1, 60f));
+        PointsQuantifier shield = hero.defendHandler.pointsQuantifiers[0];
+        shield.value = 50f;
+        Play.Do("key " + key);
+        Assert.Equal(6f, (float)hero.moveHandler.speed, 3);
+
+        shield.value = 100f;
+        Play.Do("key " + key, "frames 2");
+        Assert.InRange(shield.value, 40f, 41f);
+        Assert.Equal(6f * 2.2f, (float)hero.moveHandler.speed, 3);
+    }
+
+    [Fact]
+    public void DescriptionsFillTheirVariablesAndConditions()
+    {
+        TextParser.variables.Clear();
+        TextParser.variables.Add("range", 20f);
+        TextParser.variables.Add("AOE", 0f);
+        TextParser.variables.Add("displayName", "IEM");
+
+        Assert.Equal("IEM : portée 20, cible unique.", TextParser.Parse("{displayName} : portée {range}{AOE=0?, cible unique:, zone {AOE}}."));
+        Assert.Equal("zone 20", TextParser.Parse("{range!0?zone {range}:}"));
+        Assert.Equal("", TextParser.Parse("{inconnu}"));
+        Assert.Throws<System.Exception>(() => TextParser.Parse("{range"));
+        Assert.Throws<System.Exception>(() => TextParser.Parse("{range=IEM?a:b}"));
+    }
 }
