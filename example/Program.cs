@@ -42,7 +42,7 @@ public static class Program
     public static string Command(string line, TextWriter output)
     {
         string[] w = line.Trim().Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
-        string scene = Engine.loadedLevelName;
+        int loads = Engine.levelLoads;
         try
         {
             switch (w[0])
@@ -74,7 +74,7 @@ public static class Program
         {
             return "bad command: " + line.Trim();
         }
-        if (Engine.loadedLevelName != scene) output.WriteLine("[scene " + Engine.loadedLevelName + "]");
+        if (Engine.levelLoads != loads) output.WriteLine("[scene " + Engine.loadedLevelName + "]");
         return null;
     }
 

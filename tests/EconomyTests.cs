@@ -415,4 +415,15 @@ public class EconomyTests
         Assert.Equal(new[] { 1 }, ends);
         Assert.False(GameObject.Find("Spawn est").GetComponent<SpawnManager>().salves[0].IsSpawned());
     }
+
+    [Fact]
+    public void HoveringABuildingThatCanBeCapturedLightsItsZone()
+    {
+        Start();
+        GameObject plane = GameObject.Find("Avant-poste").transform.FindChild("HighLight").gameObject;
+        Play.Do("mouse 272 283");
+        Assert.True(plane.activeSelf);
+        Play.Do("mouse 900 700");
+        Assert.False(plane.activeSelf);
+    }
 }

@@ -222,4 +222,18 @@ public class InGameMenuTests
         Assert.Contains("Label         \"M\" at 768,637", screen);
         Assert.Contains("Label         \"F2\" at 72,143", screen);
     }
+
+    [Fact]
+    public void TheDefeatScreenRetriesTheLevelWithTimeRunningAgain()
+    {
+        Play.Start("Level1");
+        Play.Do("frames 2");
+        GameManager.Instance.headQuarter.defendHandler.pointsQuantifiers[0].value = 1f;
+        Play.Do("frames 1");
+        Assert.Contains("\"Défaite\"", Play.Screen());
+        Assert.Equal(0f, Time.timeScale);
+        Assert.Contains("[scene Level1]", Play.Click("Recommencer"));
+        Assert.Equal(1f, Time.timeScale);
+        Assert.DoesNotContain("Défaite", Play.Do("frames 2", "screen"));
+    }
 }

@@ -31,6 +31,7 @@ namespace UnityEngine
         public static List<string> buildScenes = new List<string>();
         public static int loadedLevel;
         public static string loadedLevelName = "";
+        public static int levelLoads;
         public static bool quitRequested;
         /// <summary>The host builds the scene of this name (set by the example).</summary>
         public static Action<string> SceneLoader;
@@ -63,6 +64,7 @@ namespace UnityEngine
                 if (!go.destroyed && go.transform.parent == null && !go.keepOnLoad) DestroyNow(go);
             loadedLevel = Math.Max(0, buildScenes.IndexOf(name));
             loadedLevelName = name;
+            levelLoads++;
             Application.OnLevelLoaded();
             SceneLoader?.Invoke(name);
         }
@@ -92,6 +94,7 @@ namespace UnityEngine
                 }
             Broadcast("FixedUpdate");
             Physics.UpdateTriggers();
+            MouseOver();
             Broadcast("Update");
             foreach (GameObject go in SceneObjects)
                 if (go.activeInHierarchy)
@@ -127,6 +130,23 @@ namespace UnityEngine
 
         /// <summary>Runs frames.</summary>
         public static void Frames(int n) { for (int i = 0; i < n && !quitRequested; i++) Frame(); }
+
+        // OnMouseEnter/Over/Exit for the collider under the mouse, as seen by the main camera.
+        static GameObject hovered;
+        static void MouseOver()
+        {
+            GameObject now = null;
+            RaycastHit hit;
+            Camera cam = Camera.main;
+            if (cam != null && Physics.Raycast(cam.ScreenPointToRay(Input.mousePosition), out hit)) now = hit.collider.gameObject;
+            if (hovered != now)
+            {
+                if (hovered) hovered.SendMessage("OnMouseExit", SendMessageOptions.DontRequireReceiver);
+                hovered = now;
+                if (now) now.SendMessage("OnMouseEnter", SendMessageOptions.DontRequireReceiver);
+            }
+            if (now) now.SendMessage("OnMouseOver", SendMessageOptions.DontRequireReceiver);
+        }
 
         static MonoBehaviour[] Behaviours()
         {
