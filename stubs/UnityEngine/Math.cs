@@ -74,13 +74,6 @@ namespace UnityEngine
             t = Mathf.Clamp01(t);
             return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
         }
-        public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
-        {
-            Vector3 d = target - current;
-            float m = d.magnitude;
-            if (m <= maxDistanceDelta || m == 0f) return target;
-            return current + d / m * maxDistanceDelta;
-        }
         public static float Angle(Vector3 from, Vector3 to)
         {
             return (float)Math.Acos(Mathf.Clamp(Dot(from.normalized, to.normalized), -1f, 1f)) * Mathf.Rad2Deg;
@@ -255,12 +248,6 @@ namespace UnityEngine
             float sign = Dot(a, b) < 0f ? -1f : 1f;
             return new Quaternion(a.x + (sign * b.x - a.x) * t, a.y + (sign * b.y - a.y) * t,
                 a.z + (sign * b.z - a.z) * t, a.w + (sign * b.w - a.w) * t).Unit();
-        }
-
-        public static float Angle(Quaternion a, Quaternion b)
-        {
-            float d = Math.Abs(Dot(a.Unit(), b.Unit()));
-            return (float)Math.Acos(Math.Min(d, 1f)) * 2f * Mathf.Rad2Deg;
         }
 
         // a * b rotates by b first, then by a.
@@ -444,49 +431,6 @@ namespace UnityEngine
                 m20 * p.x + m21 * p.y + m22 * p.z + m23);
         }
 
-        public Vector3 MultiplyVector(Vector3 v)
-        {
-            return new Vector3(m00 * v.x + m01 * v.y + m02 * v.z, m10 * v.x + m11 * v.y + m12 * v.z, m20 * v.x + m21 * v.y + m22 * v.z);
-        }
-
-        // General inverse by Gauss-Jordan elimination; a singular matrix gives the zero matrix.
-        public Matrix4x4 inverse
-        {
-            get
-            {
-                double[,] a = new double[4, 8];
-                for (int r = 0; r < 4; r++)
-                {
-                    for (int c = 0; c < 4; c++) a[r, c] = this[r, c];
-                    a[r, 4 + r] = 1.0;
-                }
-                for (int col = 0; col < 4; col++)
-                {
-                    int pivot = col;
-                    for (int r = col + 1; r < 4; r++)
-                        if (Math.Abs(a[r, col]) > Math.Abs(a[pivot, col])) pivot = r;
-                    if (Math.Abs(a[pivot, col]) < 1e-12) return new Matrix4x4();
-                    for (int c = 0; c < 8; c++)
-                    {
-                        double t = a[col, c]; a[col, c] = a[pivot, c]; a[pivot, c] = t;
-                    }
-                    double d = a[col, col];
-                    for (int c = 0; c < 8; c++) a[col, c] /= d;
-                    for (int r = 0; r < 4; r++)
-                    {
-                        if (r == col) continue;
-                        double f = a[r, col];
-                        if (f != 0.0)
-                            for (int c = 0; c < 8; c++) a[r, c] -= f * a[col, c];
-                    }
-                }
-                Matrix4x4 m = new Matrix4x4();
-                for (int r = 0; r < 4; r++)
-                    for (int c = 0; c < 4; c++) m[r, c] = (float)a[r, 4 + c];
-                return m;
-            }
-        }
-
         public static bool operator ==(Matrix4x4 a, Matrix4x4 b)
         {
             for (int i = 0; i < 16; i++) if (a[i] != b[i]) return false;
@@ -514,35 +458,19 @@ namespace UnityEngine
         public static int Clamp(int value, int min, int max) { return value < min ? min : value > max ? max : value; }
         public static float Clamp01(float value) { return Clamp(value, 0f, 1f); }
         public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
-        public static bool Approximately(float a, float b)
-        {
-            return Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), float.Epsilon * 8f);
-        }
-        public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
         public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
         public static float Sin(float f) { return (float)Math.Sin(f); }
         public static float Cos(float f) { return (float)Math.Cos(f); }
-        public static float Acos(float f) { return (float)Math.Acos(f); }
         public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
         public static float Log(float f) { return (float)Math.Log(f); }
         public static float Log(float f, float p) { return (float)Math.Log(f, p); }
         public static float Floor(float f) { return (float)Math.Floor(f); }
-        public static int FloorToInt(float f) { return (int)Math.Floor(f); }
         public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
-        public static int RoundToInt(float f) { return (int)Math.Round(f, MidpointRounding.ToEven); }
     }
 
     public static class Random
     {
         static System.Random rng = new System.Random();
-        static int seedV;
-
-        // Unity 4's seed: setting it makes the sequence repeatable (tests).
-        public static int seed
-        {
-            get { return seedV; }
-            set { seedV = value; rng = new System.Random(value); }
-        }
 
         // 0 and 1 both included, as Unity's.
         public static float value { get { return rng.Next(0, (1 << 24) + 1) / (float)(1 << 24); } }
@@ -561,7 +489,6 @@ namespace UnityEngine
 
         public Vector3 center { get { return centerV; } set { centerV = value; } }
         public Vector3 size { get { return extentsV * 2f; } set { extentsV = value * 0.5f; } }
-        public Vector3 extents { get { return extentsV; } set { extentsV = value; } }
         public Vector3 min { get { return centerV - extentsV; } }
         public Vector3 max { get { return centerV + extentsV; } }
 
@@ -582,7 +509,6 @@ namespace UnityEngine
 
         public Vector3 origin { get { return originV; } set { originV = value; } }
         public Vector3 direction { get { return directionV; } set { directionV = value.normalized; } }
-        public Vector3 GetPoint(float distance) { return originV + directionV * distance; }
 
         public override string ToString() { return "Origin: " + originV + ", Dir: " + directionV; }
     }
@@ -600,7 +526,14 @@ namespace UnityEngine
         static readonly string[] names = new string[32];
         int mask;
 
-        static LayerMask() { ResetLayerNames(); }
+        static LayerMask()
+        {
+            names[0] = "Default";
+            names[1] = "TransparentFX";
+            names[2] = "Ignore Raycast";
+            names[4] = "Water";
+            names[5] = "UI";
+        }
 
         public int value { get { return mask; } set { mask = value; } }
 
@@ -608,19 +541,8 @@ namespace UnityEngine
         public static implicit operator LayerMask(int intVal) { LayerMask m; m.mask = intVal; return m; }
 
         public static int NameToLayer(string layerName) { return string.IsNullOrEmpty(layerName) ? -1 : Array.IndexOf(names, layerName); }
-        public static string LayerToName(int layer) { return layer >= 0 && layer < 32 ? names[layer] ?? "" : ""; }
 
         // Host side: the project settings' user layers (8..31), e.g. "BaseTurret".
         public static void SetLayerName(int layer, string layerName) { names[layer] = layerName; }
-
-        public static void ResetLayerNames()
-        {
-            Array.Clear(names, 0, names.Length);
-            names[0] = "Default";
-            names[1] = "TransparentFX";
-            names[2] = "Ignore Raycast";
-            names[4] = "Water";
-            names[5] = "UI";
-        }
     }
 }
