@@ -41,6 +41,7 @@ public class Leveling : MonoBehaviour
     {
         this.unit = this.GetComponent<Unit>();
         this.metaData = this.unit.metaData;
+        this.unit.hooks.onInteractionDelegate += HookUnitInteraction;
 
         // fromRect and toRect are given as fractions of the screen and are turned into pixels
         // once, so a screen resize afterwards is not reflected.

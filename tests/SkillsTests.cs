@@ -240,6 +240,9 @@ public class SkillsTests
             Choose(hero, passive.Item2);
             Assert.Contains(hero.skills.skillInstances, i => i.skill.model.GetType().Name == passive.Item2);
             Assert.False(hero.skills.slots.First(s => s.skill != null && s.skill.model.GetType().Name == passive.Item2).skill.CanFocus());
+            // The statuses of an endless pipeline have no end of their own (Wolverine's pipeline lasts 0.1 s).
+            Play.Do("frames 100");
+            Assert.True(hero.status.Count > 0 || passive.Item2 == "Wolverine_Syndrom_lvl1", passive.Item2);
         }
     }
 

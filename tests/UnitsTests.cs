@@ -199,6 +199,8 @@ public class UnitsFightTests
         Unit drone = Spawn(0, -4, 18);
         Play.Do("frames 400");
         Assert.False(drone);
+        // The kill gives its reward as experience to the hero that made it.
+        Assert.Equal(10f, Hero(0).metaData.characteristics[1] + Hero(1).metaData.characteristics[1]);
         // Back at its post after the chase.
         Assert.True((Hero(0).transform.position - new Vector3(-4, 0, 6)).magnitude < 0.5f);
         Assert.Empty(Engine.exceptions);

@@ -5,7 +5,7 @@ namespace WelreNo
     /// <summary>
     /// A timed effect on a unit. Init gives it its unit; from the next Start it is entered, updated
     /// every frame while durationRemaining counts down, and left when that reaches 0 or when the
-    /// component is destroyed. A Status that never got Init (a model in an inspector list, copied
+    /// component is destroyed; a duration of 0 never runs out. A Status that never got Init (a model in an inspector list, copied
     /// to units with CloneTo) does nothing.
     /// </summary>
     public class Status : MonoBehaviour
@@ -21,7 +21,8 @@ namespace WelreNo
         {
             this.unit = unit;
             this.icon = icon;
-            this.durationRemaining = duration;
+            // A duration of 0 (the passive skills' statuses) has no end of its own.
+            this.durationRemaining = duration > 0f ? duration : Mathf.Infinity;
             this.unit.status.Add(this);
         }
 
