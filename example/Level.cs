@@ -59,8 +59,9 @@ public static partial class Scenes
         gm.playerTeam = 1;
         gm.tags = new List<Tag> { new Tag(), new Tag(), new Tag() };
         gm.tagNames = new[] { "Organique", "Mécanique", "Bâtiment" };
-        gm.states = new List<State> { new State(), new State(), new State(), new State() };
-        gm.stateNames = new[] { "Mort", "Étourdi", "Invisible", "Immobile" };
+        // The skills stun with 8 and hide with 128.
+        gm.states = new List<State> { new State(), new State(), new State(), new State(), new State(), new State(), new State(), new State() };
+        gm.stateNames = new[] { "Mort", "Ralenti", "Désarmé", "Étourdi", "Enraciné", "Brûlé", "Empoisonné", "Invisible" };
         gm.gameConfigs.deadState = 1 << 0;
         gm.characteristics = new List<Characteristic> { new Characteristic("Niveau"), new Characteristic("Expérience"),
             new Characteristic("Points de compétence"), new Characteristic("Récompense"), new Characteristic("Coût") };
@@ -84,7 +85,7 @@ public static partial class Scenes
         gm.moveHandlerDefaultSettings.moveHandlerSpeed = 6f;
         gm.moveHandlerDefaultSettings.moveHandlerAcceleration = 20f;
         gm.moveHandlerDefaultSettings.moveHandlerCollisionRadius = 0.5f;
-        gm.moveHandlerDefaultSettings.moveHandlerBlockedByAnyStates = 1 << 0 | 1 << 1;
+        gm.moveHandlerDefaultSettings.moveHandlerBlockedByAnyStates = 1 << 0 | 1 << 3;
         gm.sellSettings.sellRate = 0.5f;
     }
 

@@ -7,7 +7,7 @@ public static partial class Scenes
 {
     const int UnitLayer = 8, HeroLayer = 9, GroundLayer = 10;
     const int Organic = 1 << 0, Mechanic = 1 << 1, Building = 1 << 2;
-    const int Stunned = 1 << 1, Invisible = 1 << 2;
+    const int Stunned = 1 << 3, Invisible = 1 << 7;
 
     /// <summary>The level last built: the tests spawn its unit prefabs.</summary>
     public static Level built;

@@ -97,7 +97,7 @@ public class UnitsWeaponsTests
         Assert.Empty(Engine.exceptions);
     }
 
-    const int Scenes_Stunned = 1 << 1, Scenes_Invisible = 1 << 2;
+    const int Scenes_Stunned = 1 << 3, Scenes_Invisible = 1 << 7;
 
     [Fact]
     public void TheWatchtowerBurnsTheFirstHeroInReachAndCannotBeHurt()
