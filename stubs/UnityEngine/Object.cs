@@ -36,25 +36,26 @@ namespace UnityEngine
             return copy;
         }
 
-        public static Object Instantiate(Object original)
-        {
-            if (original is GameObject go) return go.Clone(null);
-            if (original is Component c) return c.gameObject.Clone(null).GetComponents(c.GetType())[Array.IndexOf(c.gameObject.GetComponents(c.GetType()), c)];
-            Object copy = original.InstantiateCopy();
-            copy.name = original.name + "(Clone)";
-            return copy;
-        }
+        public static Object Instantiate(Object original) { return Copy(original, null); }
 
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
-            Object copy = Instantiate(original);
-            Transform t = copy is GameObject go ? go.transform : (copy as Component)?.transform;
-            if (t != null)
+            return Copy(original, t => { t.position = position; t.rotation = rotation; });
+        }
+
+        // A GameObject (or a component's GameObject) is copied whole and placed before it wakes.
+        static Object Copy(Object original, Action<Transform> place)
+        {
+            GameObject go = original as GameObject ?? (original as Component)?.gameObject;
+            if (go == null)
             {
-                t.position = position;
-                t.rotation = rotation;
+                Object copy = original.InstantiateCopy();
+                copy.name = original.name + "(Clone)";
+                return copy;
             }
-            return copy;
+            GameObject clone = go.Clone(place);
+            if (original is Component c) return clone.GetComponents(c.GetType())[Array.IndexOf(go.GetComponents(c.GetType()), c)];
+            return clone;
         }
 
         public static void Destroy(Object obj, float t = 0f) { if (obj) Engine.Destroy(obj, t); }
@@ -211,7 +212,7 @@ namespace UnityEngine
 
         // Instantiate: a fresh copy of the hierarchy; serialized fields are copied, references into the
         // original hierarchy point at the copy's own parts.
-        internal GameObject Clone(Transform parent)
+        internal GameObject Clone(Action<Transform> place)
         {
             var map = new Dictionary<Object, Object>();
             GameObject copy = CloneTree(map);
@@ -222,7 +223,8 @@ namespace UnityEngine
                     CopyFields(src, (Component)pair.Value, map);
                     FillDefaults(pair.Value, 0);
                 }
-            copy.RegisterTree(parent);
+            if (place != null) place(copy.transform);
+            copy.RegisterTree();
             return copy;
         }
 
@@ -246,9 +248,8 @@ namespace UnityEngine
             return copy;
         }
 
-        void RegisterTree(Transform parent)
+        void RegisterTree()
         {
-            if (parent != null) transform.SetParent(parent, false);
             foreach (GameObject go in transform.Hierarchy()) Engine.Register(go);
             if (activeInHierarchy) Engine.ActiveChanged(this, true);
         }
