@@ -208,8 +208,11 @@ public class SkillsTests
         string key = Ready(0, "Sprint_lvl1", out hero, out enemy);
         Play.Do("key " + key, "frames 2");
         Assert.Equal(6f * 2.2f, (float)hero.moveHandler.speed, 3);
+        // The selected hero's status icons.
+        Assert.Contains("<Icons/blackhole>", Play.Screen());
         Play.Do("frames 500");
         Assert.Equal(6f, (float)hero.moveHandler.speed, 3);
+        Assert.DoesNotContain("<Icons/blackhole>", Play.Screen());
 
         key = Ready(0, "Avatar_lvl1", out hero, out enemy, true);
         Play.Do("key " + key, "frames 2");
