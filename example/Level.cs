@@ -26,7 +26,10 @@ public static partial class Scenes
     static partial void Extras(Level level);    // fog of war, minimap, audio, camera moves
 
     /// <summary>The first level.</summary>
-    static void Level1()
+    static void Level1() { BuildLevel(null); }
+
+    /// <summary>The first level's map and parts; a scene made from it (the tutorial) sets its own things before it wakes.</summary>
+    static void BuildLevel(System.Action<Level> own)
     {
         var level = new Level();
         World(level);
@@ -43,6 +46,7 @@ public static partial class Scenes
         Hud(level);
         Menus(level);
         Extras(level);
+        if (own != null) own(level);
         level.gm.headQuarter = level.hq;
         level.gm.heroes = level.heroes.ToArray();
         Add<ShortcutManager>(level.shortcuts);

@@ -9,23 +9,10 @@ public static partial class Scenes
     /// The tutorial: the first level's map with its wave director off, lesson salves on the spawners, and the script
     /// that teaches the game step by step before it loads the first level.
     /// </summary>
-    static void Tutorial()
-    {
-        var level = new Level();
-        World(level);
-        level.gm = Manager(Rules);
-        var player = new ResourceManager("Joueur");
-        player.resources[0] = 500f;
-        level.gm.resourceManagers = new List<ResourceManager> { player };
-        level.gui = Obj("GUIManager");
-        level.shortcuts = Obj("ShortcutManager");
-        Units(level);
-        Skills(level);
-        Economy(level);
-        Hud(level);
-        Menus(level);
-        Extras(level);
+    static void Tutorial() { BuildLevel(TutorialScene); }
 
+    static void TutorialScene(Level level)
+    {
         // The script starts the salves itself: the wave director is unchecked, and the spawners hold the lessons.
         level.gm.GetComponent<DataManagerSpawnPoint>().enabled = false;
         SpawnManager[] spawners = level.objects.SelectMany(o => o.GetComponentsInChildren<SpawnManager>(true)).ToArray();
@@ -50,13 +37,6 @@ public static partial class Scenes
             t.m_pHightLight = Tex("highlight");
             t.timeFlash = 0.4f;
         });
-
-        level.gm.headQuarter = level.hq;
-        level.gm.heroes = level.heroes.ToArray();
-        Add<ShortcutManager>(level.shortcuts);
-        Add<GUIManager>(level.gui, m => { m.skin = level.gm.skin; m.addShortcutcontext = true; m.addSelectioncontext = true; });
-        Activate(level.objects.ToArray());
-        Activate(level.shortcuts, level.gui);
     }
 
     /// <summary>A lesson salve: that many of the first enemy, spawned once when the script starts it, with the spawner's orders.</summary>
