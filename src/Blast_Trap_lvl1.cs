@@ -71,7 +71,7 @@ public class Blast_Trap_lvl1 : SkillModel
 		onCastStates = (int)(0);
 		preview = Resources.Load("ScriptEngine/Previews/DotPreview", typeof(GameObject)) as GameObject;
 		rangeFeedback = Resources.Load("ScriptEngine/RangeFeedback/CircleRangeFeedback", typeof(GameObject)) as GameObject;
-		icon = Resources.Load("ScriptEngine/SkillModels/Air_Strike_lvl1/Air_Strike_lvl1", typeof(Texture2D)) as Texture2D;
+		icon = Resources.Load("ScriptEngine/SkillModels/Blast_Trap_lvl1/Blast_Trap_lvl1", typeof(Texture2D)) as Texture2D;
 
 		values.Clear();
 		inputContext = new SkillContext(); 

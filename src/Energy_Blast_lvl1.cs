@@ -84,7 +84,7 @@ public class Energy_Blast_lvl1 : SkillModel
 		cooldown = (float)(10);
 		castTime = (float)(0);
 		onCastStates = (int)(0);
-		icon = Resources.Load("ScriptEngine/SkillModels/Air_Strike_lvl1/Air_Strike_lvl1", typeof(Texture2D)) as Texture2D;
+		icon = Resources.Load("ScriptEngine/SkillModels/Energy_Blast_lvl1/Energy_Blast_lvl1", typeof(Texture2D)) as Texture2D;
 
 		values.Clear();
 		inputContext = new SkillContext(); 

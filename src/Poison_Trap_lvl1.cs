@@ -68,8 +68,7 @@ public class Poison_Trap_lvl1 : SkillModel
 		onCastStates = 0;
 		preview = (Resources.Load("ScriptEngine/Previews/DotPreview", typeof(GameObject))) as GameObject;
 		rangeFeedback = (Resources.Load("ScriptEngine/RangeFeedback/CircleRangeFeedback", typeof(GameObject))) as GameObject;
-		// The icon is loaded from the Air_Strike_lvl1 folder, not this skill's own folder.
-		icon = (Resources.Load("ScriptEngine/SkillModels/Air_Strike_lvl1/Air_Strike_lvl1", typeof(Texture2D))) as Texture2D;
+		icon = (Resources.Load("ScriptEngine/SkillModels/Poison_Trap_lvl1/Poison_Trap_lvl1", typeof(Texture2D))) as Texture2D;
 		values.Clear();
 		inputContext = new SkillContext();
 	}

@@ -88,9 +88,8 @@ public class Sticky_Bomb_lvl1 : SkillModel
 
 	public override bool CanCast(Unit caster, Vector3 position, GameObject target)
 	{
-		// Casting needs an object target other than the caster; comparing a GameObject with a Unit
-		// is a reference comparison.
-		return (target != caster && target != null);
+		// Casting needs an object target other than the caster.
+		return (target != caster.gameObject && target != null);
 	}
 
 }

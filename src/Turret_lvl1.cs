@@ -65,8 +65,7 @@ public class Turret_lvl1 : SkillModel
 		onCastStates = 0;
 		preview = (Resources.Load("ScriptEngine/Previews/TurretPreview", typeof(GameObject))) as GameObject;
 		rangeFeedback = (Resources.Load("ScriptEngine/RangeFeedback/CircleRangeFeedback", typeof(GameObject))) as GameObject;
-		// The icon is loaded from the Air_Strike_lvl1 folder.
-		icon = (Resources.Load("ScriptEngine/SkillModels/Air_Strike_lvl1/Air_Strike_lvl1", typeof(Texture2D))) as Texture2D;
+		icon = (Resources.Load("ScriptEngine/SkillModels/Turret_lvl1/Turret_lvl1", typeof(Texture2D))) as Texture2D;
 		values.Clear();
 		inputContext = new SkillTurretContext();
 	}

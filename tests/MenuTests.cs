@@ -157,6 +157,9 @@ public class MenuTests
         Play.Do("mouse 300 255");
         Assert.Contains("\"<b>Charge</b>", Play.Screen());
         Play.Click("Retour");
+        Play.Do("click 550 260");
+        Assert.Contains("<ScriptEngine/SkillModels/Turret_lvl1/Turret_lvl1>", Play.Screen());
+        Play.Click("Retour");
         Play.Click("Retour");
         Play.Click("Tourelles");
         Play.Do("click 400 260");

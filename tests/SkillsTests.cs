@@ -308,6 +308,9 @@ public class SkillsTests
         Unit far = Enemy(hero.transform.position + new Vector3(0f, 0f, 30f));
         Play.Do("click " + At(far.transform.position));
         Assert.True(hero.skills.slots[2].skill.cooldownRemaining <= 0f);
+        // Nor is the caster itself.
+        Play.Do("mouse " + At(hero.transform.position));
+        Assert.Equal(Color.grey, Made("DotPreview").Single().GetComponent<Renderer>().material.color);
         Play.Do("mouse " + At(enemy.transform.position));
         Assert.Equal(Color.green, Made("DotPreview").Single().GetComponent<Renderer>().material.color);
 
