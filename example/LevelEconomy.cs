@@ -146,7 +146,8 @@ public static partial class Scenes
         Add<NormalDefendHandler>(prefab, d =>
         {
             d.displayName = name;
-            d.tags = 1 << 1;
+            // Mechanical buildings: the range overlay shows machines, the stat sheet a building's attack speed.
+            d.tags = 1 << 1 | 1 << 2;
             d.pointsQuantifiers = new List<PointsQuantifier> { new PointsQuantifier(0, 300f, 300f, 0f, true, true) };
         });
         Add<AttackStateMachine>(prefab);

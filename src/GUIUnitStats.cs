@@ -112,9 +112,8 @@ public class GUIUnitStats : GUIComponent
             {
                 GUI.Label(rect, "Vit. Atq.", GUI.skin.FindStyle("Stats"));
                 rect.x += 70;
-                // The rate is truncated to whole attacks per second, so a cooldown above 1 second
-                // shows 0.
-                GUI.Label(rect, "<b>" + ((int)(1 / (float)unit.attackHandlers[0].cooldown)).ToString() + "</b>", GUI.skin.FindStyle("Stats"));
+                // Attacks per second: a cooldown of 2 seconds shows 0.5.
+                GUI.Label(rect, "<b>" + (1 / (float)unit.attackHandlers[0].cooldown).ToString("0.#") + "</b>", GUI.skin.FindStyle("Stats"));
                 rect.x -= 70;
 
                 rect.x += position.xLoop;

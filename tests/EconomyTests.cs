@@ -426,4 +426,14 @@ public class EconomyTests
         Play.Do("mouse 900 700");
         Assert.False(plane.activeSelf);
     }
+
+    [Fact]
+    public void ASelectedTurretShowsItsAttacksPerSecond()
+    {
+        Start();
+        Play.Do("key PageUp");
+        Build("Canon", -5f, 14f);
+        Play.Do("click " + On(-5f, 14.5f));
+        Assert.Contains("\"<b>0.5</b>\"", Play.Screen());
+    }
 }
