@@ -8,7 +8,6 @@ namespace UnityEngine
     {
         public float fieldOfView = 60f;
         public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
         public float depth;
         public Rect rect = new Rect(0f, 0f, 1f, 1f);
         // Set by the scene (the minimap camera looks straight down with an orthographic view).

@@ -18,7 +18,7 @@ namespace UnityEngine
 
     public static class Engine
     {
-        class Invocation { public MonoBehaviour owner; public string method; public float at, repeat; }
+        class Invocation { public MonoBehaviour owner; public string method; public float at; }
 
         static readonly List<GameObject> objects = new List<GameObject>();
         static readonly List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
@@ -61,7 +61,7 @@ namespace UnityEngine
         {
             pendingLoad = null;
             foreach (GameObject go in objects.ToArray())
-                if (!go.destroyed && go.transform.parent == null && !go.keepOnLoad) DestroyNow(go);
+                if (!go.destroyed && go.transform.parent == null) DestroyNow(go);
             loadedLevel = Math.Max(0, buildScenes.IndexOf(name));
             loadedLevelName = name;
             levelLoads++;
@@ -340,9 +340,9 @@ namespace UnityEngine
         }
 
         // Invoke
-        internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
+        internal static void AddInvoke(MonoBehaviour owner, string method, float time)
         {
-            invocations.Add(new Invocation { owner = owner, method = method, at = Time.time + time, repeat = repeat });
+            invocations.Add(new Invocation { owner = owner, method = method, at = Time.time + time });
         }
 
         internal static void CancelInvoke(MonoBehaviour owner, string method)
@@ -360,8 +360,7 @@ namespace UnityEngine
             foreach (Invocation i in invocations.ToArray())
             {
                 if (i.at > Time.time || !invocations.Contains(i)) continue;
-                if (i.repeat >= 0f) i.at += Math.Max(i.repeat, frameTime);
-                else invocations.Remove(i);
+                invocations.Remove(i);
                 Call(i.owner, i.method);
             }
         }

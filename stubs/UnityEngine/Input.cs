@@ -109,7 +109,6 @@ namespace UnityEngine
 
         public static bool GetKey(KeyCode key) { return held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return held.Contains(key) && !before.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return !held.Contains(key) && before.Contains(key); }
 
         public static bool GetButton(string name)
         {

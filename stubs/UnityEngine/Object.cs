@@ -60,13 +60,6 @@ namespace UnityEngine
 
         public static void Destroy(Object obj, float t = 0f) { if (obj) Engine.Destroy(obj, t); }
         public static void DestroyObject(Object obj, float t = 0f) { Destroy(obj, t); }
-        public static void DestroyImmediate(Object obj) { if (obj) Engine.DestroyNow(obj); }
-        public static void DontDestroyOnLoad(Object obj)
-        {
-            GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
-            if (go != null) go.transform.root.gameObject.keepOnLoad = true;
-        }
-
         public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
         public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
         public static Object[] FindObjectsOfType(Type type)
@@ -101,7 +94,7 @@ namespace UnityEngine
     public sealed class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
-        internal bool inScene, keepOnLoad;
+        internal bool inScene;
         internal bool active = true;
         public int layer;
         public string tag = "Untagged";

@@ -144,8 +144,6 @@ namespace UnityEngine
             return pixels[Mathf.Clamp(y, 0, h - 1) * w + Mathf.Clamp(x, 0, w - 1)];
         }
 
-        public void SetPixels(Color[] colors) { Array.Copy(colors, pixels, Math.Min(colors.Length, pixels.Length)); }
-        public Color[] GetPixels() { return (Color[])pixels.Clone(); }
 
         public void Apply() { }
 
