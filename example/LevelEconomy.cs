@@ -73,6 +73,9 @@ public static partial class Scenes
         Add<GUISpawnCount>(level.gui, c => { c.position = Placer(0.6f, 0.01f, 0.25f, 0.04f); c.TimerFlashing = 0.25f; c.font = (Font)Resources.Load("Fonts/Vague", typeof(Font)); c.enabled = true; });
         GameObject pathLine = Engine.NewPrefab("Chemin");
         Add<CustomLineRenderer>(pathLine);
+        GameObject pathLight = Obj("Lumière", pathLine);
+        Add<Light>(pathLight, l => l.intensity = 2f);
+        Add<LightPathSystem>(pathLight);
         Add<GUISpawnPath>(level.gui, p => p.m_PathObject = pathLine);
 
         // The enemies pay a bounty to the player when they die.

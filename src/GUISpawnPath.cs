@@ -44,6 +44,8 @@ public class GUISpawnPath : MonoBehaviour {
 				pos.y += 0.5f ;
 				r.SetPosition(i, pos);
 			}
+            // The path's light runs along the same orders.
+            pathobj.GetComponentInChildren<LightPathSystem>().Init(paths);
             // Paths start hidden until ShowPath is called.
             pathobj.SetActive(false);
 			m_Paths.Add(pathobj);
@@ -67,6 +69,7 @@ public class GUISpawnPath : MonoBehaviour {
 		if(index != -1)
 		{
 			m_Paths[index].SetActive(true);
+			m_Paths[index].GetComponentInChildren<LightPathSystem>().Starting();
 		}
 	}
 }

@@ -301,6 +301,11 @@ public class EconomyTests
         Assert.Equal(2, paths.Length);
         Assert.Equal(new[] { true, false }, paths.Select(p => p.activeSelf));
         Assert.Equal(new Vector3(0f, 0.5f, 12f), paths[0].GetComponent<CustomLineRenderer>().vertices[0].position);
+        // Its light runs from order to order, 2 s a leg: from the waypoint towards the headquarters.
+        Transform light = paths[0].transform.GetChild(0);
+        Assert.Equal(12f, light.position.z, 3);
+        Play.Do("frames 150");
+        Assert.InRange(light.position.z, 0.1f, 11.9f);
 
         Play.Click("Prêt");
         Play.Do("frames 300");
