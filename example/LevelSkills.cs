@@ -182,29 +182,23 @@ public static partial class Scenes
         return c;
     }
 
+    /// <summary>A prefab of the Resources folder that shows itself with a renderer and the script T.</summary>
+    static void Shown<T>(string path) where T : Component
+    {
+        GameObject prefab = Engine.NewPrefab(path.Substring(path.LastIndexOf('/') + 1));
+        Add<Renderer>(prefab);
+        Add<T>(prefab);
+        Resources.Register(path, prefab);
+    }
+
     /// <summary>The skills' prefabs of the Resources folder: previews, range circle, traps and the mini turret.</summary>
     static void SkillResources()
     {
-        GameObject aoe = Engine.NewPrefab("AOEPreview");
-        Add<Renderer>(aoe);
-        Add<AOEPreview>(aoe);
-        Resources.Register("ScriptEngine/Previews/AOEPreview", aoe);
-        GameObject dot = Engine.NewPrefab("DotPreview");
-        Add<Renderer>(dot);
-        Add<DotPreview>(dot);
-        Resources.Register("ScriptEngine/Previews/DotPreview", dot);
-        GameObject line = Engine.NewPrefab("LinearPreview");
-        Add<Renderer>(line);
-        Add<LinearPreview>(line);
-        Resources.Register("ScriptEngine/Previews/LinearPreview", line);
-        GameObject turret = Engine.NewPrefab("TurretPreview");
-        Add<Renderer>(turret);
-        Add<TurretPreview>(turret);
-        Resources.Register("ScriptEngine/Previews/TurretPreview", turret);
-        GameObject circle = Engine.NewPrefab("CircleRangeFeedback");
-        Add<Renderer>(circle);
-        Add<CircleRangeFeedback>(circle);
-        Resources.Register("ScriptEngine/RangeFeedback/CircleRangeFeedback", circle);
+        Shown<AOEPreview>("ScriptEngine/Previews/AOEPreview");
+        Shown<DotPreview>("ScriptEngine/Previews/DotPreview");
+        Shown<LinearPreview>("ScriptEngine/Previews/LinearPreview");
+        Shown<TurretPreview>("ScriptEngine/Previews/TurretPreview");
+        Shown<CircleRangeFeedback>("ScriptEngine/RangeFeedback/CircleRangeFeedback");
 
         Resources.Register("ScriptEngine/SkillModels/Blast_Trap_lvl1/Blast_Trap", Trap("Blast_Trap", 3f, 500f, 0f, 0.01f));
         Resources.Register("ScriptEngine/SkillModels/Poison_Trap_lvl1/Poison_Trap", Trap("Poison_Trap", 3f, 200f, 1f, 15f));
