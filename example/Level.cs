@@ -15,6 +15,7 @@ public static partial class Scenes
         public List<GameObject> unitPrefabs = new List<GameObject>();   // the units the waves spawn
         public GUIComponent pause, defeat, victory;
         public List<GameObject> objects = new List<GameObject>();       // activated in this order, after the GameManager
+        public List<System.Action> placed = new List<System.Action>();  // prefab instances put in the scene once every part has finished the prefabs
     }
 
     // The parts of the level; a part that is not written leaves its objects out.
@@ -47,12 +48,15 @@ public static partial class Scenes
         Menus(level);
         Extras(level);
         if (own != null) own(level);
+        foreach (System.Action place in level.placed) place();
         level.gm.headQuarter = level.hq;
         level.gm.heroes = level.heroes.ToArray();
         Add<ShortcutManager>(level.shortcuts);
         Add<GUIManager>(level.gui, m => { m.skin = level.gm.skin; m.addShortcutcontext = true; m.addSelectioncontext = true; });
+        // The scene wakes together: every object is there when any wakes.
+        level.objects.Add(level.shortcuts);
+        level.objects.Add(level.gui);
         Activate(level.objects.ToArray());
-        Activate(level.shortcuts, level.gui);
     }
 
     /// <summary>The game's rule set: teams, tags, states, characteristics, point pools, resources, defaults.</summary>

@@ -342,8 +342,11 @@ public static partial class Scenes
         Add<NoDefendHandler>(tower, d => { d.displayName = "Tour de guet"; d.tags = Building; d.pointsQuantifiers = new List<PointsQuantifier>(); });
         Add<NearestHeroExternalUseAttackHandler>(tower, e => e.ah = gun);
         level.objects.Add(tower);
-        for (int i = 2; i < level.unitPrefabs.Count; i++)
-            level.objects.Add(Outpost(level.unitPrefabs[i], -21f + (i - 2) * 6f, 56f));
+        level.placed.Add(() =>
+        {
+            for (int i = 2; i < level.unitPrefabs.Count; i++)
+                level.objects.Add(Outpost(level.unitPrefabs[i], -21f + (i - 2) * 6f, 56f));
+        });
 
         // The slow field in front of the outpost: enemies walk through it at half speed.
         GameObject field = Obj("Champ de ralentissement", null, 0f, 0f, 38f);
@@ -361,9 +364,11 @@ public static partial class Scenes
     /// <summary>A unit of the prefab placed in the scene, guarding its spot.</summary>
     static GameObject Outpost(GameObject prefab, float x, float z)
     {
+        // An instance of the prefab in the scene: it wakes with the scene.
+        prefab.SetActive(false);
         GameObject go = (GameObject)UnityEngine.Object.Instantiate(prefab, new Vector3(x, 0f, z), Quaternion.Euler(0f, 180f, 0f));
+        prefab.SetActive(true);
         go.name = prefab.name;
-        go.SetActive(false);
         return go;
     }
 }

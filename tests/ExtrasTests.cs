@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using System.Globalization;
 using System.Linq;
 using UnityEngine;
@@ -172,11 +173,12 @@ public class ExtrasTests
         Play.Do("frames 2");
         Unit drone = Spawn(new Vector3(-4f, 0f, 0f));
         Play.Do("frames 1");
-        Assert.Contains("<GUI/minimapEnemy>", Play.Screen());
+        int enemies = Regex.Matches(Play.Screen(), "<GUI/minimapEnemy>").Count;
+        Assert.True(enemies > 0);
         Play.Do("click " + At(Gm.heroes[0].transform.position), "click " + At(drone.transform.position) + " right");
         for (int i = 0; i < 30 && drone; i++) Play.Do("frames 10");
         Assert.False(drone);
-        Assert.DoesNotContain("<GUI/minimapEnemy>", Play.Screen());
+        Assert.Equal(enemies - 1, Regex.Matches(Play.Screen(), "<GUI/minimapEnemy>").Count);
         AudioSource cry = Pooled("death1") ?? Pooled("death2");
         Assert.True(cry.isPlaying && !cry.mute);
         Assert.NotNull(cry.GetComponent<AudioSpamAgent>());

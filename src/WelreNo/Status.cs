@@ -5,8 +5,8 @@ namespace WelreNo
     /// <summary>
     /// A timed effect on a unit. Init gives it its unit; from the next Start it is entered, updated
     /// every frame while durationRemaining counts down, and left when that reaches 0 or when the
-    /// component is destroyed; a duration of 0 never runs out. A Status that never got Init (a model in an inspector list, copied
-    /// to units with CloneTo) does nothing.
+    /// component is destroyed; a duration of 0 never runs out. A Status that never got Init (a
+    /// model in an inspector list, copied to units with CloneTo) does nothing.
     /// </summary>
     public class Status : MonoBehaviour
     {

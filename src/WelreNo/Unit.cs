@@ -149,7 +149,9 @@ namespace WelreNo
             if (notify)
             {
                 this.hooks.OnOrder(order);
-                this.TellStateMachine();
+                // A queued order waits for the ones before it.
+                if (this.orders.Count == 1)
+                    this.TellStateMachine();
             }
         }
 
@@ -202,15 +204,15 @@ namespace WelreNo
         }
 
         /// <summary>
-        /// True when nothing but units stands between the middle of this unit and the middle of the
-        /// target.
+        /// True when nothing but units (and what is on the Ignore Raycast layer) stands between the
+        /// middle of this unit and the middle of the target.
         /// </summary>
         public bool CanSeeTarget(Unit target)
         {
             Vector3 from = this.transform.position + Vector3.up * (this.meshSize.y / 2);
             Vector3 to = target.transform.position + Vector3.up * (target.meshSize.y / 2);
             RaycastHit hit;
-            int obstacles = ~(this.gameManager.unitLayer | this.gameManager.heroLayer);
+            int obstacles = ~(this.gameManager.unitLayer | this.gameManager.heroLayer | 1 << 2);
 
             return !Physics.Raycast(from, to - from, out hit, (to - from).magnitude, obstacles);
         }

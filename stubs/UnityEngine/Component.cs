@@ -40,7 +40,7 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
-        bool on = true;
+        internal bool on = true;
         internal override bool isEnabled { get { return on; } }
         public bool enabled
         {

@@ -46,7 +46,7 @@ namespace UnityEngine
         /// <summary>Empties the scene and the clock (a fresh start of the program).</summary>
         public static void Clear()
         {
-            foreach (GameObject go in objects.ToArray()) DestroyNow(go);
+            foreach (GameObject go in objects.ToArray().Reverse()) DestroyNow(go);
             objects.Clear(); destroyQueue.Clear(); coroutines.Clear(); invocations.Clear(); exceptions.Clear();
             pendingLoad = null; quitRequested = false;
             Time.time = Time.realtimeSinceStartup = 0f; Time.timeScale = 1f; Time.frameCount = 0;
@@ -56,11 +56,12 @@ namespace UnityEngine
         public static void RequestLoad(string name) { pendingLoad = name; }
         public static void RequestLoad(int index) { pendingLoad = buildScenes[index]; }
 
-        /// <summary>Loads a scene now: destroys all but the objects kept on load and asks the host to build it.</summary>
+        /// <summary>Loads a scene now: destroys the scene's objects and asks the host to build it.</summary>
         public static void LoadLevel(string name)
         {
             pendingLoad = null;
-            foreach (GameObject go in objects.ToArray())
+            // The latest first: what was made later may still use what was made before.
+            foreach (GameObject go in objects.ToArray().Reverse())
                 if (!go.destroyed && go.transform.parent == null) DestroyNow(go);
             loadedLevel = Math.Max(0, buildScenes.IndexOf(name));
             loadedLevelName = name;
@@ -164,6 +165,12 @@ namespace UnityEngine
         {
             go.inScene = true;
             objects.Add(go);
+        }
+
+        internal static void Unregister(GameObject go)
+        {
+            go.inScene = false;
+            objects.Remove(go);
         }
 
         internal static void ActiveChanged(GameObject go, bool nowActive)

@@ -233,6 +233,7 @@ namespace UnityEngine
                 if (c.destroyed) continue;
                 var cc = (Component)Activator.CreateInstance(c.GetType(), true);
                 cc.gameObject = copy;
+                if (c is Behaviour b) ((Behaviour)cc).on = b.on;
                 copy.components.Add(cc);
                 map[c] = cc;
             }

@@ -26,6 +26,8 @@ namespace UnityEngine
             parentT?.children.Remove(this);
             parentT = value;
             value?.children.Add(this);
+            // A child of a prefab is part of the prefab, not of the scene.
+            if (value != null && !value.gameObject.inScene && gameObject.inScene) Engine.Unregister(gameObject);
             if (worldPositionStays)
             {
                 position = p;

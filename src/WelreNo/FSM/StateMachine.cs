@@ -12,23 +12,6 @@ namespace WelreNo.FSM
     public class StateMachine : MonoBehaviour
     {
         private List<State> states = new List<State>();
-        private Unit unit;
-        private NavMeshAgent agent;
-        private bool moving;
-
-        void Awake()
-        {
-            this.unit = this.GetComponent<Unit>();
-            this.agent = this.GetComponent<NavMeshAgent>();
-            if (this.unit != null)
-                this.unit.hooks.onDefendDelegate += this.OnUnitDefend;
-        }
-
-        void OnDestroy()
-        {
-            if (this.unit != null)
-                this.unit.hooks.onDefendDelegate -= this.OnUnitDefend;
-        }
 
         void Update()
         {
@@ -37,15 +20,6 @@ namespace WelreNo.FSM
             foreach (State s in this.states.ToArray())
                 if (this.states.Contains(s))
                     s.OnUpdate();
-
-            // The end of a walk of the agent: it moved on the last frame and no longer does.
-            if (this.agent != null)
-            {
-                bool nowMoving = this.agent.velocity != Vector3.zero;
-                if (this.moving && !nowMoving)
-                    this.OnMouvementFinished();
-                this.moving = nowMoving;
-            }
         }
 
         /// <summary>
@@ -108,31 +82,6 @@ namespace WelreNo.FSM
             for (int i = this.states.Count - 1; i >= 0 && i < this.states.Count; i--)
                 if (this.states[i].OnNewOrder())
                     return;
-        }
-
-        /// <summary>
-        /// The unit was hit: offered to the states from the leaf up, until one takes it.
-        /// </summary>
-        private void OnAttacked()
-        {
-            for (int i = this.states.Count - 1; i >= 0 && i < this.states.Count; i--)
-                if (this.states[i].OnAttacked())
-                    return;
-        }
-
-        /// <summary>
-        /// The unit's agent stopped: offered to the states from the leaf up, until one takes it.
-        /// </summary>
-        private void OnMouvementFinished()
-        {
-            for (int i = this.states.Count - 1; i >= 0 && i < this.states.Count; i--)
-                if (this.states[i].OnMouvementFinished())
-                    return;
-        }
-
-        private void OnUnitDefend(Unit u)
-        {
-            this.OnAttacked();
         }
 
         /// <summary>
