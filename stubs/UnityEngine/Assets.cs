@@ -165,7 +165,6 @@ namespace UnityEngine
     // frame (so that the caller can hold it back first); isDone when the engine has loaded the scene.
     public class AsyncOperation : YieldInstruction
     {
-        internal string scene;
         internal int index = -1;
         internal bool requested, done;
         bool allow = true;
@@ -187,8 +186,7 @@ namespace UnityEngine
         {
             if (requested || done) return;
             requested = true;
-            if (scene != null) Engine.RequestLoad(scene);
-            else Engine.RequestLoad(index);
+            Engine.RequestLoad(index);
         }
     }
 
@@ -203,7 +201,6 @@ namespace UnityEngine
         public static void LoadLevel(string name) { Engine.RequestLoad(name); }
         public static void LoadLevel(int index) { Engine.RequestLoad(index); }
 
-        public static AsyncOperation LoadLevelAsync(string levelName) { return Async(new AsyncOperation { scene = levelName }); }
         public static AsyncOperation LoadLevelAsync(int index) { return Async(new AsyncOperation { index = index }); }
 
         static AsyncOperation Async(AsyncOperation op)
@@ -224,7 +221,7 @@ namespace UnityEngine
                     catch (Exception e) when (e is ArgumentException)
                     {
                         pending.Remove(op);
-                        Debug.LogError("Level " + (op.scene ?? op.index.ToString()) + " couldn't be loaded: " + e.Message);
+                        Debug.LogError("Level " + op.index + " couldn't be loaded: " + e.Message);
                     }
                 }
         }

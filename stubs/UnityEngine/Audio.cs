@@ -12,7 +12,6 @@ namespace UnityEngine
 
         public float length { get { return rate > 0 ? sampleCount / (float)rate : 0f; } }
         public int samples { get { return sampleCount; } }
-        public int frequency { get { return rate; } }
 
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool _3D, bool stream)
         {
@@ -43,11 +42,6 @@ namespace UnityEngine
         }
 
         public void Stop() { playing = false; }
-
-        internal override void EngineUpdate()
-        {
-            if (playing && Time.time >= endTime) playing = false;
-        }
 
         void OnDisable() { playing = false; }
     }

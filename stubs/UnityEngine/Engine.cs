@@ -10,9 +10,8 @@ namespace UnityEngine
 {
     public static class Time
     {
-        public static float time, deltaTime, realtimeSinceStartup;
+        public static float time, deltaTime;
         public static float timeScale = 1f;
-        public static float fixedDeltaTime = 0.02f;
         public static int frameCount;
     }
 
@@ -49,7 +48,7 @@ namespace UnityEngine
             foreach (GameObject go in objects.ToArray().Reverse()) DestroyNow(go);
             objects.Clear(); destroyQueue.Clear(); coroutines.Clear(); invocations.Clear(); exceptions.Clear();
             pendingLoad = null; quitRequested = false;
-            Time.time = Time.realtimeSinceStartup = 0f; Time.timeScale = 1f; Time.frameCount = 0;
+            Time.time = 0f; Time.timeScale = 1f; Time.frameCount = 0;
             Input.Clear();
         }
 
@@ -84,7 +83,6 @@ namespace UnityEngine
             Time.frameCount++;
             Time.deltaTime = frameTime * Time.timeScale;
             Time.time += Time.deltaTime;
-            Time.realtimeSinceStartup += frameTime;
             Application.UpdateAsync();
 
             foreach (MonoBehaviour mb in Behaviours())
@@ -132,7 +130,7 @@ namespace UnityEngine
         /// <summary>Runs frames.</summary>
         public static void Frames(int n) { for (int i = 0; i < n && !quitRequested; i++) Frame(); }
 
-        // OnMouseEnter/Over/Exit for the collider under the mouse, as seen by the main camera.
+        // OnMouseOver/Exit for the collider under the mouse, as seen by the main camera.
         static GameObject hovered;
         static void MouseOver()
         {
@@ -140,12 +138,8 @@ namespace UnityEngine
             RaycastHit hit;
             Camera cam = Camera.main;
             if (cam != null && Physics.Raycast(cam.ScreenPointToRay(Input.mousePosition), out hit)) now = hit.collider.gameObject;
-            if (hovered != now)
-            {
-                if (hovered) hovered.SendMessage("OnMouseExit", SendMessageOptions.DontRequireReceiver);
-                hovered = now;
-                if (now) now.SendMessage("OnMouseEnter", SendMessageOptions.DontRequireReceiver);
-            }
+            if (hovered != now && hovered) hovered.SendMessage("OnMouseExit", SendMessageOptions.DontRequireReceiver);
+            hovered = now;
             if (now) now.SendMessage("OnMouseOver", SendMessageOptions.DontRequireReceiver);
         }
 
@@ -354,7 +348,7 @@ namespace UnityEngine
 
         internal static void CancelInvoke(MonoBehaviour owner, string method)
         {
-            invocations.RemoveAll(i => i.owner == owner && (method == null || i.method == method));
+            invocations.RemoveAll(i => i.owner == owner && i.method == method);
         }
 
         internal static bool IsInvoking(MonoBehaviour owner, string method)

@@ -50,7 +50,7 @@ namespace UnityEngine
         static float scroll;
         static readonly Dictionary<string, KeyCode> virtualButtons = new Dictionary<string, KeyCode>
         {
-            { "Escape", KeyCode.Escape }, { "Cancel", KeyCode.Escape }, { "Submit", KeyCode.Return }, { "Jump", KeyCode.Space }
+            { "Escape", KeyCode.Escape }
         };
 
         // Host side: the mouse in GUI coordinates (y down from the top), buttons, keys and the wheel.

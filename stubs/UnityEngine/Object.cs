@@ -29,33 +29,12 @@ namespace UnityEngine
         public override bool Equals(object o) { return o is Object other ? this == other : o == null && !this; }
         public override int GetHashCode() { return id; }
 
-        internal virtual Object InstantiateCopy()
-        {
-            Object copy = (Object)MemberwiseClone();
-            copy.id = nextId++;
-            return copy;
-        }
-
-        public static Object Instantiate(Object original) { return Copy(original, null); }
+        // Only GameObjects are instantiated: copied whole, and placed before the copy wakes.
+        public static Object Instantiate(Object original) { return ((GameObject)original).Clone(null); }
 
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
-            return Copy(original, t => { t.position = position; t.rotation = rotation; });
-        }
-
-        // A GameObject (or a component's GameObject) is copied whole and placed before it wakes.
-        static Object Copy(Object original, Action<Transform> place)
-        {
-            GameObject go = original as GameObject ?? (original as Component)?.gameObject;
-            if (go == null)
-            {
-                Object copy = original.InstantiateCopy();
-                copy.name = original.name + "(Clone)";
-                return copy;
-            }
-            GameObject clone = go.Clone(place);
-            if (original is Component c) return clone.GetComponents(c.GetType())[Array.IndexOf(go.GetComponents(c.GetType()), c)];
-            return clone;
+            return ((GameObject)original).Clone(t => { t.position = position; t.rotation = rotation; });
         }
 
         public static void Destroy(Object obj, float t = 0f) { if (obj) Engine.Destroy(obj, t); }
@@ -156,16 +135,6 @@ namespace UnityEngine
             foreach (Transform child in transform) list.AddRange(child.gameObject.GetComponentsInChildren<T>(includeInactive));
             return list.ToArray();
         }
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = transform; t != null; t = t.parent)
-            {
-                T c = t.gameObject.GetComponent<T>();
-                if (c != null && !(c is Object o && !o)) return c;
-            }
-            return default(T);
-        }
-
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
             bool received = false;

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+    public enum ForceMode { Impulse = 1, VelocityChange = 2 }
 
     // A plain Collider is a box of size 1 on its transform; the shapes below override Shape().
     public class Collider : Component
@@ -56,13 +56,10 @@ namespace UnityEngine
     {
         public Vector3 velocity;
 
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
-        {
-            if (mode == ForceMode.Force || mode == ForceMode.Acceleration) velocity += force * Time.fixedDeltaTime;
-            else velocity += force;
-        }
+        // An impulse or a change of velocity, on a body of mass 1.
+        public void AddForce(Vector3 force, ForceMode mode) { velocity += force; }
 
-        public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force) { AddForce(new Vector3(x, y, z), mode); }
+        public void AddForce(float x, float y, float z, ForceMode mode) { AddForce(new Vector3(x, y, z), mode); }
 
         internal override void EngineUpdate()
         {
@@ -118,7 +115,7 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        // Once a frame (called by the engine): OnTriggerEnter/Stay/Exit for the pairs of enabled colliders of active
+        // Once a frame (called by the engine): OnTriggerEnter/Exit for the pairs of enabled colliders of active
         // objects that overlap, one of them a trigger. A pair whose collider was destroyed, disabled or deactivated exits.
         internal static void UpdateTriggers()
         {
@@ -136,7 +133,7 @@ namespace UnityEngine
             foreach (var pair in before)
                 if (!now.ContainsKey(pair.Key)) Send(pair.Value, "OnTriggerExit");
             foreach (var pair in now)
-                Send(pair.Value, before.ContainsKey(pair.Key) ? "OnTriggerStay" : "OnTriggerEnter");
+                if (!before.ContainsKey(pair.Key)) Send(pair.Value, "OnTriggerEnter");
         }
 
         static void Send(Collider[] pair, string message)

@@ -85,13 +85,6 @@ namespace UnityEngine
             floats = new Dictionary<string, float>(source.floats);
             textures = new Dictionary<string, Texture>(source.textures);
         }
-
-        internal override Object InstantiateCopy()
-        {
-            var copy = (Material)base.InstantiateCopy();
-            copy.CopyFrom(this);
-            return copy;
-        }
     }
 
     public class Shader : Object
@@ -149,13 +142,6 @@ namespace UnityEngine
 
         // Nothing is rendered here, so there is nothing to read: the pixels stay as they are.
         public void ReadPixels(Rect source, int destX, int destY) { }
-
-        internal override Object InstantiateCopy()
-        {
-            var copy = (Texture2D)base.InstantiateCopy();
-            copy.pixels = (Color[])pixels.Clone();
-            return copy;
-        }
     }
 
     public struct Keyframe
@@ -195,10 +181,8 @@ namespace UnityEngine
     {
         string playing;
 
-        public bool isPlaying { get { return playing != null; } }
         public bool IsPlaying(string name) { return playing == name; }
         public bool Play(string animation) { playing = animation; return true; }
         public void CrossFade(string animation) { playing = animation; }
-        public void Stop() { playing = null; }
     }
 }

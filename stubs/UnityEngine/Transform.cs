@@ -36,8 +36,6 @@ namespace UnityEngine
             if (gameObject.inScene && gameObject.activeInHierarchy != wasActive) Engine.ActiveChanged(gameObject, !wasActive);
         }
 
-        public Transform root { get { return parentT == null ? this : parentT.root; } }
-
         public Vector3 position
         {
             get { return parentT == null ? localPosition : parentT.TransformPoint(localPosition); }
@@ -50,7 +48,6 @@ namespace UnityEngine
             set { localRotation = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value; }
         }
 
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
         public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
         public Vector3 lossyScale
         {
