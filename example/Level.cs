@@ -76,7 +76,10 @@ public static partial class Scenes
         gm.characteristicNames = new[] { "Niveau", "Expérience", "Points de compétence", "Récompense", "Coût" };
         gm.pointsQuantifiers = new List<PointsQuantifierModel> { new PointsQuantifierModel("Points de vie"), new PointsQuantifierModel("Bouclier") };
         gm.pointsQuantifierNames = new[] { "Points de vie", "Bouclier" };
-        gm.resources = new List<Resource> { new Resource("Argent") };
+        gm.resources = new List<Resource> { new Resource("Argent") { icon = Tex("argent") } };
+        gm.graphics.backgroundSkills = Tex("backgroundSkills");
+        gm.graphics.captureBar = Tex("captureBar");
+        gm.graphics.levelUp = Tex("levelUp");
         gm.metaDataManagers = new List<MetaDataManager> { new MetaDataManager("Joueur"), new MetaDataManager("Ennemis") };
         gm.unitLayer = 1 << 8;
         gm.heroLayer = 1 << 9;

@@ -17,10 +17,7 @@ public static partial class Scenes
         gm.audioSources.sellTurret = Sound(sounds, "sellTurret");
         gm.audioSources.nextWaveWarning = Sound(sounds, "nextWaveWarning");
         gm.audioSources.readyWave = Sound(sounds, "readyWave");
-        gm.graphics.backgroundSkills = Tex("backgroundSkills");
         gm.graphics.backgroundTurretsPopup = Tex("backgroundTurretsPopup");
-        gm.graphics.captureBar = Tex("captureBar");
-        gm.resources[0].icon = Tex("argent");
         gm.sellSettings.towerOn = (Material)Resources.Load("Materials/towerOn", typeof(Material));
         gm.sellSettings.towerOff = (Material)Resources.Load("Materials/towerOff", typeof(Material));
 

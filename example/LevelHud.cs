@@ -12,22 +12,13 @@ public static partial class Scenes
         gm.graphics.backgroundInterface = Tex("backgroundInterface");
         gm.graphics.headQuarterHalfWireframe = Tex("headQuarterHalfWireframe");
         gm.graphics.backgroundPQ = Tex("backgroundPQ");
-        gm.graphics.levelUp = Tex("levelUp");
         gm.graphics.selectedHero = Tex("selectedHero");
-        gm.graphics.captureBar = Tex("captureBar");
         gm.pointsQuantifiers[0].texture = Tex("barreVie");
         gm.pointsQuantifiers[1].texture = Tex("barreBouclier");
-        gm.resources[0].icon = Tex("argent");
-
-        // The portrait bar and the toggle bar read the skill slots of every hero: an empty Skills where the skills part gave none.
-        foreach (Unit hero in level.heroes)
-            if (hero.GetComponent<Skills>() == null)
-                Add<Skills>(hero.gameObject);
 
         Add<GUIInterface>(go, i => i.enabled = true);
-        // The money counter, unless the economy part already put it up.
-        if (go.GetComponent<GUIResourceManager>() == null)
-            Add<GUIResourceManager>(go, r => { r.enabled = true; r.position = Placer(0.45f, 0.01f, 0.1f, 0.04f, false); });
+        // The money counter.
+        Add<GUIResourceManager>(go, r => { r.enabled = true; r.position = Placer(0.45f, 0.01f, 0.1f, 0.04f, false); });
         Add<GUIQG>(go, q =>
         {
             q.enabled = true;

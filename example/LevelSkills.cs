@@ -23,11 +23,9 @@ public static partial class Scenes
         // The layer of the turret positions the mini turret is put on (project settings).
         LayerMask.SetLayerName(BaseTurretLayer, "BaseTurret");
         gm.graphics.skillPlaceHolder = Tex("skillPlaceHolder");
-        gm.graphics.backgroundSkills = Tex("backgroundSkills");
         gm.graphics.frameChoosen = Tex("frameChoosen");
         gm.graphics.frameNotChoosen = Tex("frameNotChoosen");
         gm.graphics.frameNotYetChoosen = Tex("frameNotYetChoosen");
-        gm.graphics.levelUp = Tex("levelUp");
         GameObject sounds = Obj("SonsCompetences", gm.gameObject);
         gm.audioSources.selectSkill = Sound(sounds, "selectSkill");
         gm.audioSources.earthquakeReady = Sound(sounds, "earthquakeReady");
@@ -57,15 +55,6 @@ public static partial class Scenes
             GameObject hero = level.heroes[i].gameObject;
             SkillSlot[] slots = trees[i];
             Add<Skills>(hero, s => s.slots.AddRange(slots));
-            // The charge throws its caster with an impulse.
-            if (hero.GetComponent<Rigidbody>() == null)
-                Add<Rigidbody>(hero);
-            // A hero starts at level 1 with one skill point to spend.
-            MetaData meta = hero.GetComponent<MetaData>() ?? Add<MetaData>(hero);
-            if (meta.characteristics.Length < gm.characteristics.Count)
-                meta.characteristics = new float[gm.characteristics.Count];
-            meta.characteristics[LevelIndex] = 1f;
-            meta.characteristics[SkillPointsIndex] = 1f;
             Add<Leveling>(hero, l =>
             {
                 l.audioOnUp = new AudioClipModel { clip = (AudioClip)Resources.Load("Sounds/levelUp", typeof(AudioClip)), model = 0 };

@@ -154,7 +154,10 @@ public static partial class Scenes
                 new PointsQuantifier(0, 200f, 200f, 0f, true, true),
             };
         });
-        Add<MetaData>(go, m => m.characteristics = new float[] { 1f, 0f, 0f, 0f, 0f });
+        // Level 1, with one skill point to spend.
+        Add<MetaData>(go, m => m.characteristics = new float[] { 1f, 0f, 1f, 0f, 0f });
+        // The charge throws its caster with an impulse.
+        Add<Rigidbody>(go);
         Add<MoveOrAttackStateMachine>(go);
         // The voice: a line when selected, and one for move, attack and patrol orders.
         AudioSource lines = Add<AudioSource>(Obj("Voix", go));
