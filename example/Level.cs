@@ -135,8 +135,7 @@ public static partial class Scenes
         Add<GUISelectionHeroes>(go, h => { h.enabled = true; h.shortcuts = heroKeys.ToArray(); });
 
         GameObject rules = Obj("WinLoose");
-        if (level.hq != null)
-            Add<WinLooseManager>(rules, w => { w.defeatComponent = level.defeat; w.BuildingsToProtect = new[] { level.hq.gameObject }; w.pointQuantifierIndexToCheck = 0; });
+        Add<WinLooseManager>(rules, w => { w.defeatComponent = level.defeat; w.BuildingsToProtect = new[] { level.hq.gameObject }; w.pointQuantifierIndexToCheck = 0; });
         Add<WinHook>(rules, w => { w.victoryComponent = level.victory; w.spawnCount = 3; w.delay = 2f; });
         level.objects.Add(rules);
     }

@@ -88,7 +88,7 @@ public static partial class Scenes
         }
 
         // Two spawners; the wave director on the GameManager gives each its quota per wave.
-        Vector3 hq = level.hq != null ? level.hq.transform.position : Vector3.zero;
+        Vector3 hq = level.hq.transform.position;
         GameObject north = Spawner("Spawn nord", level, new Vector3(0f, 0f, 34f), new Vector3(0f, 0f, 12f), hq);
         GameObject east = Spawner("Spawn est", level, new Vector3(34f, 0f, 4f), new Vector3(12f, 0f, 4f), hq);
         Add<DataManagerSpawnPoint>(gm.gameObject, d =>
@@ -221,7 +221,7 @@ public static partial class Scenes
     static GameObject Spawner(string name, Level level, Vector3 at, Vector3 waypoint, Vector3 hq)
     {
         GameObject go = Obj(name, null, at.x, at.y, at.z);
-        GameObject hqObject = level.hq != null ? level.hq.gameObject : null;
+        GameObject hqObject = level.hq.gameObject;
         var salve = new SpawnManager.GroupUnits
         {
             onSpawnRule = SpawnManager.ONSPAWN_RULE.ON_PREVIOUS_SALVE_DEATH,

@@ -12,7 +12,7 @@ public static partial class Scenes
     {
         GameObject camera = ExtrasTagged("MainCamera");
         List<Unit> own = new List<Unit>(level.heroes);
-        if (level.hq != null) own.Add(level.hq);
+        own.Add(level.hq);
 
         // Audio first: the spam manager before the pool, whose spam-limited model registers with it when it is made.
         GameObject audio = Obj("Audio");
@@ -26,23 +26,20 @@ public static partial class Scenes
         level.objects.Add(audio);
 
         // The battle music follows the waves and the headquarters' health.
-        if (level.hq != null)
+        GameObject music = Obj("Ambiance");
+        Add<Ambianceur>(music, a =>
         {
-            GameObject music = Obj("Ambiance");
-            Add<Ambianceur>(music, a =>
-            {
-                a.source = Add<AudioSource>(music);
-                a.introFightDelay = 2f;
-                a.introFight = ExtrasClip("introFight");
-                a.outroFight = ExtrasClip("outroFight");
-                a.loop1 = ExtrasClip("loop1");
-                a.loop2 = ExtrasClip("loop2");
-                a.loop3 = ExtrasClip("loop3");
-                a.outroWin = ExtrasClip("outroWin");
-                a.outroLose = ExtrasClip("outroLose");
-            });
-            level.objects.Add(music);
-        }
+            a.source = Add<AudioSource>(music);
+            a.introFightDelay = 2f;
+            a.introFight = ExtrasClip("introFight");
+            a.outroFight = ExtrasClip("outroFight");
+            a.loop1 = ExtrasClip("loop1");
+            a.loop2 = ExtrasClip("loop2");
+            a.loop3 = ExtrasClip("loop3");
+            a.outroWin = ExtrasClip("outroWin");
+            a.outroLose = ExtrasClip("outroLose");
+        });
+        level.objects.Add(music);
 
         // An alarm rings when machines come near the headquarters.
         GameObject alarm = Obj("Alarme");
@@ -105,16 +102,15 @@ public static partial class Scenes
             Add<GUIMinimapAgent>(prefab, a => a.normalIcon = Tex("minimapEnemy"));
 
         // Warnings: the headquarters under attack, and each spawner starting a wave.
-        if (level.hq != null)
-            Add<MinimapWarnOnDefend>(level.hq.gameObject, w =>
-            {
-                w.minimap = minimap;
-                w.cameraMinimap = eye;
-                w.audioWarn = new AudioClipModel { clip = ExtrasClip("warnHQ"), model = 0 };
-                w.audioWarn2 = new AudioClipModel { clip = ExtrasClip("warnHQVoice"), model = 0 };
-                w.idleTimeBeforeNextWarn = 5f;
-                w.minimapWarn = ExtrasWarn();
-            });
+        Add<MinimapWarnOnDefend>(level.hq.gameObject, w =>
+        {
+            w.minimap = minimap;
+            w.cameraMinimap = eye;
+            w.audioWarn = new AudioClipModel { clip = ExtrasClip("warnHQ"), model = 0 };
+            w.audioWarn2 = new AudioClipModel { clip = ExtrasClip("warnHQVoice"), model = 0 };
+            w.idleTimeBeforeNextWarn = 5f;
+            w.minimapWarn = ExtrasWarn();
+        });
         foreach (GameObject root in level.objects.ToArray())
             foreach (SpawnManager spawner in root.GetComponentsInChildren<SpawnManager>(true))
                 if (spawner.GetComponent<MinimapWarnOnSpawn>() == null)
@@ -135,8 +131,7 @@ public static partial class Scenes
                 m.ceilingBorder = 40f;
                 m.zoomSpeed = 20f;
             });
-        if (level.hq != null)
-            Add<SnapHeadQuarterCommand>(level.shortcuts, c => { c.type = EventType.KeyDown; c.keycode = KeyCode.Space; c.headQuarter = level.hq.transform; });
+        Add<SnapHeadQuarterCommand>(level.shortcuts, c => { c.type = EventType.KeyDown; c.keycode = KeyCode.Space; c.headQuarter = level.hq.transform; });
         Add<CameraFocusFirstOfSelectionCommand>(level.shortcuts, c => { c.type = EventType.KeyDown; c.keycode = KeyCode.F; });
 
         // The designer's editor-only object: its tools stay in the scene, and it turns itself off in play.

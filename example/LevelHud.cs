@@ -104,7 +104,6 @@ public static partial class Scenes
                 toggles.Add(new GUIToggleScripts.ToggleScript { script = panel, icon = Tex(panel.GetType().Name), disable = panel is GUITalentTree ? Tex("talentsGris") : null, special = panel is GUITalentTree ? Tex("talentsNouveau") : null });
         Add<GUIToggleScripts>(go, t => { t.enabled = true; t.GUIs = toggles; t.position = Placer(0.55f, -0.07f, 0.04f, 0.05f, false, 4f); });
 
-        if (level.hq != null)
-            Add<BlinkTextureOnDefend>(level.hq.gameObject, b => { b.position = Placer(0f, 0f, 1f, 1f); b.texture = Tex("flashRouge"); b.time = 1f; b.repeat = 2; });
+        Add<BlinkTextureOnDefend>(level.hq.gameObject, b => { b.position = Placer(0f, 0f, 1f, 1f); b.texture = Tex("flashRouge"); b.time = 1f; b.repeat = 2; });
     }
 }

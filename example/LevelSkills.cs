@@ -90,8 +90,7 @@ public static partial class Scenes
         level.objects.Add(rewards);
 
         // The headquarters' orbital weapons, ready at start.
-        if (level.hq != null)
-            Add<Skills>(level.hq.gameObject, s => s.slots.AddRange(new[] { Slot(true, Node("Earthquake_lvl1")), Slot(true, Node("Missile_Launcher_lvl1")) }));
+        Add<Skills>(level.hq.gameObject, s => s.slots.AddRange(new[] { Slot(true, Node("Earthquake_lvl1")), Slot(true, Node("Missile_Launcher_lvl1")) }));
 
         GameObject go = level.gui;
         GUIUnitSkills bar = Add<GUIUnitSkills>(go, b =>
@@ -100,14 +99,13 @@ public static partial class Scenes
             b.position = Placer(0.52f, -0.2f, 0.045f, 0.06f, false, 4f);
             b.endCDHighlightColor = Color.white;
         });
-        if (level.hq != null)
-            Add<GUIHQSkills>(go, h =>
-            {
-                h.enabled = true;
-                h.position = Placer(0.88f, 0.15f, 0.045f, 0.06f, false, 4f);
-                h.tooltipPosition = new Vector2(-160f, 0f);
-                h.endCDHighlightColor = Color.white;
-            });
+        Add<GUIHQSkills>(go, h =>
+        {
+            h.enabled = true;
+            h.position = Placer(0.88f, 0.15f, 0.045f, 0.06f, false, 4f);
+            h.tooltipPosition = new Vector2(-160f, 0f);
+            h.endCDHighlightColor = Color.white;
+        });
         Add<GUITalentTree>(go, t =>
         {
             t.enabled = true;
@@ -130,12 +128,11 @@ public static partial class Scenes
             int slot = i;
             Add<FocusSkillCommand>(level.shortcuts, c => { c.type = EventType.KeyDown; c.keycode = keys[slot]; c.skillIndex = slot; });
         }
-        if (level.hq != null)
-            for (int i = 0; i < 2; i++)
-            {
-                int slot = i;
-                Add<FocusHQSkillCommand>(level.shortcuts, c => { c.type = EventType.KeyDown; c.keycode = slot == 0 ? KeyCode.F5 : KeyCode.F6; c.function = true; c.skillIndex = slot; c.headQuarterSkills = level.hq.GetComponent<Skills>(); });
-            }
+        for (int i = 0; i < 2; i++)
+        {
+            int slot = i;
+            Add<FocusHQSkillCommand>(level.shortcuts, c => { c.type = EventType.KeyDown; c.keycode = slot == 0 ? KeyCode.F5 : KeyCode.F6; c.function = true; c.skillIndex = slot; c.headQuarterSkills = level.hq.GetComponent<Skills>(); });
+        }
     }
 
     /// <summary>A slot of the talent tree with its root skills; one given at start when asked.</summary>
