@@ -65,8 +65,9 @@ public static partial class Scenes
         gm.teams = new List<Team> { new Team(), new Team() };
         gm.teamNames = new[] { "Joueur", "Ennemis" };
         gm.playerTeam = 1;
-        gm.tags = new List<Tag> { new Tag(), new Tag(), new Tag() };
-        gm.tagNames = new[] { "Organique", "Mécanique", "Bâtiment" };
+        // The death coil heals 64 and hurts 128.
+        gm.tags = new List<Tag> { new Tag(), new Tag(), new Tag(), new Tag(), new Tag(), new Tag(), new Tag(), new Tag() };
+        gm.tagNames = new[] { "Organique", "Mécanique", "Bâtiment", "", "", "", "Mort-vivant", "Vivant" };
         // The skills stun with 8 and hide with 128.
         gm.states = new List<State> { new State(), new State(), new State(), new State(), new State(), new State(), new State(), new State() };
         gm.stateNames = new[] { "Mort", "Ralenti", "Désarmé", "Étourdi", "Enraciné", "Brûlé", "Empoisonné", "Invisible" };

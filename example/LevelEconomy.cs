@@ -25,11 +25,11 @@ public static partial class Scenes
         GameObject bullet = Engine.NewPrefab("Balle de tourelle");
         gm.turrets = new[]
         {
-            TurretType("Mitrailleuse", 150, 12f, 10f, 0.5f, 2),
-            TurretType("Canon", 300, 40f, 14f, 2f, 1),
+            TurretType("Mitrailleuse", bullet, 150, 12f, 10f, 0.5f, 2),
+            TurretType("Canon", bullet, 300, 40f, 14f, 2f, 1),
+            // It slows what it hits by half for three seconds.
+            TurretType("Givreuse", bullet, 200, 5f, 10f, 1f, 1, true),
         };
-        foreach (GameManager.Turret t in gm.turrets)
-            t.gameObject.GetComponent<TuretNormalAttackHandler>().bullet = bullet;
 
         // Turret positions in the open, beside the way the waves come.
         GameObject positions = Obj("Emplacements");
@@ -80,6 +80,8 @@ public static partial class Scenes
         {
             if (prefab.tag == "Untagged")
                 prefab.tag = "Unit";
+            // The freeze turret slows what it hits.
+            Add<statutTmp>(prefab);
             if (prefab.GetComponent<IncomesOnDeath>() == null)
             {
                 Add<ResourceManagerConnector>(prefab, r => r.resourceManagerIndex = 0);
@@ -117,7 +119,7 @@ public static partial class Scenes
     }
 
     /// <summary>A turret of the shop: its prefab, its placement preview, its icon and cost.</summary>
-    static GameManager.Turret TurretType(string name, int cost, float damage, float range, float cooldown, int barrels)
+    static GameManager.Turret TurretType(string name, GameObject bullet, int cost, float damage, float range, float cooldown, int barrels, bool freeze = false)
     {
         GameObject prefab = Engine.NewPrefab(name);
         prefab.layer = LayerOf(GameManager.Instance.unitLayer);
@@ -134,15 +136,23 @@ public static partial class Scenes
         Add<TuretCollider>(vision);
         Add<Unit>(prefab, u => { u.icon = Tex(name); u.animator = model; });
         Add<RotateOnlyMoveHandler>(prefab, m => { m.displayName = "Tourelle"; m.lateralAcceleration.Set(360f); });
-        Add<TuretNormalAttackHandler>(prefab, a =>
+        System.Action<AttackHandler> gun = a =>
         {
             a.displayName = name;
             a.damage.Set(damage);
             a.range.Set(range);
             a.cooldown.Set(cooldown);
             a.outputPosition = prefab.transform;
-            a.bulletPositionStart = outputs;
-        });
+        };
+        if (freeze)
+        {
+            // The body turns toward the target and the head aims.
+            GameObject head = Obj("Tête", model, 0f, 1.5f, 0f);
+            Add<Turet1Animation>(model, t => { t.body = model; t.head = head; });
+            Add<TuretFreezeAttackHandler>(prefab, a => { gun(a); a.bullet = bullet; a.bulletPositionStart = outputs; a.body = model; a.TimeFreeze = 3f; a.powerFreeze = 50; });
+        }
+        else
+            Add<TuretNormalAttackHandler>(prefab, a => { gun(a); a.bullet = bullet; a.bulletPositionStart = outputs; });
         Add<NormalDefendHandler>(prefab, d =>
         {
             d.displayName = name;

@@ -190,6 +190,12 @@ public static partial class Scenes
         Resources.Register("ScriptEngine/SkillModels/Poison_Trap_lvl1/Poison_Trap", Trap("Poison_Trap", 3f, 200f, 1f, 15f));
         Resources.Register("ScriptEngine/SkillModels/Claymore_lvl1/grenade", Trap("grenade", 2f, 300f, 0f, 0.01f));
 
+        // The smoke bomb's cloud, as the level's smoke: who stands in it is invisible.
+        GameObject cloud = Engine.NewPrefab("SmokeBomb");
+        Add<SphereCollider>(cloud, c => c.isTrigger = true);
+        Add<AOEChangeStates>(cloud, z => { z.states = Invisible; z.radius = 16f; });
+        Resources.Register("ScriptEngine/SkillModels/Smoke_Bomb_lvl1/SmokeBomb", cloud);
+
         // The engineer's mini turret shoots what comes in range for the time it stays.
         GameObject shot = Engine.NewPrefab("BalleMiniTourelle");
         Add<DirectMoveToTarget>(shot, m => m.speed = 30f);

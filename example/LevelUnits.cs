@@ -6,7 +6,7 @@ using WelreNo;
 public static partial class Scenes
 {
     const int UnitLayer = 8, HeroLayer = 9, GroundLayer = 10;
-    const int Organic = 1 << 0, Mechanic = 1 << 1, Building = 1 << 2;
+    const int Organic = 1 << 0, Mechanic = 1 << 1, Building = 1 << 2, Living = 1 << 7;
     const int Stunned = 1 << 3, Invisible = 1 << 7;
 
     /// <summary>The level last built: the tests spawn its unit prefabs.</summary>
@@ -56,6 +56,8 @@ public static partial class Scenes
 
         level.unitPrefabs.Add(Enemy("Drone", shot, 40f, 4f, 4f, 10f, 10f));
         level.unitPrefabs.Add(Enemy("Rôdeur", shot, 60f, 6f, 1f, 20f, 15f));
+        // The prowler is a living soldier.
+        level.unitPrefabs[1].GetComponent<DefendHandler>().tags = Organic | Living;
         Variants(level);
 
         // Orders and selection by key; Shift queues the orders given at once.
@@ -212,6 +214,8 @@ public static partial class Scenes
         Add<SphereCollider>(prefab);
         Add<Unit>(prefab, u => { u.team = 1 << 1; u.icon = Tex(name); });
         Add<NavMeshAgent>(prefab);
+        // The energy blast pushes it back.
+        Add<Rigidbody>(prefab);
         Add<MoveHumanHandler>(prefab, m => { m.displayName = "Vol"; m.speed.Set(speed); m.lateralAcceleration.Set(360f); });
         AudioSource sound = Add<AudioSource>(prefab, a => a.clip = (AudioClip)Resources.Load("Sounds/" + name + "Tir", typeof(AudioClip)));
         Add<TWeapon>(prefab, a =>
@@ -288,6 +292,8 @@ public static partial class Scenes
         Add<DirectMoveToTarget>(arc, m => m.speed = 40f);
         Add<ChainAttack>(arc, c => { c.range = 12f; c.reduction = 0f; c.chainReduction = 50f; c.maxChain = 1; });
         level.unitPrefabs.Add(Enemy("Tesla", arc, 150f, 3f, 7f, 20f, 20f));
+        // Its coils keep a shield in front of its health, as the heroes have.
+        level.unitPrefabs[level.unitPrefabs.Count - 1].GetComponent<DefendHandler>().pointsQuantifiers.Insert(0, new PointsQuantifier(1, 50f, 50f, 0f, true, false));
 
         // A lobbed shell that bursts where the target stood and stuns everyone around.
         GameObject shell = Engine.NewPrefab("Obus");
@@ -341,6 +347,7 @@ public static partial class Scenes
             a.cooldown.Set(1.5f);
             a.outputObject = beam;
             a.outputPosition = tower.transform;
+            a.blockedByAnyTargetStates |= Invisible;
         });
         Add<NoDefendHandler>(tower, d => { d.displayName = "Tour de guet"; d.tags = Building; d.pointsQuantifiers = new List<PointsQuantifier>(); });
         Add<NearestHeroExternalUseAttackHandler>(tower, e => e.ah = gun);

@@ -68,6 +68,8 @@ public class Death_Coil_lvl1 : SkillModel
 		// The cast time is 0.2, the only nonzero cast time among these skills.
 		castTime = (float)(0.2f);
 		onCastStates = (int)(0);
+		preview = (Resources.Load("ScriptEngine/Previews/DotPreview", typeof(GameObject))) as GameObject;
+		rangeFeedback = (Resources.Load("ScriptEngine/RangeFeedback/CircleRangeFeedback", typeof(GameObject))) as GameObject;
 
 		// The icon loads from Icons, not from the skill's own folder.
 		icon = Resources.Load("Icons/deathcoil", typeof(Texture2D)) as Texture2D;

@@ -49,8 +49,8 @@ public class Energy_Blast_lvl1 : SkillModel
 
 		pipelineModel = new Script.PipelineModel(0, 0.5f, false, null);
 		var action0 = ScriptableObject.CreateInstance<AOEDamage>();
-		// This is physical AOEDamage with a first argument of 1, while the pipeline is given 0.5.
-		action0.Init(1, false, 0, 4, 15, (int)GameManager.DamageTypes.Physical);
+		// This is physical AOEDamage with a first argument of 0, so the repel follows it inside the pipeline's 0.5.
+		action0.Init(0, false, 0, 4, 15, (int)GameManager.DamageTypes.Physical);
 		pipelineModel.actionsModels.Add(action0);
 		
 		var action1 = ScriptableObject.CreateInstance<AOERepel>();

@@ -486,9 +486,9 @@ public class PowerUpPointsQuantifierStatus : Status
 		{
 			if (pq.index == this.pqIndex)
 			{
-				// diff is the boosted maximum, computed before the change and added whole to the
-				// current value. With a max of 100 and a qty of 20, 120 is added.
-				float diff = (float)pq.maxValue + (float)pq.maxValue * this.qty / 100.0f;
+				// diff is the increase of the maximum, computed before the change and added to the
+				// current value. With a max of 100 and a qty of 20, 20 is added.
+				float diff = (float)pq.maxValue * this.qty / 100.0f;
 				pq.maxValue.AddRelative(qty);
 				pq.value += diff;
 				this.pq = pq;

@@ -23,6 +23,11 @@ public class TuretFreezeAttackHandler : AttackHandler {
 
 	}
 
+	void Update()
+	{
+		shoot(0);
+	}
+
 	/// <summary>
 	/// Walks the list from index looking for the first unfrozen enemy; a null slot is removed and
 	/// that frame's call stops there.

@@ -41,10 +41,10 @@ public class Wolverine_Syndrom_lvl1 : SkillModel
 	public void ResetPipelineModels()
 	{
 		pipelineModels.Clear();
-		// The pipeline and the regen action both use 0.1, written as a cast from a double literal.
-		PipelineModel _pipelineModels0 = new PipelineModel(0, (float)0.1);
+		// The pipeline and the regen action both use 0, so the passive lasts, as the other passives do.
+		PipelineModel _pipelineModels0 = new PipelineModel(0, 0);
 		PowerUpRegenPointsQuantifier _actionsModels = ScriptableObject.CreateInstance<PowerUpRegenPointsQuantifier>();
-		_actionsModels.Init((float)0.1, 1, 50);
+		_actionsModels.Init(0, 1, 50);
 		_pipelineModels0.actionsModels.Add(_actionsModels);
 		pipelineModels.Add(_pipelineModels0);
 	}

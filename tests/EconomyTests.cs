@@ -192,6 +192,24 @@ public class EconomyTests
     }
 
     [Fact]
+    public void TheFreezeTurretHurtsWhatItHitsAndSlowsItByHalfForThreeSecondsWithoutShootingItAgain()
+    {
+        Start();
+        Build("Givreuse", -5f, 14f);
+        Unit drone = ((GameObject)Object.Instantiate(Gm.GetComponent<DataManagerSpawnPoint>().m_pUnits[0], new Vector3(-9f, 0f, 20f), Quaternion.identity)).GetComponent<Unit>();
+        NavMeshAgent agent = drone.GetComponent<NavMeshAgent>();
+        Play.Do("frames 10");
+        Assert.Equal(35f, drone.defendHandler.pointsQuantifiers[0].value);
+        Assert.Equal(2f, agent.speed);
+        Play.Do("frames 135");
+        Assert.Equal(2f, agent.speed);
+        Play.Do("frames 15");
+        Assert.Equal(4f, agent.speed);
+        Assert.Equal(35f, drone.defendHandler.pointsQuantifiers[0].value);
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
     public void AKillShowsTheBountyAsAFloatingText()
     {
         Start();

@@ -65,12 +65,13 @@ public class SkillsTests
         return GUI.drawn.Where(d => d.kind == "Texture" && d.rect.x > 730 && d.rect.y > 150 && d.rect.y < 600 && !d.texture.StartsWith("GUI/")).ToList();
     }
 
-    static Unit Enemy(Vector3 at, float health = 5000f)
+    static Unit Enemy(Vector3 at, float health = 5000f, int prefab = 0)
     {
-        var go = (GameObject)Object.Instantiate(Scenes.built.unitPrefabs[0], at, Quaternion.identity);
+        var go = (GameObject)Object.Instantiate(Scenes.built.unitPrefabs[prefab], at, Quaternion.identity);
         Unit u = go.GetComponent<Unit>();
-        u.defendHandler.pointsQuantifiers[0].maxValue.Set(health);
-        u.defendHandler.pointsQuantifiers[0].value = health;
+        PointsQuantifier life = u.defendHandler.pointsQuantifiers.First(q => q.index == 0);
+        life.maxValue.Set(health);
+        life.value = health;
         return u;
     }
 
@@ -125,14 +126,14 @@ public class SkillsTests
         Play.Do("frames 300");
         Assert.Equal(5000f - Weapon(hero, 3 * 200f + 1000f), Health(enemy));
 
-        // The death coil has no preview: it is cast on no target, so its orb vanishes at once.
+        // The death coil's orb flies to the unit aimed at: it hurts a living enemy, and a machine not at all.
         key = Ready(1, "Death_Coil_lvl1", out hero, out enemy);
-        Play.Do("key " + key);
-        Assert.Contains(GUI.drawn, d => d.texture == "GUI/captureBar");
-        Play.Do("frames 12");
-        Assert.DoesNotContain(GUI.drawn, d => d.texture == "GUI/captureBar");
+        Unit living = Enemy(enemy.transform.position + new Vector3(3f, 0f, 0f), 5000f, 1);
+        Play.Do("key " + key, "click " + At(living.transform.position), "frames 200");
+        Assert.Equal(5000f - 100f, Health(living));
+        Play.Do("frames 300", "key " + key, "click " + At(enemy.transform.position), "frames 200");
+        Assert.Equal(5000f, Health(enemy));
         Assert.Empty(Made("ScriptEngine/Actions/HealDamageHeadSeeker/DeathCoilAnimation"));
-        Assert.Contains("TARGET DEAD", Debug.logs);
         Assert.Empty(Engine.exceptions);
     }
 
@@ -144,13 +145,19 @@ public class SkillsTests
         Play.Do("key " + key, "click " + At(enemy.transform.position), "frames 300");
         Assert.True(Health(enemy) < 5000f - Weapon(hero, 450f));
 
+        // The smoke bomb's cloud hides its caster until it clears.
         key = Ready(1, "Smoke_Bomb_lvl1", out hero, out enemy);
         Play.Do("key " + key, "frames 100");
         Assert.Equal(5000f - 9 * Weapon(hero, 62.5f), Health(enemy));
+        Assert.Equal(128, hero.states);
+        Play.Do("frames 450");
+        Assert.Equal(0, hero.states);
 
+        // The energy blast hurts and pushes the enemies 6 further away.
         key = Ready(1, "Energy_Blast_lvl1", out hero, out enemy, false, 3f);
         Play.Do("key " + key, "frames 50");
         Assert.Equal(5000f - Weapon(hero, 15f), Health(enemy));
+        Assert.InRange(enemy.transform.position.z - hero.transform.position.z, 8.5f, 9f);
 
         // The charge throws the hero at the point and drags the enemies met; the blade storm comes after it.
         key = Ready(0, "Charge_lvl1", out hero, out enemy);
@@ -194,11 +201,12 @@ public class SkillsTests
         Play.Do("key " + key, "click " + At(centre), "frames 50");
         Assert.True((enemy.transform.position - centre).magnitude < 0.5f);
 
+        // The tesla has a shield.
         key = Ready(1, "EMP_lvl1", out hero, out enemy);
-        enemy.defendHandler.pointsQuantifiers.Add(new PointsQuantifier(1, 100f, 100f, 0f, true, false));
-        Play.Do("key " + key, "click " + At(enemy.transform.position), "frames 5");
-        Assert.True(enemy.defendHandler.pointsQuantifiers[1].value <= 0f);
-        Assert.Equal(5000f, Health(enemy));
+        Unit tesla = Enemy(enemy.transform.position + new Vector3(2f, 0f, 0f), 5000f, 4);
+        Play.Do("key " + key, "click " + At(tesla.transform.position), "frames 5");
+        Assert.True(tesla.defendHandler.pointsQuantifiers.First(q => q.index == 1).value <= 0f);
+        Assert.Equal(5000f, Health(tesla));
     }
 
     [Fact]
@@ -227,9 +235,12 @@ public class SkillsTests
         Play.Do("frames 400");
         Assert.Equal(0, hero.states);
 
+        // The shield's maximum doubles, and the shield grows by as much.
         key = Ready(0, "Superior_Shielding_lvl1", out hero, out enemy);
+        hero.defendHandler.pointsQuantifiers[0].value = 83.75f;
         Play.Do("key " + key, "frames 2");
-        Assert.Equal(new[] { 200f, 200f }, new[] { (float)hero.defendHandler.pointsQuantifiers[0].maxValue, hero.defendHandler.pointsQuantifiers[0].value });
+        Assert.Equal(200f, (float)hero.defendHandler.pointsQuantifiers[0].maxValue);
+        Assert.InRange(hero.defendHandler.pointsQuantifiers[0].value, 183.75f, 184.5f);
         Play.Do("frames 300");
         Assert.Equal(new[] { 100f, 100f }, new[] { (float)hero.defendHandler.pointsQuantifiers[0].maxValue, hero.defendHandler.pointsQuantifiers[0].value });
     }
@@ -243,9 +254,9 @@ public class SkillsTests
             Choose(hero, passive.Item2);
             Assert.Contains(hero.skills.skillInstances, i => i.skill.model.GetType().Name == passive.Item2);
             Assert.False(hero.skills.slots.First(s => s.skill != null && s.skill.model.GetType().Name == passive.Item2).skill.CanFocus());
-            // The statuses of an endless pipeline have no end of their own (Wolverine's pipeline lasts 0.1 s).
+            // The statuses of an endless pipeline have no end of their own.
             Play.Do("frames 100");
-            Assert.True(hero.status.Count > 0 || passive.Item2 == "Wolverine_Syndrom_lvl1", passive.Item2);
+            Assert.True(hero.status.Count > 0, passive.Item2);
         }
     }
 

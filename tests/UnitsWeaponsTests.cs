@@ -121,6 +121,16 @@ public class UnitsWeaponsTests
     }
 
     [Fact]
+    public void TheWatchtowerDoesNotSeeAnInvisibleHero()
+    {
+        Level();
+        Hero(0).AddStates(Scenes_Invisible);
+        Put(Hero(0), -3, 43);
+        Assert.False(Until("Rayon(Clone)", true, 100));
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
     public void TheBeamFacesItsTargetAndBurnsWhenItsCooldownIsOver()
     {
         Level();
