@@ -93,6 +93,7 @@ namespace UnityEngine
                 }
             Broadcast("FixedUpdate");
             Physics.UpdateTriggers();
+            DestroyDue();
             MouseOver();
             Broadcast("Update");
             foreach (GameObject go in SceneObjects)
@@ -101,6 +102,7 @@ namespace UnityEngine
                         if (c.isEnabled && !c.destroyed) c.EngineUpdate();
             RunCoroutines(false);
             RunInvocations();
+            DestroyDue();
             Broadcast("LateUpdate");
 
             GUI.BeginFrame();
@@ -116,15 +118,20 @@ namespace UnityEngine
             }
             Event.current = null;
             RunCoroutines(true);
+            DestroyDue();
+            Input.EndFrame();
+            if (pendingLoad != null) LoadLevel(pendingLoad);
+        }
 
+        // What Destroy asked for goes when the physics step, the Update loop and the frame are over, as in Unity.
+        static void DestroyDue()
+        {
             foreach (var entry in destroyQueue.ToArray())
                 if (entry.Value <= Time.time)
                 {
                     destroyQueue.Remove(entry);
                     DestroyNow(entry.Key);
                 }
-            Input.EndFrame();
-            if (pendingLoad != null) LoadLevel(pendingLoad);
         }
 
         /// <summary>Runs frames.</summary>
