@@ -125,9 +125,10 @@ public static partial class Scenes
         var hints = new List<GUIShortcutsOnScreen.GUIShortcut>();
         GUIComponent panel = go.GetComponent<GUISelectionCommands>();
         System.Type[] orders = { typeof(MoveCommand), typeof(AttackCommand), typeof(PatrolCommand), typeof(StopCommand), typeof(HoldCommand) };
+        // Four buttons on a row; Hold on its own row under Stop.
         for (int i = 0; i < orders.Length; i++)
             if (panel != null && level.shortcuts.GetComponent(orders[i]) != null)
-                hints.Add(new GUIShortcutsOnScreen.GUIShortcut { command = (ShortcutCommand)level.shortcuts.GetComponent(orders[i]), position = new Vector2((768f + i * 55.2f) / 1024f, 0.83f), require = panel });
+                hints.Add(new GUIShortcutsOnScreen.GUIShortcut { command = (ShortcutCommand)level.shortcuts.GetComponent(orders[i]), position = new Vector2((768f + System.Math.Min(i, 3) * 55.2f) / 1024f, 0.83f + i / 4 * 50f / 768f), require = panel });
         Add<GUIShortcutsOnScreen>(go, h => { h.enabled = true; h.shortcuts = hints.ToArray(); });
         var heroKeys = new List<GUISelectionHeroes.GUIShortcut>();
         FocusHeroCommand[] focus = level.shortcuts.GetComponents<FocusHeroCommand>();

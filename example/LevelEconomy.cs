@@ -64,6 +64,25 @@ public static partial class Scenes
         Add<BuildingsSystem>(refineryZone, z => { z.buildings = new[] { refinery.gameObject }; z.conditionToCapture = new[] { outpost }; z.allZoneToCapture = true; });
         level.objects.Add(refineryZone);
 
+        // A bastion by the east road: two more turret positions, and while it is held the player's units
+        // hit critically more often and harder.
+        GameObject bastionZone = Obj("Zone bastion", null, 18f, 0f, 14f);
+        Unit bastion = CaptureBuilding(bastionZone, "Bastion", 0f, 0f);
+        TurretPosition(bastion.gameObject, -3.5f, -3.5f, false);
+        TurretPosition(bastion.gameObject, 3.5f, -3.5f, false);
+        var criticalChance = Add<AttackCriticalChanceStatus>(bastion.gameObject, s => s.chance = 25f);
+        var criticalDamage = Add<AttackCriticalDamageStatus>(bastion.gameObject, s => s.damage = 20f);
+        Add<OverallStatusBonus>(bastion.gameObject, o => { o.requireAnyTeam = 1; o.status = new Status[] { criticalChance, criticalDamage }; });
+        Add<BuildingsSystem>(bastionZone, z => { z.buildings = new[] { bastion.gameObject }; z.conditionToCapture = new GameObject[0]; });
+        level.objects.Add(bastionZone);
+
+        // A radar in the east: once captured, the fog of war is lifted (its switch is set with the fog).
+        GameObject radarZone = Obj("Zone radar", null, 20f, 0f, -6f);
+        Unit radar = CaptureBuilding(radarZone, "Radar", 0f, 0f);
+        radar.GetComponent<Capture>().radarBuilding = true;
+        Add<BuildingsSystem>(radarZone, z => { z.buildings = new[] { radar.gameObject }; z.conditionToCapture = new GameObject[0]; });
+        level.objects.Add(radarZone);
+
         // The shop, the radial upgrade menu and the wave counter (the money counter is in the HUD).
         Add<GUITurretsShop>(level.gui, s => { s.position = Placer(0.9f, 0.3f, 0.06f, 0.08f); s.enabled = true; });
         Add<GUIBuildingUpgrade>(level.gui, b => { b.sellAnglePosition = 180f; b.enabled = true; });
@@ -100,7 +119,7 @@ public static partial class Scenes
             d.m_pUnits = new List<GameObject>(level.unitPrefabs);
             d.m_pDelayUnit = level.unitPrefabs.ConvertAll(u => 1f);
             d.m_pDataWavesKeys = new List<string> { "Nord", "Est" };
-            d.m_pDataWaveValues = new List<DataSpawn> { Waves(level.unitPrefabs.Count, 20, 30, 45), Waves(level.unitPrefabs.Count, 0, 20, 30) };
+            d.m_pDataWaveValues = new List<DataSpawn> { Waves(level.unitPrefabs.Count, 20, 45, 70), Waves(level.unitPrefabs.Count, 0, 30, 50) };
             d.m_pPriorityKey = new List<GameObject> { north, east };
             d.m_pPriorityValue = new List<DataSpawnPriority> { Priority("Nord"), Priority("Est") };
             d.m_fWaitBetweenWave = 20f;
@@ -175,10 +194,26 @@ public static partial class Scenes
             new BuildingUpgrade.Upgrade { status = moreRange, background = Tex("upgradePortee"), costs = new[] { 150f }, description = "Portée +25 %",
                 modulesToEnable = new GameObject[0], modulesToDisable = new GameObject[0] },
         });
+        // The second branch of the radial menu: the rate of fire, rapid shots, a shield.
+        var faster = Add<AttackCooldownStatus>(prefab, s => s.cooldown = 25f);
+        var rapid = Add<MaxSpeedHit>(prefab, s => s.count = 5);
+        var shield = Add<DefensiveShieldStatus>(prefab, s => s.qty = 100f);
+        Add<BuildingUpgrade>(prefab, b => b.upgrades = new List<BuildingUpgrade.Upgrade>
+        {
+            Upgrade(faster, "upgradeCadence", 100f, "Cadence +25 %"),
+            Upgrade(rapid, "upgradeTirRapide", 100f, "Cinq tirs rapides"),
+            Upgrade(shield, "upgradeBouclier", 100f, "Bouclier de 100"),
+        });
 
         GameObject preview = Engine.NewPrefab(name + " (aperçu)");
         Add<Renderer>(preview, r => r.sharedMaterial = (Material)Resources.Load("Materials/" + name, typeof(Material)));
         return new GameManager.Turret { gameObject = prefab, preview = preview, content = new GUIContent(Tex("Boutique" + name), name), cost = cost };
+    }
+
+    static BuildingUpgrade.Upgrade Upgrade(Status status, string background, float cost, string description)
+    {
+        return new BuildingUpgrade.Upgrade { status = status, background = Tex(background), costs = new[] { cost }, description = description,
+            modulesToEnable = new GameObject[0], modulesToDisable = new GameObject[0] };
     }
 
     /// <summary>A turret position: a collider tagged turetPosition and the base shown under it.</summary>
@@ -211,6 +246,8 @@ public static partial class Scenes
         plane.SetActive(false);
         Unit u = Add<Unit>(go, v => { v.icon = Tex(name); v.destroyOnDeath = false; });
         Add<NoMoveHandler>(go, m => m.displayName = name);
+        // It does not shoot.
+        Add<NoAttackHandler>(go, a => { a.displayName = name; a.damage.Set(0f); a.range.Set(0f); });
         // It cannot be destroyed: no points to lose.
         Add<NoDefendHandler>(go, d => { d.displayName = name; d.tags = 1 << 2; d.pointsQuantifiers = new List<PointsQuantifier>(); });
         Add<Capture>(go, c =>

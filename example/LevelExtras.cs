@@ -76,6 +76,11 @@ public static partial class Scenes
             f.groundLayer = level.gm.groundLayer;
         });
         level.objects.Add(fog);
+        FogOfWarMaster master = fog.GetComponent<FogOfWarMaster>();
+        foreach (GameObject root in level.objects)
+            foreach (Capture radar in root.GetComponentsInChildren<Capture>(true))
+                if (radar.radarBuilding)
+                    Add<DisableFogOfWar>(radar.gameObject, d => d.FOW = master);
         foreach (Unit u in own)
             Add<FogOfWarSlave>(u.gameObject);
 
@@ -99,7 +104,9 @@ public static partial class Scenes
                 m.icons.Add(new GUIMinimap.Icon { gameObject = u.gameObject, icon = Tex(u == level.hq ? "minimapQG" : "minimapHero") });
         });
         foreach (GameObject prefab in level.unitPrefabs)
-            Add<GUIMinimapAgent>(prefab, a => a.normalIcon = Tex("minimapEnemy"));
+            Add<GUIMinimapAgent>(prefab, a => { a.normalIcon = Tex("minimapEnemy"); a.selectedIcon = Tex("minimapEnemySelection"); });
+        foreach (GameManager.Turret turret in level.gm.turrets)
+            Add<GUIMinimapAgent>(turret.gameObject, a => { a.normalIcon = Tex("minimapTourelle"); a.selectedIcon = Tex("minimapTourelleSelection"); });
 
         // Warnings: the headquarters under attack, and each spawner starting a wave.
         Add<MinimapWarnOnDefend>(level.hq.gameObject, w =>

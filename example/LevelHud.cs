@@ -97,12 +97,14 @@ public static partial class Scenes
             c.tooltipPosition = new Rect(0f, -60f, 200f, 40f);
         });
 
-        // The panels of the other parts, opened from the toggle bar.
+        // The panels of the other parts, opened from the toggle bar: the shop, then the talent tree.
         var toggles = new List<GUIToggleScripts.ToggleScript>();
         foreach (GUIComponent panel in go.GetComponents<GUIComponent>())
             if (panel is GUITurretsShop || panel is GUITalentTree)
                 toggles.Add(new GUIToggleScripts.ToggleScript { script = panel, icon = Tex(panel.GetType().Name), disable = panel is GUITalentTree ? Tex("talentsGris") : null, special = panel is GUITalentTree ? Tex("talentsNouveau") : null });
-        Add<GUIToggleScripts>(go, t => { t.enabled = true; t.GUIs = toggles; t.position = Placer(0.55f, -0.07f, 0.04f, 0.05f, false, 4f); });
+        toggles.Sort((a, b) => (a.script is GUITalentTree).CompareTo(b.script is GUITalentTree));
+        // Where the tutorial flashes them: 160 and 80 pixels from the right, 215 from the bottom.
+        Add<GUIToggleScripts>(go, t => { t.enabled = true; t.GUIs = toggles; t.position = Placer(864f / 1024f, 553f / 768f, 76f / 1024f, 30f / 768f, false, 4f); });
 
         Add<BlinkTextureOnDefend>(level.hq.gameObject, b => { b.position = Placer(0f, 0f, 1f, 1f); b.texture = Tex("flashRouge"); b.time = 1f; b.repeat = 2; });
     }

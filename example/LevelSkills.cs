@@ -50,6 +50,8 @@ public static partial class Scenes
             },
         };
         GameObject levelUp = Engine.NewPrefab("NiveauSuperieur");
+        // The sign stands upright and turns to face the camera.
+        Add<BillboardAxis>(levelUp);
         for (int i = 0; i < level.heroes.Count && i < trees.Count; i++)
         {
             GameObject hero = level.heroes[i].gameObject;

@@ -93,26 +93,40 @@ public static partial class Scenes
         // It never walks: it only turns its cannon.
         Add<RotateOnlyMoveHandler>(go, m => { m.displayName = "Tourelle du QG"; m.lateralAcceleration.Set(360f); });
         AudioSource sound = Add<AudioSource>(go, a => a.clip = (AudioClip)Resources.Load("Sounds/QGTir", typeof(AudioClip)));
+        // Its two guns share one turret: while one holds the lock, the other waits. The cannon is aimed by the
+        // state machine; the machine gun shoots the first enemy close by itself.
+        LockMask turret = Add<LockMask>(go);
+        System.Action<AttackHandler> gun = a =>
+        {
+            a.outputObject = shot;
+            a.outputPosition = go.transform;
+            a.audioRandomizer.source = sound;
+            a.audioRandomizer.clips = new[] { sound.clip };
+            a.lockMaskConnector.lockMask = turret;
+            a.lockMaskConnector.mask = LockMaskBit.Bit0;
+        };
         Add<IndirectCriticalAttackHandler>(go, a =>
         {
+            gun(a);
             a.displayName = "Canon du QG";
             a.damage.Set(20f);
             a.range.Set(12f);
             a.cooldown.Set(2f);
             a.criticalChance.Set(25f);
             a.criticalBonus.Set(100f);
-            a.outputObject = shot;
-            a.outputPosition = go.transform;
-            a.audioRandomizer.source = sound;
-            a.audioRandomizer.clips = new[] { sound.clip };
         });
+        AttackHandler machineGun = Add<IndirectAttackHandler>(go, a => { gun(a); a.displayName = "Mitrailleuse du QG"; a.damage.Set(5f); a.range.Set(6f); a.cooldown.Set(0.5f); });
         Add<NormalDefendHandler>(go, d =>
         {
             d.displayName = "Quartier général";
             d.tags = Building;
-            d.pointsQuantifiers = new List<PointsQuantifier> { new PointsQuantifier(0, 2000f, 2000f, 0f, true, true) };
+            d.pointsQuantifiers = new List<PointsQuantifier> { new PointsQuantifier(0, 100f, 100f, 0f, true, true) };
         });
         Add<AttackStateMachine>(go);
+        Add<NearestHeroExternalUseAttackHandler>(go, e => e.ah = machineGun);
+        // Its upgrade: the guns fire in volleys of two (the shared lock holds the other gun meanwhile).
+        var volleys = Add<MultiAttackDelayedStatus>(go, s => s.delays = new[] { 0.1f, 0.1f });
+        Add<BuildingUpgrade>(go, b => b.upgrades = new List<BuildingUpgrade.Upgrade> { Upgrade(volleys, "upgradeRafale", 200f, "Rafales de deux tirs") });
         // The walls redden as the headquarters loses its points, and flash when hit.
         Add<MaterialColorFunctionOfPQ>(model, m => { m.reference = u; m.pointsQuantifier = 0; m.shaderColorName = "_Color"; m.from = Color.white; m.to = Color.red; });
         Add<FadeShaderOnDefend>(go, f => { f.material = look; f.time = 0.5f; f.color = Color.yellow; });
@@ -302,6 +316,10 @@ public static partial class Scenes
         Add<AOEStatusOnDestroy>(shell, o => { o.AOE = 3f; o.status = stun.GetComponents<Status>(); });
         GameObject blast = Engine.NewPrefab("Explosion");
         Add<Renderer>(blast);
+        Add<Billboard>(blast);
+        // The shell bursts with one of its two sounds.
+        AudioSource burst = Add<AudioSource>(shell);
+        Add<PlayRandomAudioOnDestroy>(shell, p => p.randomizer = new AudioRandomizer { source = burst, clips = new[] { ExtrasClip("obus1"), ExtrasClip("obus2") } });
         Add<PlayScaledAnimationOnDestroy>(shell, p => { p.fx = blast; p.timeBeforeEnd = 1f; p.scale = 3f; });
         level.unitPrefabs.Add(Enemy<IndirectAttackHandler, NormalDefendHandler>("Mortier", shell, 150f, 3f, 14f, 15f, 25f, a => a.cooldown.Set(3f)));
 
@@ -321,6 +339,8 @@ public static partial class Scenes
         GameObject mine = Engine.NewPrefab("Mine");
         Add<SphereCollider>(mine, c => c.isTrigger = true);
         Add<DestroyOnTrigger>(mine, d => { d.radius = 4f; d.delayDestroy = 1f; });
+        Add<AudioSource>(mine, a => a.clip = ExtrasClip("mine"));
+        Add<PlayAudioOnDestroy>(mine);
         Add<BasicAttack>(mine);
         Add<PlayAnimationOnDestroy>(mine, p => { p.fx = blast; p.timeBeforeEnd = 1f; });
         level.unitPrefabs.Add(Enemy<IndirectAttackHandler, NormalDefendHandler>("Sapeur", mine, 150f, 4f, 3f, 30f, 20f, a => a.cooldown.Set(3f)));

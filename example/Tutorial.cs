@@ -20,6 +20,9 @@ public static partial class Scenes
         spawners[0].salves = new List<SpawnManager.GroupUnits> { TutorialSalve(level, spawners[0], 1), TutorialSalve(level, spawners[0], 2),
             TutorialSalve(level, spawners[0], 3), TutorialSalve(level, spawners[0], 2) };
         spawners[1].salves = new List<SpawnManager.GroupUnits> { TutorialSalve(level, spawners[1], 2) };
+        // The hero picks its first power in the lesson; the money pays the four turrets and the upgrade the lessons ask for.
+        level.heroes[0].GetComponent<Skills>().slots[0].instantiateAtStart = false;
+        level.gm.resourceManagers[0].resources[0] = 800f;
 
         Add<TutorialScript>(level.gui, t =>
         {
@@ -32,7 +35,8 @@ public static partial class Scenes
             t.m_pSpawnPoint = spawners[0].gameObject;
             t.m_pSpawnPoint2 = spawners[1].gameObject;
             t.m_pZone1 = zones[0].gameObject;
-            t.m_pZone2 = zones[1].gameObject;
+            // The second lesson's zone holds the turret positions that it asks to fill.
+            t.m_pZone2 = zones.First(z => z.name == "Zone bastion").gameObject;
             t.m_pTextureHighLight = new GUIStyle { name = "Tutoriel", fontSize = 18, font = (Font)Resources.Load("Fonts/Vague", typeof(Font)) };
             t.m_pHightLight = Tex("highlight");
             t.timeFlash = 0.4f;

@@ -146,6 +146,10 @@ public class BuildingSystem : MonoBehaviour
     /// </summary>
     public void Captured()
     {    
+        // The zone's captureFinish calls this again after the Capture's message; the second call
+        // would look for the radar's fog once it is off.
+        if (this.m_bCapture)
+            return;
         Hide();
         this.m_bCapture = true;
 

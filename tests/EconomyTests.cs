@@ -162,6 +162,40 @@ public class EconomyTests
     }
 
     [Fact]
+    public void TheFireUpgradesQuickenTheGunThenGiveRapidShotsAndAShieldOnItsShots()
+    {
+        Start();
+        Play.Do("key PageUp");
+        Build("Canon", -5f, 14f);
+        Unit turret = Units("Canon").Single();
+        Play.Do("click " + On(-5f, 14.5f));
+        foreach (string upgrade in new[] { "upgradeCadence", "upgradeTirRapide", "upgradeBouclier" })
+        {
+            GUIDraw button = GUI.drawn.First(d => d.texture == "GUI/" + upgrade);
+            Play.Do(string.Format(CultureInfo.InvariantCulture, "click {0} {1}", button.rect.x + 32, button.rect.y + 32), "frames 1");
+        }
+        Assert.Equal(1.5f, (float)turret.attackHandlers[0].cooldown, 3);
+
+        Unit drone = ((GameObject)Object.Instantiate(Scenes.built.unitPrefabs[0], new Vector3(-5f, 0f, 22f), Quaternion.identity)).GetComponent<Unit>();
+        PointsQuantifier life = drone.defendHandler.pointsQuantifiers[0];
+        life.maxValue.Set(5000f);
+        life.value = 5000f;
+        drone.SetOrder(new Order(Order.Type.Move, new Vector3(-5f, 0f, 20f), null));
+        // The shield takes the first 100 of its shots' damage: the third shot passes only 20; then it is gone.
+        Play.Do("frames 8");
+        Assert.Equal(5000f - 3 * 40f + 100f, life.value);
+        Play.Do("frames 2");
+        Assert.DoesNotContain(turret.status, s => s is DefensiveShieldStatus);
+        // The fifth rapid shot comes a fifth of the cooldown later; then the cooldown is whole again.
+        Play.Do("frames 25");
+        Assert.Equal(4760f, life.value);
+        Assert.DoesNotContain(turret.status, s => s is MaxSpeedHit);
+        Play.Do("frames 60");
+        Assert.Equal(4760f, life.value);
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
     public void AnUpgradeThatCannotBePaidIsNotBought()
     {
         Start();
@@ -279,6 +313,27 @@ public class EconomyTests
     }
 
     [Fact]
+    public void TheBastionGivesThePlayersUnitsItsCriticalBonusesAndTheRadarLiftsTheFog()
+    {
+        Start();
+        Capture(18f, 14f, 400);
+        var cannon = Gm.headQuarter.GetComponent<IndirectCriticalAttackHandler>();
+        Assert.Equal(new[] { 50f, 24f }, new[] { (float)cannon.criticalChance, (float)cannon.damage });
+        Assert.Equal(18f, (float)Gm.heroes[0].attackHandlers[0].damage, 3);
+        // A unit made later gets them too, and no enemy does.
+        Build("Canon", 14.5f, 10.5f);
+        Play.Do("frames 2");
+        Assert.Equal(48f, (float)Units("Canon").Single().attackHandlers[0].damage, 3);
+        Assert.Empty(GameObject.Find("Tesla").GetComponent<Unit>().status);
+
+        GameObject fog = GameObject.Find("FogOfWar");
+        Capture(20f, -6f, 400);
+        Assert.False(fog.activeSelf);
+        Assert.True(GameObject.Find("Radar").GetComponent<BuildingSystem>().m_bCapture);
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
     public void TheRefineryUpgradeIsBoughtFromItsRadialMenu()
     {
         Start();
@@ -365,9 +420,11 @@ public class EconomyTests
             Play.Click("Prêt");
             Play.Do("frames 900");
         }
-        Play.Do("frames 100");
+        for (int i = 0; i < 60 && !Play.Screen().Contains("Niveau Suivant"); i++)
+            Play.Do("frames 50");
 
         Assert.Contains("\"Niveau Suivant\"", Play.Screen());
+        Assert.True(Gm.headQuarter.defendHandler.pointsQuantifiers[0].value > 1f);
         Assert.DoesNotContain("Vague", Play.Screen());
         Assert.Equal("2&", PlayerPrefs.GetString("save0"));
 
@@ -377,12 +434,15 @@ public class EconomyTests
     }
 
     [Fact]
-    public void TheDefeatScreenShowsWhenTheHeadquartersFalls()
+    public void WithTheHeroesAwayAndNoTurretTheWavesDestroyTheHeadquartersAndTheDefeatScreenShows()
     {
         Start();
-        Gm.headQuarter.defendHandler.pointsQuantifiers[0].value = 1f;
-        Play.Do("frames 1");
+        Play.Do("key F3", "click " + On(-20f, 20f) + " right");
+        // Each wave is called as soon as it can be.
+        for (int i = 0; i < 100 && !Play.Screen().Contains("Recommencer"); i++)
+            Play.Do(Play.Screen().Contains("\"Prêt\"") ? "click " + Play.At("Prêt") : "frames 1", "frames 50");
 
+        Assert.True(Gm.headQuarter.defendHandler.pointsQuantifiers[0].value <= 1f);
         Assert.Contains("\"Main Menu\"", Play.Screen());
         Assert.DoesNotContain("Prêt", Play.Screen());
     }

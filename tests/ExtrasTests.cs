@@ -85,6 +85,35 @@ public class ExtrasTests
     }
 
     [Fact]
+    public void ABuiltTurretShowsOnTheMinimapWithItsOwnIconWhileSelected()
+    {
+        Play.Start("Level1");
+        Play.Do("frames 2", "key T", "mouse " + At(new Vector3(-5f, 0f, 14f)), "click " + At(new Vector3(-5f, 0f, 14f)), "frames 2");
+        Assert.Contains(GUI.drawn, d => d.texture == "GUI/minimapTourelle");
+        Play.Do("click " + At(new Vector3(-5f, 0f, 14.5f)));
+        Assert.Contains(GUI.drawn, d => d.texture == "GUI/minimapTourelleSelection");
+        Assert.DoesNotContain(GUI.drawn, d => d.texture == "GUI/minimapTourelle");
+        Play.Do("key F1");
+        Assert.Contains(GUI.drawn, d => d.texture == "GUI/minimapTourelle");
+    }
+
+    [Fact]
+    public void TheLevelUpSignStandsUprightTurnedToTheCameraAndTheBlastFacesIt()
+    {
+        Play.Start("Level1");
+        Play.Do("frames 2", "key F1", "key PageDown", "frames 1");
+        Transform sign = GameObject.Find("NiveauSuperieur(Clone)").transform;
+        Assert.True(sign.forward.y > 0.99f);
+        Assert.True(Vector3.Dot(sign.up, sign.position - Cam.position) > 0f);
+        Play.Do("hold LeftArrow", "frames 50", "release LeftArrow", "frames 1");
+        Assert.True(Vector3.Dot(sign.up, sign.position - Cam.position) > 0f);
+
+        var blast = (GameObject)Object.Instantiate(Scenes.built.unitPrefabs.First(p => p.name == "Mortier").GetComponent<AttackHandler>().outputObject.GetComponent<PlayScaledAnimationOnDestroy>().fx);
+        Play.Do("frames 1");
+        Assert.True(Vector3.Dot(blast.transform.forward, Cam.up) > 0.99f);
+    }
+
+    [Fact]
     public void AClickOnTheMinimapMovesTheCameraThereAndADragFollows()
     {
         Play.Start("Level1");
@@ -151,7 +180,7 @@ public class ExtrasTests
         Play.Do("frames 2", "drag " + At(new Vector3(-8f, 0f, 10f)) + " " + At(new Vector3(8f, 0f, 2f)), "click " + At(new Vector3(-30f, 0f, 30f)) + " right", "frames 260");
         for (int x = -2; x <= 2; x += 2)
             Spawn(new Vector3(x, 0f, -6f)).AddOrder(new Order(Order.Type.Attack, Vector3.zero, Gm.headQuarter.gameObject), false);
-        for (int i = 0; i < 400 && Gm.headQuarter.defendHandler.pointsQuantifiers[0].value == 2000f; i++) Play.Do("frames 1");
+        for (int i = 0; i < 400 && Gm.headQuarter.defendHandler.pointsQuantifiers[0].value == 100f; i++) Play.Do("frames 1");
         Assert.Contains("<GUI/minimapCircle>", Play.Screen());
         AudioSource warn = Pooled("warnHQ");
         Assert.True(warn.isPlaying && Pooled("warnHQVoice").isPlaying);

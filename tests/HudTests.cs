@@ -37,7 +37,7 @@ public class HudTests
     public void TheHeadquartersGaugeShrinksAndTurnsYellowWhenHit()
     {
         Level();
-        Gm.headQuarter.defendHandler.DefendFrom(null, 1000f);
+        Gm.headQuarter.defendHandler.DefendFrom(null, 50f);
         Play.Do("frames 1");
         GUIDraw wireframe = Drawn("GUI/headQuarterHalfWireframe");
         GUIDraw bar = Drawn("GUI/backgroundPQ");
@@ -86,6 +86,20 @@ public class HudTests
         string screen = Play.Screen();
         foreach (string line in new[] { "\"Bouclier\"", "\"PV\"", "\"<b>10</b>\"", "\"Portée\"", "\"<b>15</b>\"", "\"Vitesse\"", "\"100/100\"", "\"200/200\"" })
             Assert.Contains(line, screen);
+    }
+
+    [Fact]
+    public void ASelectedBuildingShowsItsWholeSheetWithNoRangeAndTheKeysStillWork()
+    {
+        Level();
+        Play.Do("click " + At(GameObject.Find("Avant-poste").transform.position + Vector3.up));
+        string screen = Play.Screen();
+        foreach (string line in new[] { "\"Dégâts\"", "\"Portée\"", "\"<b>0</b>\"" })
+            Assert.Contains(line, screen);
+        Assert.Null(GameObject.Find("CercleDePortee(Clone)"));
+        Play.Do("key F1");
+        Assert.Equal(Hero(0), Gm.selectionsUnits[0].Single());
+        Assert.Empty(Engine.exceptions);
     }
 
     [Fact]

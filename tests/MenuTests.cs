@@ -223,6 +223,7 @@ public class InGameMenuTests
         Play.Do("frames 2");
         string screen = Play.Screen();
         Assert.Contains("Label         \"M\" at 768,637", screen);
+        Assert.Contains("Label         \"H\" at 934,687", screen);
         Assert.Contains("Label         \"F2\" at 72,143", screen);
     }
 

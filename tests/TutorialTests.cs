@@ -36,7 +36,14 @@ public class TutorialTests
         Assert.StartsWith(text, Text());
     }
 
-    static BuildingsSystem Zone(int i) { return Object.FindObjectsOfType(typeof(BuildingsSystem)).Cast<BuildingsSystem>().ElementAt(i); }
+    static BuildingsSystem Zone(string name) { return Object.FindObjectsOfType(typeof(BuildingsSystem)).Cast<BuildingsSystem>().First(z => z.name == name); }
+
+    static void Build(BuildingsSystem zone)
+    {
+        foreach (Transform building in zone.transform)
+            foreach (GameObject slot in building.GetComponent<BuildingSystem>().m_pTuretPosition)
+                Play.Do("click " + Centre("GUI/BoutiqueMitrailleuse"), "mouse " + At(slot.transform.position), "click " + At(slot.transform.position), "frames 1");
+    }
 
     /// <summary>The first lesson: the hero selected, then the held enemy killed.</summary>
     static void FirstLesson()
@@ -98,20 +105,24 @@ public class TutorialTests
         FirstLesson();
         Play.Click("Suite");
         Until("Ouvrez le Menu Tourelles");
+        // The flashing frame is on the shop's toggle.
+        GUIDraw frame = GUI.drawn.First(d => d.texture == "GUI/highlight");
+        Assert.True(frame.rect.Contains(GUI.drawn.First(d => d.texture == "GUI/GUITurretsShop").rect.center));
         Play.Do("click " + Centre("GUI/GUITurretsShop"), "frames 20");
         Assert.StartsWith("Construisez une tourelle", Text());
-        foreach (Transform building in Zone(0).transform)
-            foreach (GameObject slot in building.GetComponent<BuildingSystem>().m_pTuretPosition)
-                Play.Do("click " + Centre("GUI/BoutiqueMitrailleuse"), "mouse " + At(slot.transform.position), "click " + At(slot.transform.position), "frames 1");
+        Build(Zone("Zone avant-poste"));
         Assert.StartsWith("Appliquons", Text());
 
         Play.Click("Suite");
         Until("Les ennemis peuvent arriver");
         Play.Click("Suite");
         Until("Capturez le bâtiment");
-        Play.Do("click " + At(Hero.transform.position), "click " + At(Zone(1).buildings[0].transform.position) + " right");
+        BuildingsSystem bastion = Zone("Zone bastion");
+        Play.Do("click " + At(Hero.transform.position), "click " + At(bastion.buildings[0].transform.position) + " right");
+        Until("Construisez des tourelles sur les nouveaux");
+        Assert.True(bastion.captured);
+        Build(bastion);
         Until("Il est possible d’augmenter");
-        Assert.True(Zone(1).captured);
 
         float money = Gm.resourceManagers[0].resources[0];
         Play.Do("click " + At(Gm.units.First(u => u.name.StartsWith("Mitrailleuse")).transform.position + new Vector3(0f, 0f, 0.5f)));
@@ -120,8 +131,14 @@ public class TutorialTests
         Assert.True(Gm.resourceManagers[0].resources[0] < money);
         Assert.StartsWith("Passons aux capacités", Text());
 
+        // The hero has no power until one is picked in the talent tree.
         Play.Click("Suite");
+        frame = GUI.drawn.First(d => d.texture == "GUI/highlight");
         Play.Do("click " + Centre("GUI/" + Hero.name), "click " + Centre(GUI.drawn.Any(d => d.texture == "GUI/talentsNouveau") ? "GUI/talentsNouveau" : "GUI/talentsGris"), "frames 2");
+        Assert.True(frame.rect.Contains(GUI.drawn.First(d => d.texture == "GUI/talentsNouveau" || d.texture == "GUI/talentsGris").rect.center));
+        Until("Choisissez un pouvoir");
+        Assert.DoesNotContain(Hero.skills.slots, s => s.skill != null);
+        Play.Do("frames 60", "click " + Centre("ScriptEngine/SkillModels/Charge_lvl1/Charge_lvl1"), "frames 2");
         Until("Clic gauche sur le pouvoir");
         Assert.Contains(Hero.skills.slots, s => s.skill != null);
         Play.Click("Suite");

@@ -44,7 +44,7 @@ public class UnitsTests
         }
         Play.Do("frames 400");
 
-        Assert.True(hq.defendHandler.pointsQuantifiers[0].value < 2000f);
+        Assert.True(hq.defendHandler.pointsQuantifiers[0].value < 100f);
         Assert.Empty(Engine.exceptions);
     }
 
@@ -214,7 +214,58 @@ public class UnitsFightTests
         drone.AddOrder(new Order(Order.Type.Move, new Vector3(0, 0, -9), null), false);
         Play.Do("frames 700");
         Assert.False(drone);
-        Assert.Equal(2000f, Pool(Gm.headQuarter, 0).value);
+        Assert.Equal(100f, Pool(Gm.headQuarter, 0).value);
+        Assert.Empty(Engine.exceptions);
+    }
+
+    // A drone of 5000 points there; walking to the headquarters' reach when asked.
+    static Unit Target(float z, bool walks)
+    {
+        Unit drone = Spawn(0, 0, z);
+        Pool(drone, 0).maxValue.Set(5000f);
+        Pool(drone, 0).value = 5000f;
+        if (walks)
+            drone.AddOrder(new Order(Order.Type.Move, new Vector3(0, 0, -9), null), false);
+        return drone;
+    }
+
+    static UnitInteraction[] HitsByTheHeadquarters() { return Gm.unitInteractions.Where(i => i.origin == Gm.headQuarter).ToArray(); }
+
+    [Fact]
+    public void TheHeadquartersMachineGunShootsByItselfButWaitsWhileTheCannonHoldsTheirLock()
+    {
+        Level();
+        // A drone that stands close by is left to the machine gun (the cannon takes on what moves).
+        Target(-5f, false);
+        Play.Do("frames 100");
+        Assert.True(HitsByTheHeadquarters().Length >= 3);
+        Assert.All(HitsByTheHeadquarters(), h => Assert.Equal(-5f, h.value));
+
+        Target(-30f, true);
+        Play.Do("frames 500");
+        UnitInteraction[] hits = HitsByTheHeadquarters();
+        float cannon = hits.First(h => h.value <= -20f).time;
+        Assert.True(hits.Count(h => h.value <= -20f) >= 3);
+        Assert.DoesNotContain(hits, h => h.value == -5f && h.time > cannon + 0.01f);
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
+    public void TheHeadquartersUpgradeFiresItsCannonInVolleysOfTwo()
+    {
+        Level();
+        Vector3 hq = Camera.main.WorldToScreenPoint(Gm.headQuarter.transform.position + Vector3.up);
+        Play.Do(string.Format(CultureInfo.InvariantCulture, "click {0} {1}", hq.x, Screen.height - hq.y));
+        GUIDraw upgrade = GUI.drawn.First(d => d.texture == "GUI/upgradeRafale");
+        Play.Do(string.Format(CultureInfo.InvariantCulture, "click {0} {1}", upgrade.rect.x + 32, upgrade.rect.y + 32), "frames 1");
+        Assert.Equal(300f, Gm.resourceManagers[0].resources[0]);
+
+        Target(-30f, true);
+        Play.Do("frames 500");
+        float[] cannon = HitsByTheHeadquarters().Where(h => h.value <= -20f).Select(h => h.time).ToArray();
+        Assert.True(cannon.Length >= 4);
+        Assert.InRange(cannon[1] - cannon[0], 0.05f, 0.15f);
+        Assert.InRange(cannon[2] - cannon[1], 1.8f, 2.2f);
         Assert.Empty(Engine.exceptions);
     }
 
@@ -227,7 +278,7 @@ public class UnitsFightTests
         Play.Do("frames 300");
         Assert.False(prowler);
         // Its weapon hits once, at full damage.
-        Assert.Equal(1980f, Pool(Gm.headQuarter, 0).value);
+        Assert.Equal(80f, Pool(Gm.headQuarter, 0).value);
         Assert.Empty(Engine.exceptions);
     }
 
@@ -290,7 +341,7 @@ public class UnitsFightTests
     {
         Level();
         Unit hq = Gm.headQuarter;
-        hq.defendHandler.DefendFrom(null, 1000f);
+        hq.defendHandler.DefendFrom(null, 50f);
         Play.Do("frames 40");
         Color c = hq.GetComponentInChildren<Renderer>().sharedMaterial.GetColor("_Color");
         Assert.Equal(new Color(1f, 0.5f, 0.5f), c);

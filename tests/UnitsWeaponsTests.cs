@@ -225,10 +225,14 @@ public class UnitsWeaponsTests
         Unit sapper = Spawn("Sapeur", -4, 8.8f, Hero(0));
         Assert.True(Until("Mine(Clone)", true, 400));
         GameObject mine = Find("Mine(Clone)");
+        AudioSource bang = mine.GetComponent<AudioSource>();
         Play.Do("frames 45");
         Assert.True(mine);
+        Assert.False(bang.isPlaying);
         Play.Do("frames 10");
         Assert.False(mine);
+        // Its own sound plays as it goes.
+        Assert.True(bang.isPlaying);
         Assert.Equal(-30f, Hits(sapper)[0].value);
         Assert.NotNull(Find("Explosion(Clone)"));
         Assert.Empty(Engine.exceptions);
@@ -266,8 +270,13 @@ public class UnitsWeaponsTests
         Level();
         Spawn("Mortier", -4, 19, Hero(0));
         Spawn("Cryo", 4, 12, Hero(1));
+        Assert.True(Until("Obus(Clone)", true));
+        AudioSource burst = Find("Obus(Clone)").GetComponent<AudioSource>();
         Assert.True(Until("Givre(Clone)", true));
         Assert.True(Until("Explosion(Clone)", true));
+        // The shell bursts with one of its sounds.
+        Assert.True(burst.isPlaying);
+        Assert.StartsWith("Sounds/obus", burst.clip.name);
         GameObject blast = Find("Explosion(Clone)");
         Assert.Equal(new Vector3(3, 3, 3), blast.transform.localScale);
         Play.Do("frames 51");
