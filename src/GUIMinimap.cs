@@ -228,6 +228,10 @@ public class GUIMinimap : GUIComponent
 			if (Event.current.button == 1)
 			{
 				Vector3 target = targetMinimapCamera.ViewportToWorldPoint(new Vector2((Event.current.mousePosition.x - rect.x) / rect.width, 1.0f - (Event.current.mousePosition.y - rect.y) / rect.height));
+				// The point is at the minimap camera's height: the order goes to the ground under it.
+				RaycastHit hit;
+				if (Physics.Raycast(target, Vector3.down, out hit, Mathf.Infinity, Singleton<GameManager>.Instance.groundLayer))
+					target = hit.point;
 				Order o = new Order(Order.Type.Move, target, null);
 
 				foreach (var unit in Singleton<GameManager>.Instance.selectionsUnits[0])

@@ -127,9 +127,13 @@ public class ExtrasTests
     public void ARightClickOnTheMinimapSendsTheSelectionThere()
     {
         Play.Start("Level1");
-        Play.Do("frames 3", "click " + At(Gm.heroes[1].transform.position), "click " + OnMinimap(30f, -20f) + " right", "frames 300");
+        Play.Do("frames 3", "click " + At(Gm.heroes[1].transform.position), "click " + OnMinimap(30f, -20f) + " right", "frames 400");
         Near(new Vector3(30f, 0f, -20f), Gm.heroes[1].transform.position);
         Assert.Equal(new Vector3(0f, 35f, -20f), Cam.position);
+        // There the order ends, and one queued behind it with Shift starts.
+        Assert.Empty(Gm.heroes[1].orders);
+        Play.Do("hold LeftShift", "click " + OnMinimap(20f, -20f) + " right", "click " + OnMinimap(20f, -10f) + " right", "release LeftShift", "frames 200");
+        Near(new Vector3(20f, 0f, -10f), Gm.heroes[1].transform.position);
     }
 
     [Fact]

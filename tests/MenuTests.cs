@@ -214,6 +214,10 @@ public class InGameMenuTests
         Play.Click("Main Menu");
         Assert.Equal("MainMenu", Engine.loadedLevelName);
         Assert.Equal(1f, Time.timeScale);
+        // The death cries of the level's enemies went with the level.
+        Play.Do("frames 20");
+        Assert.DoesNotContain(Engine.SceneObjects, g => g.name.StartsWith("Pooled"));
+        Assert.Empty(Engine.exceptions);
     }
 
     [Fact]

@@ -279,6 +279,11 @@ public class UnitsFightTests
         Assert.False(prowler);
         // Its weapon hits once, at full damage.
         Assert.Equal(80f, Pool(Gm.headQuarter, 0).value);
+        // One that would dissolve on death is gone at once too, and neither pays its bounty.
+        Unit launcher = Spawn(2, 0, -2.5f);
+        Play.Do("frames 3");
+        Assert.False(launcher);
+        Assert.Equal(500f, Gm.resourceManagers[0].resources[0]);
         Assert.Empty(Engine.exceptions);
     }
 

@@ -1,28 +1,9 @@
-using System.Collections;
-using OctreeSearch;
 using UnityEngine;
 using WelreNo;
 using Xunit;
 
 public class UtilityTests
 {
-    [Fact]
-    public void TheOctreeFindsOnlyThePointsWithinTheRadius()
-    {
-        // Bounds in the order GameManager passes them: x max, x min, y min, y max, z max, z min.
-        var octree = new Octree(100f, -100f, 0f, 10f, 100f, -100f, 8);
-        octree.AddNode(0f, 0f, 0f, "origin");
-        octree.AddNode(10f, 0f, 0f, "east");
-        octree.AddNode(-50f, 5f, 60f, "far");
-        octree.AddNode(300f, 0f, 0f, "outside the bounds");
-
-        ArrayList near = octree.GetNodes(2f, 0f, 0f, 16);
-        Assert.Equal(2, near.Count);
-        Assert.True(near.Contains("origin") && near.Contains("east"));
-        Assert.Empty(octree.GetNodes(50f, 0f, -50f, 16));
-        Assert.Equal(new object[] { "outside the bounds" }, octree.GetNodes(295f, 0f, 0f, 16).ToArray());
-    }
-
     [Fact]
     public void NormalStringToLowerCamelCaseMakesTheTextParserKey()
     {

@@ -59,9 +59,12 @@ namespace UnityEngine
         public static void LoadLevel(string name)
         {
             pendingLoad = null;
-            // The latest first: what was made later may still use what was made before.
-            foreach (GameObject go in objects.ToArray().Reverse())
-                if (!go.destroyed && go.transform.parent == null) DestroyNow(go);
+            // The latest first: what was made later may still use what was made before. What is made
+            // while the scene is torn down (a sound played as an object goes) goes with it.
+            GameObject[] left;
+            while ((left = objects.Where(g => !g.destroyed && g.transform.parent == null).Reverse().ToArray()).Length > 0)
+                foreach (GameObject go in left)
+                    if (!go.destroyed) DestroyNow(go);
             loadedLevel = Math.Max(0, buildScenes.IndexOf(name));
             loadedLevelName = name;
             levelLoads++;

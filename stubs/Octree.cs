@@ -1,3 +1,4 @@
+// A small stand-in for the third-party OctreeSearch library, written from its callers (the Octree of points that GameManager fills and Move searches). Not that library's code.
 using System.Collections;
 using System.Collections.Generic;
 
