@@ -209,17 +209,7 @@ public static partial class Scenes
         Add<Unit>(mini, u => u.icon = Tex("MiniTurret"));
         Add<NoMoveHandler>(mini);
         AudioSource sound = Add<AudioSource>(mini, a => a.clip = (AudioClip)Resources.Load("Sounds/MiniTurretTir", typeof(AudioClip)));
-        Add<IndirectAttackHandler>(mini, a =>
-        {
-            a.audioRandomizer.source = sound;
-            a.audioRandomizer.clips = new[] { sound.clip };
-            a.displayName = "Mini tourelle";
-            a.damage.Set(8f);
-            a.range.Set(12f);
-            a.cooldown.Set(0.5f);
-            a.outputObject = shot;
-            a.outputPosition = mini.transform;
-        });
+        Weapon<IndirectAttackHandler>(mini, "Mini tourelle", 8f, 12f, 0.5f, shot, sound);
         Add<NormalDefendHandler>(mini, d =>
         {
             d.displayName = "Mini tourelle";

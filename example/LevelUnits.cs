@@ -96,26 +96,18 @@ public static partial class Scenes
         // Its two guns share one turret: while one holds the lock, the other waits. The cannon is aimed by the
         // state machine; the machine gun shoots the first enemy close by itself.
         LockMask turret = Add<LockMask>(go);
-        System.Action<AttackHandler> gun = a =>
+        Weapon<IndirectCriticalAttackHandler>(go, "Canon du QG", 20f, 12f, 2f, shot, sound, a =>
         {
-            a.outputObject = shot;
-            a.outputPosition = go.transform;
-            a.audioRandomizer.source = sound;
-            a.audioRandomizer.clips = new[] { sound.clip };
-            a.lockMaskConnector.lockMask = turret;
-            a.lockMaskConnector.mask = LockMaskBit.Bit0;
-        };
-        Add<IndirectCriticalAttackHandler>(go, a =>
-        {
-            gun(a);
-            a.displayName = "Canon du QG";
-            a.damage.Set(20f);
-            a.range.Set(12f);
-            a.cooldown.Set(2f);
             a.criticalChance.Set(25f);
             a.criticalBonus.Set(100f);
+            a.lockMaskConnector.lockMask = turret;
+            a.lockMaskConnector.mask = LockMaskBit.Bit0;
         });
-        AttackHandler machineGun = Add<IndirectAttackHandler>(go, a => { gun(a); a.displayName = "Mitrailleuse du QG"; a.damage.Set(5f); a.range.Set(6f); a.cooldown.Set(0.5f); });
+        AttackHandler machineGun = Weapon<IndirectAttackHandler>(go, "Mitrailleuse du QG", 5f, 6f, 0.5f, shot, sound, a =>
+        {
+            a.lockMaskConnector.lockMask = turret;
+            a.lockMaskConnector.mask = LockMaskBit.Bit0;
+        });
         Add<NormalDefendHandler>(go, d =>
         {
             d.displayName = "Quartier général";
@@ -149,17 +141,7 @@ public static partial class Scenes
         Add<NavMeshAgent>(go);
         Add<MoveHumanHandler>(go, m => { m.displayName = "Marche"; m.lateralAcceleration.Set(720f); });
         AudioSource voice = Add<AudioSource>(go, a => a.clip = (AudioClip)Resources.Load("Sounds/" + name + "Tir", typeof(AudioClip)));
-        Add<IndirectAttackHandler>(go, a =>
-        {
-            a.displayName = "Fusil";
-            a.damage.Set(damage);
-            a.range.Set(range);
-            a.cooldown.Set(cooldown);
-            a.outputObject = shot;
-            a.outputPosition = go.transform;
-            a.audioRandomizer.source = voice;
-            a.audioRandomizer.clips = new[] { voice.clip };
-        });
+        Weapon<IndirectAttackHandler>(go, "Fusil", damage, range, cooldown, shot, voice);
         Add<NormalDefendHandler>(go, d =>
         {
             d.displayName = name;
@@ -232,17 +214,10 @@ public static partial class Scenes
         Add<Rigidbody>(prefab);
         Add<MoveHumanHandler>(prefab, m => { m.displayName = "Vol"; m.speed.Set(speed); m.lateralAcceleration.Set(360f); });
         AudioSource sound = Add<AudioSource>(prefab, a => a.clip = (AudioClip)Resources.Load("Sounds/" + name + "Tir", typeof(AudioClip)));
-        Add<TWeapon>(prefab, a =>
+        Weapon<TWeapon>(prefab, "Laser", damage, range, GameManager.Instance.attackHandlerDefaultSettings.attackHandlerCooldown, shot, sound, a =>
         {
-            a.displayName = "Laser";
-            a.damage.Set(damage);
-            a.range.Set(range);
             // A hero hidden in the smoke is not seen.
             a.blockedByAnyTargetStates |= Invisible;
-            a.outputObject = shot;
-            a.outputPosition = prefab.transform;
-            a.audioRandomizer.source = sound;
-            a.audioRandomizer.clips = new[] { sound.clip };
             if (set != null) set(a);
         });
         Add<TDefence>(prefab, d =>
@@ -255,6 +230,23 @@ public static partial class Scenes
         Add<MetaData>(prefab, m => m.characteristics = new float[] { 1f, 0f, 0f, cost, cost });
         Add<MoveAndAttackStateMachine>(prefab);
         return prefab;
+    }
+
+    /// <summary>A weapon of the object that shoots output, with the firing sound of that source; set gives it its own values.</summary>
+    static T Weapon<T>(GameObject go, string name, float damage, float range, float cooldown, GameObject output, AudioSource sound, Action<T> set = null) where T : AttackHandler
+    {
+        return Add<T>(go, a =>
+        {
+            a.displayName = name;
+            a.damage.Set(damage);
+            a.range.Set(range);
+            a.cooldown.Set(cooldown);
+            a.outputObject = output;
+            a.outputPosition = go.transform;
+            a.audioRandomizer.source = sound;
+            a.audioRandomizer.clips = new[] { sound.clip };
+            if (set != null) set(a);
+        });
     }
 
     /// <summary>A shot that flies at its target and deals the weapon's damage when it lands.</summary>
@@ -357,18 +349,7 @@ public static partial class Scenes
         Add<Unit>(tower, u => { u.team = 1 << 1; u.destroyOnDeath = false; u.icon = Tex("Tour de guet"); });
         Add<RotateOnlyMoveHandler>(tower, m => { m.displayName = "Tourelle"; m.lateralAcceleration.Set(360f); });
         AudioSource hum = Add<AudioSource>(tower, a => a.clip = (AudioClip)Resources.Load("Sounds/RayonTir", typeof(AudioClip)));
-        AttackHandler gun = Add<IndirectAttackHandler>(tower, a =>
-        {
-            a.audioRandomizer.source = hum;
-            a.audioRandomizer.clips = new[] { hum.clip };
-            a.displayName = "Rayon";
-            a.damage.Set(15f);
-            a.range.Set(10f);
-            a.cooldown.Set(1.5f);
-            a.outputObject = beam;
-            a.outputPosition = tower.transform;
-            a.blockedByAnyTargetStates |= Invisible;
-        });
+        AttackHandler gun = Weapon<IndirectAttackHandler>(tower, "Rayon", 15f, 10f, 1.5f, beam, hum, a => a.blockedByAnyTargetStates |= Invisible);
         Add<NoDefendHandler>(tower, d => { d.displayName = "Tour de guet"; d.tags = Building; d.pointsQuantifiers = new List<PointsQuantifier>(); });
         Add<NearestHeroExternalUseAttackHandler>(tower, e => e.ah = gun);
         level.objects.Add(tower);
