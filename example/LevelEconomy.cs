@@ -154,6 +154,7 @@ public static partial class Scenes
         Add<SphereCollider>(vision, c => c.isTrigger = true);
         Add<TuretCollider>(vision);
         Add<Unit>(prefab, u => { u.icon = Tex(name); u.animator = model; });
+        Add<Rigidbody>(prefab, r => r.isKinematic = true);   // kinematic: a blast does not push it
         Add<RotateOnlyMoveHandler>(prefab, m => { m.displayName = "Tourelle"; m.lateralAcceleration.Set(360f); });
         System.Action<AttackHandler> gun = a =>
         {
@@ -245,6 +246,7 @@ public static partial class Scenes
         Add<Renderer>(Obj("Plan", plane));
         plane.SetActive(false);
         Unit u = Add<Unit>(go, v => { v.icon = Tex(name); v.destroyOnDeath = false; });
+        Add<Rigidbody>(go, r => r.isKinematic = true);   // kinematic: a blast does not push it
         Add<NoMoveHandler>(go, m => m.displayName = name);
         // It does not shoot.
         Add<NoAttackHandler>(go, a => { a.displayName = name; a.damage.Set(0f); a.range.Set(0f); });

@@ -207,6 +207,7 @@ public static partial class Scenes
         Add<Renderer>(mini);
         Add<SphereCollider>(mini);
         Add<Unit>(mini, u => u.icon = Tex("MiniTurret"));
+        Add<Rigidbody>(mini, r => r.isKinematic = true);   // kinematic: a blast does not push it
         Add<NoMoveHandler>(mini);
         AudioSource sound = Add<AudioSource>(mini, a => a.clip = (AudioClip)Resources.Load("Sounds/MiniTurretTir", typeof(AudioClip)));
         Weapon<IndirectAttackHandler>(mini, "Mini tourelle", 8f, 12f, 0.5f, shot, sound);

@@ -90,6 +90,7 @@ public static partial class Scenes
         Add<Renderer>(model, r => r.sharedMaterial = look);
         Add<BoxCollider>(go, c => { c.size = new Vector3(4f, 3f, 4f); c.center = new Vector3(0f, 1.5f, 0f); });
         Unit u = Add<Unit>(go, x => { x.destroyOnDeath = false; x.icon = Tex("QG"); });
+        Add<Rigidbody>(go, r => r.isKinematic = true);   // kinematic: a blast does not push it
         // It never walks: it only turns its cannon.
         Add<RotateOnlyMoveHandler>(go, m => { m.displayName = "Tourelle du QG"; m.lateralAcceleration.Set(360f); });
         AudioSource sound = Add<AudioSource>(go, a => a.clip = (AudioClip)Resources.Load("Sounds/QGTir", typeof(AudioClip)));
@@ -347,6 +348,7 @@ public static partial class Scenes
         Add<Renderer>(tower);
         Add<BoxCollider>(tower);
         Add<Unit>(tower, u => { u.team = 1 << 1; u.destroyOnDeath = false; u.icon = Tex("Tour de guet"); });
+        Add<Rigidbody>(tower, r => r.isKinematic = true);   // kinematic: a blast does not push it
         Add<RotateOnlyMoveHandler>(tower, m => { m.displayName = "Tourelle"; m.lateralAcceleration.Set(360f); });
         AudioSource hum = Add<AudioSource>(tower, a => a.clip = (AudioClip)Resources.Load("Sounds/RayonTir", typeof(AudioClip)));
         AttackHandler gun = Weapon<IndirectAttackHandler>(tower, "Rayon", 15f, 10f, 1.5f, beam, hum, a => a.blockedByAnyTargetStates |= Invisible);

@@ -158,6 +158,12 @@ public class SkillsTests
         Play.Do("key " + key, "frames 50");
         Assert.Equal(5000f - Weapon(hero, 15f), Health(enemy));
         Assert.InRange(enemy.transform.position.z - hero.transform.position.z, 8.5f, 9f);
+        // Beside the headquarters, it throws nothing and does not move it.
+        key = Ready(1, "Energy_Blast_lvl1", out hero, out enemy);
+        hero.transform.position = new Vector3(0f, 0f, -4.5f);
+        Play.Do("key " + key, "frames 50");
+        Assert.Empty(Engine.exceptions);
+        Assert.Equal(Vector3.zero, GameObject.Find("QG").transform.position);
 
         // The charge throws the hero at the point and drags the enemies met; the blade storm comes after it.
         key = Ready(0, "Charge_lvl1", out hero, out enemy);

@@ -55,15 +55,17 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity;
+        // Set by the scene: forces and velocity do not move a kinematic body.
+        public bool isKinematic;
 
         // An impulse or a change of velocity, on a body of mass 1.
-        public void AddForce(Vector3 force, ForceMode mode) { velocity += force; }
+        public void AddForce(Vector3 force, ForceMode mode) { if (!isKinematic) velocity += force; }
 
         public void AddForce(float x, float y, float z, ForceMode mode) { AddForce(new Vector3(x, y, z), mode); }
 
         internal override void EngineUpdate()
         {
-            if (velocity != Vector3.zero) transform.position += velocity * Time.deltaTime;
+            if (!isKinematic && velocity != Vector3.zero) transform.position += velocity * Time.deltaTime;
         }
     }
 
