@@ -56,11 +56,7 @@ public static partial class Scenes
         Add<Renderer>(antenna);
         antenna.SetActive(false);
         var sight = Add<SightRangeStatus>(refinery.gameObject, s => { s.range = 50f; s.durationRemaining = 100000f; });
-        Add<BuildingUpgrade>(refinery.gameObject, b => b.upgrades = new List<BuildingUpgrade.Upgrade>
-        {
-            new BuildingUpgrade.Upgrade { status = sight, background = Tex("upgradeAntenne"), costs = new[] { 200f }, description = "Antenne : vue +50 %",
-                modulesToEnable = new[] { antenna }, modulesToDisable = new GameObject[0] },
-        });
+        Add<BuildingUpgrade>(refinery.gameObject, b => b.upgrades = new List<BuildingUpgrade.Upgrade> { Upgrade(sight, "upgradeAntenne", 200f, "Antenne : vue +50 %", antenna) });
         Add<BuildingsSystem>(refineryZone, z => { z.buildings = new[] { refinery.gameObject }; z.conditionToCapture = new[] { outpost }; z.allZoneToCapture = true; });
         level.objects.Add(refineryZone);
 
@@ -190,10 +186,8 @@ public static partial class Scenes
         var moreRange = Add<AttackRangeStatus>(prefab, s => { s.range = 25f; s.durationRemaining = 100000f; });
         Add<BuildingUpgrade>(prefab, b => b.upgrades = new List<BuildingUpgrade.Upgrade>
         {
-            new BuildingUpgrade.Upgrade { status = moreDamage, background = Tex("upgradeDegats"), costs = new[] { 100f }, description = "Dégâts +50 %",
-                modulesToEnable = new[] { plating }, modulesToDisable = new GameObject[0] },
-            new BuildingUpgrade.Upgrade { status = moreRange, background = Tex("upgradePortee"), costs = new[] { 150f }, description = "Portée +25 %",
-                modulesToEnable = new GameObject[0], modulesToDisable = new GameObject[0] },
+            Upgrade(moreDamage, "upgradeDegats", 100f, "Dégâts +50 %", plating),
+            Upgrade(moreRange, "upgradePortee", 150f, "Portée +25 %"),
         });
         // The second branch of the radial menu: the rate of fire, rapid shots, a shield.
         var faster = Add<AttackCooldownStatus>(prefab, s => s.cooldown = 25f);
@@ -211,10 +205,11 @@ public static partial class Scenes
         return new GameManager.Turret { gameObject = prefab, preview = preview, content = new GUIContent(Tex("Boutique" + name), name), cost = cost };
     }
 
-    static BuildingUpgrade.Upgrade Upgrade(Status status, string background, float cost, string description)
+    /// <summary>An upgrade of one level that gives the status and shows the parts.</summary>
+    static BuildingUpgrade.Upgrade Upgrade(Status status, string background, float cost, string description, params GameObject[] shown)
     {
         return new BuildingUpgrade.Upgrade { status = status, background = Tex(background), costs = new[] { cost }, description = description,
-            modulesToEnable = new GameObject[0], modulesToDisable = new GameObject[0] };
+            modulesToEnable = shown, modulesToDisable = new GameObject[0] };
     }
 
     /// <summary>A turret position: a collider tagged turetPosition and the base shown under it.</summary>

@@ -97,6 +97,5 @@ namespace UnityEngine
             this.methodName = methodName;
             stack.Add(routine);
         }
-
     }
 }

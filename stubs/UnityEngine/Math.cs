@@ -239,7 +239,6 @@ namespace UnityEngine
             return new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb).Unit();
         }
 
-
         // a * b rotates by b first, then by a.
         public static Quaternion operator *(Quaternion a, Quaternion b)
         {
