@@ -27,4 +27,11 @@ public class FogOfWarSlave : MonoBehaviour {
 			lastPos = transform.position;
 		}
 	}
+	
+	void OnDestroy()
+	{
+		// Leaves the master's list, so the master no longer draws where this unit was.
+		if (fowm!=null && fowm.slaves!=null)
+			fowm.slaves.Remove(this);
+	}
 }

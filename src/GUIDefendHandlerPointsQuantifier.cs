@@ -108,10 +108,10 @@ using WelreNo;
 		
 		private void HorizontalRTL(float rate)
 		{			
+			// The bar is anchored to the right edge of its slot by shifting x by the change of
+			// width, so the loop offset keeps stepping from that right edge.
+			drawRect.x += drawRect.width - rate * position.absoluteWidth;
 			drawRect.width = rate * position.absoluteWidth;
-			// The bar is anchored to the right edge by shifting x by the unfilled width; the loop
-			// offset then adds to this shifted x.
-			drawRect.x += position.absoluteWidth - drawRect.width;								
 						
 			textureRect.x = 1 - rate;
 			textureRect.width = rate;
@@ -128,9 +128,10 @@ using WelreNo;
 		
 		private void VerticalBTT(float rate)
 		{
+			// The bar grows upward from the bottom of its slot by moving y by the change of
+			// height, so the loop offset keeps stepping from that bottom.
+			drawRect.y += drawRect.height - rate * position.absoluteHeight;
 			drawRect.height = rate * position.absoluteHeight;
-			// The bar grows upward from the bottom by moving y down by the empty height.
-			drawRect.y += position.absoluteHeight - drawRect.height;
 			
 			textureRect.height = rate;
 		}

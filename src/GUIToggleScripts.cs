@@ -88,7 +88,7 @@ public class GUIToggleScripts : GUIComponent
 			{
 				GUI.DrawTexture(rect, gui.disable);
 			}
-			else if (gui.special != null && gm.selectionsUnits[0][0].skills != null && GotSkillToUp(gm.selectionsUnits[0][0]))
+			else if (gui.special != null && gm.selectionsUnits[0].Count > 0 && gm.selectionsUnits[0][0].skills != null && GotSkillToUp(gm.selectionsUnits[0][0]))
 			{
 				GUI.DrawTexture(rect, gui.special);
 			}

@@ -77,6 +77,16 @@ public class GUIUnitSkills : GUIComponent
         Rect textureRect = new Rect();
         float oldTextureHeight = 0;
 
+        //Preload skill place holders, under the skills drawn next
+        position.ProcessLoopData(skillsHUD.Count, ref textureRect);
+        // Four place holders are always drawn from the first slot, whatever the skill count.
+        for (int i = 0; i < 4; i++)
+        {
+            GUI.DrawTexture(textureRect, gm.graphics.skillPlaceHolder);
+            textureRect.x += position.xLoop;
+            textureRect.y += position.yLoop;
+        }
+
         position.ProcessLoopData(skillsHUD.Count, ref textureRect);
         oldTextureHeight = textureRect.height;
         //Display the skills of on unit
@@ -182,16 +192,6 @@ public class GUIUnitSkills : GUIComponent
                     GUI.tooltip = string.Empty;
                 }
             }
-            textureRect.x += position.xLoop;
-            textureRect.y += position.yLoop;
-        }
-
-        //Preload skill place holders
-        position.ProcessLoopData(skillsHUD.Count, ref textureRect);
-        // Four place holders are always drawn from the first slot, whatever the skill count.
-        for (int i = 0; i < 4; i++)
-        {
-            GUI.DrawTexture(textureRect, gm.graphics.skillPlaceHolder);
             textureRect.x += position.xLoop;
             textureRect.y += position.yLoop;
         }

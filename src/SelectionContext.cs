@@ -79,7 +79,7 @@ public class SelectionContext : InputContext
                 {
                     Unit unit = GetUnitInParent(hit.collider.gameObject.transform);
                     if (CanSelect(unit))
-                        selectedUnit.Add(hit.collider.gameObject.GetComponent<Unit>());
+                        selectedUnit.Add(unit);
                 }
 
                 // A zero-size rect from a click usually contains no unit centre, so box selection

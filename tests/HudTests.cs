@@ -1,5 +1,6 @@
 using System.Globalization;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using WelreNo;
 using Xunit;
@@ -162,5 +163,77 @@ public class HudTests
         Assert.Contains(GUI.drawn, d => d.texture == "GUI/flashRouge");
         Play.Do("frames 60");
         Assert.DoesNotContain(GUI.drawn, d => d.texture == "GUI/flashRouge");
+    }
+
+    [Fact]
+    public void TheSkillIconsAreDrawnOverTheirPlaceHolders()
+    {
+        Level();
+        Play.Do("key F1", "frames 1");
+        int icon = GUI.drawn.FindIndex(d => d.kind == "Texture" && d.texture == "ScriptEngine/SkillModels/Charge_lvl1/Charge_lvl1");
+        Assert.InRange(GUI.drawn.FindLastIndex(d => d.texture == "GUI/skillPlaceHolder"), 0, icon - 1);
+    }
+
+    [Fact]
+    public void AToggleWithANewPowerMarkButNoGreyIconIsDrawnWithNothingSelected()
+    {
+        Level();
+        GUIManager.Instance.GetComponent<GUIToggleScripts>().GUIs.ForEach(g => g.disable = null);
+        Gm.selectionsUnits[0].Clear();
+        Play.Do("frames 1");
+        Assert.NotNull(Drawn("GUI/GUITalentTree"));
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
+    public void AClickOnAPartOfAUnitSelectsTheUnit()
+    {
+        Level();
+        var part = new GameObject("Bouclier") { layer = Hero(1).gameObject.layer };
+        part.transform.parent = Hero(1).transform;
+        part.transform.localPosition = Vector3.zero;
+        part.AddComponent<SphereCollider>().radius = 2f;
+        Play.Do("click " + At(Hero(1).transform.position));
+        Assert.Equal(new[] { Hero(1) }, Gm.selectionsUnits[0]);
+    }
+
+    [Fact]
+    public void PoolBarsFilledFromTheRightOrFromTheBottomKeepTheirPlaces()
+    {
+        Level();
+        var bars = GUIManager.Instance.GetComponent<GUIDefendHandlerPointsQuantifier>();
+        Hero(0).defendHandler.DefendFrom(null, 150f);
+        Play.Do("key F1");
+        foreach (GUIPlacer.DIRECTION direction in new[] { GUIPlacer.DIRECTION.Horizontal, GUIPlacer.DIRECTION.Vertical })
+        {
+            bars.position.direction = direction;
+            bars.position.alignment = GUIPlacer.ALIGNMENT.BottomRightToTopLeft;
+            Engine.Call(bars, "Awake");
+            Play.Do("frames 1");
+            // Each bar's label is drawn over the bar: the second bar ends a step before the first.
+            Rect[] r = GUI.drawn.Where(d => d.kind == "Label" && Regex.IsMatch(d.text, @"^[\d.]+/\d+$")).Select(d => d.rect).ToArray();
+            Assert.True(r[0].width < bars.position.absoluteWidth || r[0].height < bars.position.absoluteHeight);
+            Assert.Equal(bars.position.xLoop, r[1].xMax - r[0].xMax, 1);
+            Assert.Equal(bars.position.yLoop, r[1].yMax - r[0].yMax, 1);
+        }
+    }
+
+    [Fact]
+    public void TheFogCoversAgainWhereADeadUnitSaw()
+    {
+        Level();
+        var drone = ((GameObject)Object.Instantiate(Scenes.built.unitPrefabs[0], new Vector3(-4, 0, 30), Quaternion.identity)).GetComponent<Unit>();
+        drone.AddOrder(new Order(Order.Type.Hold, Vector3.zero, null), false);
+        drone.gameObject.AddComponent<FogOfWarSlave>();
+        var fog = (Texture2D)GameObject.Find("FogOfWar").renderer.sharedMaterial.mainTexture;
+        Play.Do("frames 1");
+        Hero(0).transform.position -= Vector3.right;
+        Play.Do("frames 2");
+        Assert.Equal(0f, fog.GetPixel(64 + 4, 64 - 30).a);
+        Object.Destroy(drone.gameObject);
+        // A hero steps aside: the fog is drawn again.
+        Hero(0).transform.position += Vector3.right;
+        Play.Do("frames 2");
+        Assert.Equal(1f, fog.GetPixel(64 + 4, 64 - 30).a);
     }
 }
