@@ -1005,11 +1005,13 @@ public class GUIMenuEncyclopediePersonnages : GUIComponent
             }
 
             TextAnchor ba = GUI.skin.label.alignment;
+            int bfs = GUI.skin.label.fontSize;
             GUI.skin.label.alignment = TextAnchor.MiddleCenter;
             rect.height = 25;
             GUI.skin.label.fontSize = 9;
             GUI.Label(rect, h.name);
             GUI.skin.label.alignment = ba;
+            GUI.skin.label.fontSize = bfs;
 
             buttonHeight -= rect.height;
             rect.y += rect.height;

@@ -175,6 +175,19 @@ public class MenuTests
     }
 
     [Fact]
+    public void TheHeroEncyclopediaLeavesTheSkinsLabelSizeAsItWas()
+    {
+        Play.Start("MainMenu");
+        GUIStyle label = Find<GameManager>().skin.label;
+        int size = label.fontSize;
+        Play.Do("frames 2");
+        Play.Click("Encyclopédie");
+        Play.Click("Personnages");
+        Assert.Contains("\"Ingénieur\"", Play.Screen());
+        Assert.Equal(size, label.fontSize);
+    }
+
+    [Fact]
     public void CreditsListTheStudentsAndQuitEndsTheProgram()
     {
         Play.Start("MainMenu");
@@ -229,6 +242,19 @@ public class InGameMenuTests
         Assert.Contains("Label         \"M\" at 768,637", screen);
         Assert.Contains("Label         \"H\" at 934,687", screen);
         Assert.Contains("Label         \"F2\" at 72,143", screen);
+    }
+
+    [Fact]
+    public void TheVictoryScreenShowsTheVictoryImage()
+    {
+        Play.Start("Level1");
+        Play.Do("frames 2");
+        GlobalHooks.onWaveEndDelegate(3);
+        Play.Do("frames 101");
+        string screen = Play.Screen();
+        Assert.Contains("\"Victoire\"", screen);
+        Assert.Contains("<GUI/victoryImage>", screen);
+        Assert.DoesNotContain("<GUI/defeatImage>", screen);
     }
 
     [Fact]
