@@ -8,7 +8,7 @@ public class CircleRangeFeedback : WelreNo.ScriptEngine.RangeFeedback {
 	void Start(){
 
 		//Change the Shape
-		float garanty = (int)skill.range * 2;
+		float garanty = (float)skill.range * 2;
 
 		Vector3 s = new Vector3(garanty, 1, garanty);
 		gameObject.transform.localScale = s;

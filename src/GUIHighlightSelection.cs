@@ -133,8 +133,8 @@ using WelreNo;
 				}
 			}
 			
-			// The leftover pool entries are hidden and unparented; the first one already inactive
-			// stops the loop, as the ones after it are taken to be inactive too.
+			// The leftover pool entries are hidden and unparented; those already inactive are passed
+			// over, as a skipped null unit can leave one between active ones.
 			for(; i < highlightPool.Count; i++)
 			{
 				if(highlightPool[i] == null)
@@ -144,7 +144,7 @@ using WelreNo;
 				}
 				else if(!highlightPool[i].activeSelf)
 				{
-					break;
+					continue;
 				}
 
 				highlightPool[i].SetActive(false);

@@ -64,9 +64,9 @@ public class GUIMenuEncyclopedieTourelles : WelreNo.GUIComponent {
 			rect.height = rect.width;
 			
 			GUI.DrawTexture (rect , t.artwork);
-			// Moves back up 20 pixels so the next row's spacing is measured from near the artwork
-			// top rather than its bottom.
-			rect.y -= 20;
+			// Moves back up over the 25-pixel name strip, so the next tile of the row starts on
+			// this one's top line.
+			rect.y -= 25;
 			
 			rect.x += position.xLoop;
 			i++;

@@ -99,6 +99,8 @@ public class GUIMinimap : GUIComponent
 
 		public WarnSpawn() : base() {}
 
+		public WarnSpawn Copy() { return (WarnSpawn)MemberwiseClone(); }
+
 		//Functions
 
 		public override void	Update(Rect r)
@@ -259,7 +261,9 @@ public class GUIMinimap : GUIComponent
 		}
 
 
-		// Feedbacks are updated on every event, not only repaints. Iterating a copy lets removals
+		if (Event.current.type != EventType.Repaint)
+			return;
+		// Feedbacks are updated on repaints only, once a frame. Iterating a copy lets removals
 		// happen on the live list; remain counts removals so i - remain stays the matching live
 		// index, e.g. removing items 1 and 3 of 4 removes live indices 1 then 2.
 		List<Feedback> feedbacksCopy = new List<Feedback>(feedbacks);

@@ -38,6 +38,11 @@ public class GUIMinimapAgent : MonoBehaviour
 			GlobalHooks.onSelectionDelegate += OnSelection;
 	}
 
+	void OnDestroy()
+	{
+		GlobalHooks.onSelectionDelegate -= OnSelection;
+	}
+
 	void OnUnitAlive(Unit u)
 	{
 		minimap.icons.Add(element);

@@ -21,11 +21,11 @@ public class MinimapWarnOnSpawn : MonoBehaviour
 	{
 		// Flip y to match minimap coordinates, as in the defend warning.
 		Vector3 pos = cameraMinimap.WorldToViewportPoint(transform.position);
-		minimapWarn.timeRemaining = 1.0f;
-		minimapWarn.position = new Vector2(pos.x, 1.0f - pos.y);
-		// The same minimapWarn instance is added on every spawn, so each spawn resets its timer
-		// and position.
-		minimap.feedbacks.Add(minimapWarn);
+		// A fresh copy per spawn, so several warnings can run at once without sharing a countdown.
+		GUIMinimap.WarnSpawn warnSpawn = minimapWarn.Copy();
+		warnSpawn.timeRemaining = 1.0f;
+		warnSpawn.position = new Vector2(pos.x, 1.0f - pos.y);
+		minimap.feedbacks.Add(warnSpawn);
 		AudioPool.Instance.Play(Camera.mainCamera.transform, audioWarn);
 	}
 }

@@ -515,12 +515,12 @@ public class GUILoadLevel : GUIComponent
 		}
 		else if (async.isDone || async.progress >= 0.9f)
 		{
-			// While the start clip plays, "GO" is drawn in the same spot as the Start button.
+			// While the start clip plays, "GO" is drawn in place of the Start button.
 			if (this.IsInvoking("PlayClipThenLoad"))
 			{
 				GUI.Button(rect, "GO");
 			}
-			if (GUI.Button(rect, "Start"))
+			else if (GUI.Button(rect, "Start"))
 			{
 				startSource.Play();
 				// Activation waits for the length of the clip so the start sound plays in full
@@ -893,7 +893,7 @@ public class GUIMenuEncyclopedieEnnemis : GUIComponent
             rect.height = rect.width;
 
             GUI.DrawTexture(rect, e.artwork);
-            rect.y -= 20;
+            rect.y -= 25;
             rect.x += position.xLoop;
             ++i;
             if (i == pitch)
@@ -1018,7 +1018,7 @@ public class GUIMenuEncyclopediePersonnages : GUIComponent
             rect.height = rect.width;
 
             GUI.DrawTexture(rect, h.artwork);
-            rect.y -= 20;
+            rect.y -= 25;
             rect.x += position.xLoop;
         }
     }

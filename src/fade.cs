@@ -104,8 +104,9 @@ public class fade : MonoBehaviour {
 		{	
 			if(!guiJalvarelStop)
 			{
-				// On augment Alpha d'un pas à chaque frame
-				alpha += fadeDir * fadeSpeed* Time.deltaTime;	
+				// On augment Alpha d'un pas à chaque frame (au repaint seulement)
+				if(Event.current.type == EventType.Repaint)
+					alpha += fadeDir * fadeSpeed* Time.deltaTime;	
 				
 				// At full alpha the fade stops, and HideLogo reverses it 1.5 s later.
 				if(alpha > 1.0f)

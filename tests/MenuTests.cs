@@ -17,7 +17,7 @@ public class MenuTests
         Assert.True(Sound("JalvarelSound").isPlaying);
         Play.Do("frames 40");
         Assert.Contains("<GUI/LogoJalvarel>", Play.Screen());
-        Play.Do("frames 160");
+        Play.Do("frames 210");
         Assert.Equal(5f, GameObject.Find("LightLogoDrone2").GetComponent<Light>().intensity);
         Assert.True(GameObject.Find("LightLogoDrone0").GetComponent<flickeringLight>().enabled);
         Assert.Contains("[scene MainMenu]", Play.Do("frames 300"));
