@@ -117,14 +117,14 @@ public class SelectionContext : InputContext
                         Debug.Log("Order Action " + target);
                         // A unit with an enabled action handler is given an Action order instead
                         // of an attack or follow.
-                        GiveOrderToAll(Order.Type.Action, hit.collider.transform.position, hit.collider.gameObject);
+                        GiveOrderToAll(Order.Type.Action, hit.collider.transform.position, target.gameObject);
                     }
                     else
                         foreach (Unit unit in gameManager.selectionsUnits[0])
                             if (unit.GetFirstAttackHandlerFor(target) != null)
                             {
                                 Debug.Log("Order Attack " + target);
-                                GiveOrderToUnit(unit, Order.Type.Attack, hit.collider.transform.position, hit.collider.gameObject);
+                                GiveOrderToUnit(unit, Order.Type.Attack, hit.collider.transform.position, target.gameObject);
                             }
                             else
                             {
@@ -132,7 +132,7 @@ public class SelectionContext : InputContext
                                 if (unit == target)
                                     continue;
                                 Debug.Log("Order Follow " + target);
-                                GiveOrderToUnit(unit, Order.Type.Follow, hit.collider.transform.position, hit.collider.gameObject);
+                                GiveOrderToUnit(unit, Order.Type.Follow, hit.collider.transform.position, target.gameObject);
                             }
                 }
 

@@ -185,16 +185,29 @@ public class HudTests
         Assert.Empty(Engine.exceptions);
     }
 
+    static Unit Drone(float x, float z)
+    {
+        var drone = ((GameObject)Object.Instantiate(Scenes.built.unitPrefabs[0], new Vector3(x, 0, z), Quaternion.identity)).GetComponent<Unit>();
+        drone.AddOrder(new Order(Order.Type.Hold, Vector3.zero, null), false);
+        return drone;
+    }
+
     [Fact]
-    public void AClickOnAPartOfAUnitSelectsTheUnit()
+    public void AClickOnAPartOfAUnitSelectsOrTargetsTheUnit()
     {
         Level();
-        var part = new GameObject("Bouclier") { layer = Hero(1).gameObject.layer };
-        part.transform.parent = Hero(1).transform;
-        part.transform.localPosition = Vector3.zero;
-        part.AddComponent<SphereCollider>().radius = 2f;
+        Unit drone = Drone(-4, 10);
+        foreach (Unit u in new[] { Hero(1), drone })
+        {
+            var part = new GameObject("Bouclier") { layer = u.gameObject.layer };
+            part.transform.parent = u.transform;
+            part.transform.localPosition = Vector3.zero;
+            part.AddComponent<SphereCollider>().radius = 2f;
+        }
         Play.Do("click " + At(Hero(1).transform.position));
         Assert.Equal(new[] { Hero(1) }, Gm.selectionsUnits[0]);
+        Play.Do("click " + At(drone.transform.position) + " right");
+        Assert.Same(drone.gameObject, Hero(1).orders[0].target);
     }
 
     [Fact]
@@ -222,8 +235,7 @@ public class HudTests
     public void TheFogCoversAgainWhereADeadUnitSaw()
     {
         Level();
-        var drone = ((GameObject)Object.Instantiate(Scenes.built.unitPrefabs[0], new Vector3(-4, 0, 30), Quaternion.identity)).GetComponent<Unit>();
-        drone.AddOrder(new Order(Order.Type.Hold, Vector3.zero, null), false);
+        Unit drone = Drone(-4, 30);
         drone.gameObject.AddComponent<FogOfWarSlave>();
         var fog = (Texture2D)GameObject.Find("FogOfWar").renderer.sharedMaterial.mainTexture;
         Play.Do("frames 1");
