@@ -46,7 +46,8 @@ public class AOEChangeMoveSpeed : MonoBehaviour
 						AOEChangeMoveSpeed.shareUnits.Add(new AOEChangeMoveSpeed.RefCounter
 						{
 							unit = component,
-							counter = 1
+							counter = 1,
+							speed = this.speed
 						});
 					}
 					else
@@ -85,7 +86,7 @@ public class AOEChangeMoveSpeed : MonoBehaviour
 						// and the entry removed.
 						if (refCounter.counter == 0)
 						{
-							u.moveHandler.speed.AddRelative(-this.speed);
+							u.moveHandler.speed.AddRelative(-refCounter.speed);
 							u.moveHandler.UpdateAgent();
 							AOEChangeMoveSpeed.shareUnits.Remove(refCounter);
 						}
@@ -124,7 +125,8 @@ public class AOEChangeMoveSpeed : MonoBehaviour
 				AOEChangeMoveSpeed.shareUnits.Add(new AOEChangeMoveSpeed.RefCounter
 				{
 					unit = component,
-					counter = 1
+					counter = 1,
+					speed = this.speed
 				});
 			}
 			else
@@ -155,7 +157,7 @@ public class AOEChangeMoveSpeed : MonoBehaviour
 				refCounter.counter--;
 				if (refCounter.counter == 0)
 				{
-					component.moveHandler.speed.AddRelative(-this.speed);
+					component.moveHandler.speed.AddRelative(-refCounter.speed);
 					component.moveHandler.UpdateAgent();
 					AOEChangeMoveSpeed.shareUnits.Remove(refCounter);
 				}
@@ -174,5 +176,6 @@ public class AOEChangeMoveSpeed : MonoBehaviour
 	{
 		public int counter;
 		public Unit unit;
+		public float speed;
 	}
 }

@@ -10,6 +10,11 @@ public class BasicAttack : MonoBehaviour
 	private void OnDestroy()
 	{
 		AttackTracker component = base.GetComponent<AttackTracker>();
+		// Nothing is dealt when the target is gone or already dead.
+		if (component.target == null || (component.target.states & Singleton<GameManager>.Instance.gameConfigs.deadState) != 0)
+		{
+			return;
+		}
 		component.target.defendHandler.DefendFrom(component.unit, (float)component.ah.GetDamage(component.target.defendHandler));
 	}
 }

@@ -16,6 +16,9 @@ public class ChainAttack : MonoBehaviour
     void OnDestroy()
     {
         AttackTracker attackTracker = GetComponent< AttackTracker >();
+        // Nothing is dealt, and no hop made, when the target is gone or already dead.
+        if ( attackTracker.target == null || ( attackTracker.target.states & GameManager.Instance.gameConfigs.deadState ) != 0 )
+            return;
         attackTracker.target.defendHandler.DefendFrom( attackTracker.unit, attackTracker.ah.GetDamage( attackTracker.target.defendHandler ) * ( 1 - reduction / 100 ) );
         // Only exactly zero stops chaining; a negative maxChain keeps chaining and keeps counting
         // down.

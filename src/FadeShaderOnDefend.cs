@@ -23,7 +23,7 @@ public class FadeShaderOnDefend : MonoBehaviour {
 	void OnDefend(Unit u)
 	{
 		StopCoroutine("Fade");
-		StartCoroutine(Fade());
+		StartCoroutine("Fade");
 	}
 	
 	IEnumerator Fade()

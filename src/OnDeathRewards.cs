@@ -18,11 +18,14 @@ public class OnDeathRewards : MonoBehaviour
 		Unit unit = GetComponent<Unit>();
 		this.metaData = unit.metaData;
 		Debug.Log(unit.hooks.onLateUpdateDelegate);
-		// The hook is added and removed at once, so this method is not left attached.
+		// The hook stays attached until this component goes.
 		unit.hooks.onLateUpdateDelegate += HookUnitLateUpdate;
 		Debug.Log(unit.hooks.onLateUpdateDelegate);
-		unit.hooks.onLateUpdateDelegate -= HookUnitLateUpdate;
-		Debug.Log(unit.hooks.onLateUpdateDelegate);
+	}
+	private void OnDestroy()
+	{
+		GetComponent<Unit>().hooks.onLateUpdateDelegate -= HookUnitLateUpdate;
+		Debug.Log(GetComponent<Unit>().hooks.onLateUpdateDelegate);
 	}
 	private void HookUnitLateUpdate(Unit u)
 	{

@@ -182,16 +182,16 @@ public class EconomyTests
         life.value = 5000f;
         drone.SetOrder(new Order(Order.Type.Move, new Vector3(-5f, 0f, 20f), null));
         // The shield takes the first 100 of its shots' damage: the third shot passes only 20; then it is gone.
-        Play.Do("frames 8");
+        Play.Do("frames 46");
         Assert.Equal(5000f - 3 * 40f + 100f, life.value);
         Play.Do("frames 2");
         Assert.DoesNotContain(turret.status, s => s is DefensiveShieldStatus);
-        // The fifth rapid shot comes a fifth of the cooldown later; then the cooldown is whole again.
-        Play.Do("frames 25");
-        Assert.Equal(4760f, life.value);
+        // Each of the five rapid hits brings the next shot a fifth of the cooldown later; then the cooldown is whole again.
+        Play.Do("frames 57");
+        Assert.Equal(4860f, life.value);
         Assert.DoesNotContain(turret.status, s => s is MaxSpeedHit);
         Play.Do("frames 60");
-        Assert.Equal(4760f, life.value);
+        Assert.Equal(4860f, life.value);
         Assert.Empty(Engine.exceptions);
     }
 

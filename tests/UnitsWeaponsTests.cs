@@ -305,6 +305,90 @@ public class UnitsWeaponsTests
     }
 
     [Fact]
+    public void TwoSlowFieldsTogetherUndoTheChangeMadeWhicheverGoesFirst()
+    {
+        Level();
+        Unit drone = Spawn("Drone", 0, 38);
+        var agent = drone.GetComponent<NavMeshAgent>();
+        Play.Do("frames 2");
+        // A second field on the first, slowing less: the change stays the first one's.
+        var field = new GameObject("Champ"); field.SetActive(false);
+        field.transform.position = new Vector3(0, 0, 38);
+        field.AddComponent<SphereCollider>().isTrigger = true;
+        AOEChangeMoveSpeed slow = field.AddComponent<AOEChangeMoveSpeed>();
+        slow.speed = -30f; slow.radius = 8f; slow.interconnection = true;
+        field.SetActive(true);
+        Play.Do("frames 2");
+        Assert.Equal(2f, agent.speed);
+        Object.Destroy(Find("Champ de ralentissement"));
+        Play.Do("frames 2");
+        Assert.Equal(2f, agent.speed);
+        Object.Destroy(field);
+        Play.Do("frames 2");
+        Assert.Equal(4f, agent.speed);
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
+    public void AShotWhoseTargetDiedOnTheWayDealsNothing()
+    {
+        Level();
+        Unit drone = Spawn("Drone", -4, 14);
+        Unit launcher = Spawn("Artilleur", 4, 16);
+        Unit tesla = Spawn("Tesla", -4, 16);
+        Play.Do("frames 1");
+        Hero(0).attackHandlers[0].Attack(drone);
+        Hero(1).attackHandlers[0].Attack(launcher);
+        tesla.attackHandlers[0].Attack(Hero(1));
+        drone.defendHandler.DefendFrom(null, 1000f);
+        launcher.defendHandler.DefendFrom(null, 1000f);
+        Hero(1).defendHandler.DefendFrom(null, 1000f);
+        Play.Do("frames 30");
+        Assert.Empty(Hits(Hero(0)));
+        Assert.Empty(Hits(Hero(1)));
+        // Nor does the arc, nor does it jump on to the other hero.
+        Assert.Empty(Hits(tesla));
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
+    public void AnEnemyOnTheMoveShootsTheNearestHero()
+    {
+        Level();
+        Unit drone = Spawn("Drone", 2.5f, 30);
+        drone.SetOrder(new Order(Order.Type.Move, new Vector3(2.5f, 0, 0), null));
+        Play.Do("frames 10");
+        // Both heroes come in its reach at once, the first of the list further away.
+        Vector3 at = drone.transform.position;
+        Put(Hero(0), at.x - 2.5f, at.z - 2);
+        Put(Hero(1), at.x + 0.5f, at.z - 2);
+        Play.Do("frames 20");
+        Assert.Equal(Hero(1), Hits(drone)[0].target);
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
+    public void TheHeadquartersFireAgainAfterAVolleyWhoseTargetDiedAtOnce()
+    {
+        Level();
+        Unit hq = Find("QG").GetComponent<Unit>();
+        hq.AddStatus(hq.GetComponent<MultiAttackDelayedStatus>());
+        LockMask turret = hq.GetComponent<LockMask>();
+        // A gun of the upgraded headquarters takes the lock for a volley, and the target dies before its first shot.
+        Unit drone = Spawn("Drone", 4, 3);
+        for (int i = 0; i < 50 && turret.lockedMask == 0; i++)
+            Play.Do("frames 1");
+        drone.defendHandler.DefendFrom(null, 1000f);
+        Play.Do("frames 10");
+        Assert.Empty(Hits(hq));
+        // The lock goes at the cooldown's end: the next enemy is shot.
+        Spawn("Drone", 4, 3);
+        Play.Do("frames 100");
+        Assert.NotEmpty(Hits(hq));
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
     public void WhoStandsInTheSmokeIsInvisibleAndEnemiesDoNotShootIt()
     {
         Level();
@@ -423,6 +507,21 @@ public class UnitsHooksTests
             GlobalHooks.onUnitPreDeathDelegate -= pre;
             GlobalHooks.onUnitPostDeathDelegate -= post;
         }
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
+    public void RewardsRaiseTheLevelAndSkillPointsOnceTheExperiencePassesIt()
+    {
+        Play.Start("Level1");
+        Play.Do("frames 2");
+        Unit drone = Spawn(0, 20, 20);
+        OnDeathRewards rewards = drone.gameObject.AddComponent<OnDeathRewards>();
+        rewards.level = 0; rewards.experience = 1; rewards.skillPoints = 2;
+        Play.Do("frames 1");
+        drone.metaData.characteristics[1] = 1500f;
+        Play.Do("frames 2");
+        Assert.Equal(new[] { 2f, 1f }, new[] { drone.metaData.characteristics[0], drone.metaData.characteristics[2] });
         Assert.Empty(Engine.exceptions);
     }
 

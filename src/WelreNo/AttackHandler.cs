@@ -156,6 +156,10 @@ namespace WelreNo
 			if(lockMaskConnector.lockMask != null && lockMaskConnector.lockMask.Lock(lockMaskConnector.mask) == false)
                 return;
 
+			// The cooldown starts with the attack, so the lock is released even when no shot goes
+			// out; the subclasses restart it from the filtered value as they fire.
+			cooldownRemaining = cooldown;
+
 			if(unit.animator != null)
 				unit.animator.animation.Play("Fire");
 			
@@ -212,7 +216,7 @@ namespace WelreNo
 			}
 			
 			// The sphere is centred on the unit and uses the unfiltered range. The list is rebuilt
-			// every frame in collider order, and the exact range and cone checks happen later.
+			// every frame, nearest first, and the exact range and cone checks happen later.
 			Collider[] cols = Physics.OverlapSphere(unit.transform.position, range);
 			targetsInRange.Clear();
 			foreach(Collider col in cols)
@@ -221,6 +225,7 @@ namespace WelreNo
 				if(enemy != null && enemy != unit && CanVirtualAttack(enemy))
 					targetsInRange.Add(enemy);
 			}
+			targetsInRange.Sort((a, b) => (a.transform.position - unit.transform.position).sqrMagnitude.CompareTo((b.transform.position - unit.transform.position).sqrMagnitude));
 		}
 
 		public Unit GetNearestTarget()
