@@ -29,9 +29,20 @@ public class AOERepel : ActionModel
     {
         Unit unit = action.skillInstance.skill.unit;
         Collider[] cols = Physics.OverlapSphere(unit.transform.position, aoe, (int)Singleton<GameManager>.Instance.unitLayer | (int)Singleton<GameManager>.Instance.heroLayer);
+        Team team = Singleton<GameManager>.Instance.GetTeam(unit.team);
+        // Only this cast's units are kept, to be halted when it ends.
+        targets.Clear();
         foreach (Collider col in cols)
         {
-            // The caster is inside the sphere too; its direction is zero, so it gets no push.
+            Unit u = col.gameObject.GetComponent<Unit>();
+            if ((blockedByAnyTag & u.defendHandler.tags) != 0)
+                continue;
+
+            if (hitAlly == false && team.IsAllied(u.team) == true)
+                continue;
+
+            // The caster, when allies are hit, is inside the sphere too; its direction is zero, so it
+            // gets no push.
             Vector3 direction = col.gameObject.transform.position - unit.transform.position;
             direction.y = 0;
             col.gameObject.rigidbody.AddForce(direction.normalized * force, ForceMode.Impulse);
@@ -44,7 +55,8 @@ public class AOERepel : ActionModel
         // Halts all pushed units when the action ends, so the knockback lasts only for the
         // action's duration.
         foreach (GameObject go in targets)
-            go.rigidbody.velocity = Vector3.zero;
+            if (go != null)
+                go.rigidbody.velocity = Vector3.zero;
     }
 
     public override void OnEnd(SkillInstance.Pipeline pipe)

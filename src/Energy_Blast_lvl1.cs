@@ -65,7 +65,7 @@ public class Energy_Blast_lvl1 : SkillModel
 		pipelineModel = new Script.PipelineModel(0, 0, false, null);
 		var action2 = ScriptableObject.CreateInstance<InstantiateGameObject>();
 		// NotSet is passed as the target type for this effect.
-		action2.Init(0, "ources/Projects/1 Project/Group 1/FX_tech_energy_blast", 0.5f, (int)GameManager.TargetTypes.NotSet, false);
+		action2.Init(0, "ScriptEngine/SkillModels/Energy_Blast_lvl1/FX_tech_energy_blast", 0.5f, (int)GameManager.TargetTypes.NotSet, false);
 		pipelineModel.actionsModels.Add(action2);
 		pipelineModels.Add(pipelineModel);
 	}

@@ -249,9 +249,6 @@ public class DamageOverTimeStatus : Status
 	public override void OnEnter()
 	{
 		this.remainingTime = this.interval;
-		// damage is taken as a percent of the source's damage per tick. The division happens once
-		// on enter, so a value of 20 becomes 0.2.
-		this.damage /= 100.0f;
 		
 		// The effect is parented to this object so that it follows the unit.
 		this.fxInstance = Instantiate(this.fx) as GameObject;
@@ -273,8 +270,9 @@ public class DamageOverTimeStatus : Status
 		{
 			this.remainingTime = this.interval;
 			// Tick damage is scaled by the attacker's first attack handler, as computed against
-			// this unit.
-			this.unit.defendHandler.DefendFrom(this.tracker.unit, this.damage * this.tracker.unit.attackHandlers[0].GetDamage(this.unit.defendHandler));
+			// this unit: damage is a percent of it, so a value of 20 deals a fifth. It stays a
+			// percent, so a copy made from this status deals as much.
+			this.unit.defendHandler.DefendFrom(this.tracker.unit, this.damage / 100.0f * this.tracker.unit.attackHandlers[0].GetDamage(this.unit.defendHandler));
 		}
 		
 		this.remainingTime -= GameManager.deltaTime;

@@ -155,9 +155,18 @@ public class SkillsTests
 
         // The energy blast hurts and pushes the enemies 6 further away.
         key = Ready(1, "Energy_Blast_lvl1", out hero, out enemy, false, 3f);
-        Play.Do("key " + key, "frames 50");
+        Play.Do("key " + key, "frames 2");
+        Assert.Single(Made("ScriptEngine/SkillModels/Energy_Blast_lvl1/FX_tech_energy_blast"));
+        Play.Do("frames 48");
         Assert.Equal(5000f - Weapon(hero, 15f), Health(enemy));
         Assert.InRange(enemy.transform.position.z - hero.transform.position.z, 8.5f, 9f);
+        // The enemy it pushed, dead since, is not halted again by the next cast; the other hero beside it is not pushed.
+        enemy.defendHandler.DefendFrom(null, 10000f);
+        Unit ally = Gm.heroes[0];
+        ally.transform.position = hero.transform.position + new Vector3(-3f, 0f, 0f);
+        Play.Do("frames 500", "key " + key, "frames 50");
+        Assert.Equal(hero.transform.position + new Vector3(-3f, 0f, 0f), ally.transform.position);
+        Assert.Empty(Engine.exceptions);
         // Beside the headquarters, it throws nothing and does not move it.
         key = Ready(1, "Energy_Blast_lvl1", out hero, out enemy);
         hero.transform.position = new Vector3(0f, 0f, -4.5f);
@@ -180,13 +189,18 @@ public class SkillsTests
     [Fact]
     public void TrapsGoOffWhenAnEnemyComesAndTheMiniTurretStandsOnItsSlot()
     {
-        Unit hero, enemy;
+        Unit hero = null, enemy = null;
         foreach (var trap in new[] { ("Blast_Trap_lvl1", 500f), ("Claymore_lvl1", 300f), ("Poison_Trap_lvl1", 200f * 3) })
         {
             string key = Ready(1, trap.Item1, out hero, out enemy, false, 5f);
             Play.Do("key " + key, "click " + At(enemy.transform.position + new Vector3(-1f, 0f, 0f)), "frames 160");
             Assert.Equal(5000f - Weapon(hero, trap.Item2), Health(enemy));
         }
+        // A copy of the poison, given to another enemy, burns as much.
+        Unit other = Enemy(enemy.transform.position + new Vector3(10f, 0f, 0f));
+        other.AddStatus(enemy.GetComponent<DamageOverTimeStatus>());
+        Play.Do("frames 60");
+        Assert.Equal(5000f - Weapon(hero, 200f), Health(other));
 
         Ready(1, "Turret_lvl1", out hero, out enemy);
         GameObject slot = GameObject.FindGameObjectsWithTag("turetPosition").First(g => g.layer == LayerMask.NameToLayer("BaseTurret"));
