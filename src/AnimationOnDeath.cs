@@ -115,6 +115,11 @@ public class AnimationOnDeath : MonoBehaviour
 		}
 		
 		Destroy(u.gameObject);
+		// The materials made for the dissolve go with it.
+		foreach(Renderer r in renderers)
+		{
+			Destroy(r.material);
+		}
 		
 		counter--;
 	}

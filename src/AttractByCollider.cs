@@ -22,7 +22,7 @@ public class AttractByCollider : MonoBehaviour {
 		foreach (Collider other in c ){
 			WelreNo.Unit m = other.gameObject.GetComponent<WelreNo.Unit>();
 			Debug.Log( m );
-			if((model.blockedByAnyTags & m.defendHandler.tags) != 0 ||
+			if(m == null || (model.blockedByAnyTags & m.defendHandler.tags) != 0 ||
 			   (!model.hitAlly && team.IsAllied (m.team) ) )
 				continue;
 			Debug.Log ("SAdd"+m);

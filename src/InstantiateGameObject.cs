@@ -48,8 +48,8 @@ public class InstantiateGameObject : ActionModel
 		{
             if (action.skillInstance.target == null)
             {
-                // Returning here leaves the already created instance in place and skips the
-                // tracker and the timed destroy.
+                // With no target to follow, the instance already made goes at once.
+                Destroy(instance);
                 return;
             }
 

@@ -68,8 +68,7 @@ public class Sticky_Bomb_lvl1 : SkillModel
 	{
 		displayName = "Bombe collante";
 		description = "Colle une bombe et l'explose apres 10 secondes.";
-		// Level is 19 here, while every other skill in this set uses 1.
-		level = 19;
+		level = 1;
 		activable = true;
 		autoCastable = false;
 		manuallyCancelable = true;
