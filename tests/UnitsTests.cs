@@ -171,6 +171,20 @@ public class UnitsTests
         Assert.Equal(new Color(0.2f, 0.4f, 1f), glow.constantColor);
         Assert.Empty(Engine.exceptions);
     }
+
+    [Fact]
+    public void TheGridSearchCostsTenAStraightStepAndFourteenADiagonalAndEndsOnTheCellAsked()
+    {
+        Level();
+        // Open ground there: more than 16 from the centre of every ground tile.
+        Hero(0).transform.position = new Vector3(20, 0, 20);
+        AStarSearch.Node end = Gm.astar.Find(Hero(0), 23, 23);
+        Assert.Equal(new[] { 23f, 23f, 42f }, new[] { end.x, end.y, end.g });
+        // From between two cells the search starts from the cell it stands in.
+        Hero(0).transform.position = new Vector3(20.5f, 0, 20.5f);
+        end = Gm.astar.Find(Hero(0), 23, 22);
+        Assert.Equal(new[] { 23f, 22f, 38f }, new[] { end.x, end.y, end.g });
+    }
 }
 
 // The state machines, the weapons, damage, death and respawn in the level.

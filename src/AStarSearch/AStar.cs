@@ -33,9 +33,9 @@ public class AStar
 
 			openList.Clear ();
 			closedList.Clear ();
-			// The start keeps a fractional position while the end is truncated to int, so node
-			// equality with the goal depends on the start being cell aligned.
-			startNode= new Node (u.transform.position.x, u.transform.position.z, null, null, 1);
+			// The start and the end are both truncated to int, so the search steps over whole cells
+			// and can reach the goal.
+			startNode= new Node ((int)u.transform.position.x, (int)u.transform.position.z, null, null, 1);
 			endNode = new Node((int)xE, (int)yE, null, null, 1);
 
 			openList.Add(startNode);
@@ -193,9 +193,9 @@ public class AStar
 			this.y = y;
 			f = g = h = 0;
 
-			// Different coordinates add 10 times costRate, identical ones add 14 times costRate.
+			// A straight step adds 10 times costRate, a diagonal one 14 times costRate.
 			if (p != null) {
-			   if(this.x != p.x || this.y != p.y)
+			   if(this.x == p.x || this.y == p.y)
 				g = p.g+10 * costRate;
 			   else 
 				g = p.g + 14 * costRate;
@@ -244,10 +244,9 @@ public class AStar
 		//recalcul when the node is already set
 		public void RecalculG(Node p)
 		{
-			// Uses the opposite rule from the constructor and ignores costRate: different
-			// coordinates add 14, identical ones add 10.
+			// The constructor's rule with a costRate of 1: a straight step adds 10, a diagonal one 14.
 			parent = p;
-			if(x != parent.x || y != parent.y)
+			if(x != parent.x && y != parent.y)
 				g = parent.g + 14;
 			else
 				g = parent.g + 10;
