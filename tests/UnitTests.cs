@@ -87,6 +87,8 @@ public class UnitTests
         Engine.Frames(25);
         Assert.Empty(u.orders);
         Assert.True((u.transform.position - new Vector3(4, 0, 4)).sqrMagnitude < 0.01f);
+        // The way walked: 4 east, then 4 north.
+        Assert.Equal(8f, u.moveHandler.distanceTraveled, 1);
 
         // SetOrder replaces the queue; without notify nothing is told.
         u.AddOrder(first, false);
@@ -96,6 +98,18 @@ public class UnitTests
         u.RemoveOrder(false);
         Assert.Empty(u.orders);
         Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
+    public void GameTimeRunsAtTheGameManagersTimeScale()
+    {
+        Engine.Clear();
+        GameManager gm = MakeGameManager(2);
+        gm.timeScale = 0.5f;
+        Engine.Frames(1);
+        float start = GameManager.time;
+        Engine.Frames(50);
+        Assert.Equal(start + 0.5f, GameManager.time, 3);
     }
 
     [Fact]

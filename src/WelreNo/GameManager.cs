@@ -289,7 +289,7 @@ namespace WelreNo
             GameManager.deltaTime = Time.deltaTime;
             if (this.timeScale != 1f)
                 GameManager.deltaTime *= this.timeScale;
-            GameManager.time += Time.deltaTime;
+            GameManager.time += GameManager.deltaTime;
 
             while (this.lastInteractionCheckIndex < this.unitInteractions.Count)
             {

@@ -60,7 +60,7 @@ namespace WelreNo
 		void FixedUpdate()
 		{
 			if(nma != null)
-				distanceTraveled += nma.velocity.sqrMagnitude;
+				distanceTraveled += nma.velocity.magnitude * Time.deltaTime;
 		}
 
 		void LateUpdate()
