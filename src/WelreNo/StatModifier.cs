@@ -62,6 +62,7 @@ namespace WelreNo
         [SerializeField]
         float __max;
 
+        [SerializeField]
         float __realValue;
         [SerializeField]
         bool __invalidate = true;
