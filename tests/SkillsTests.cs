@@ -84,8 +84,8 @@ public class SkillsTests
         if (levelUp)
             Play.Do("key PageDown");
         string key = skill == "Charge_lvl1" || skill == "Turret_lvl1" ? "Alpha1" : Choose(hero, skill);
-        // Only the skill acts: the heroes do not shoot.
-        foreach (Unit u in Gm.heroes)
+        // Only the skill acts: the heroes and the headquarters do not shoot.
+        foreach (Unit u in Gm.heroes.Append(Gm.headQuarter))
             u.GetComponent<WelreNo.FSM.StateMachine>().enabled = false;
         enemy = Enemy(hero.transform.position + new Vector3(0f, 0f, distance));
         Play.Do("frames 2");

@@ -244,16 +244,17 @@ public class UnitsFightTests
     }
 
     static UnitInteraction[] HitsByTheHeadquarters() { return Gm.unitInteractions.Where(i => i.origin == Gm.headQuarter).ToArray(); }
+    static UnitInteraction[] Hits(Unit from) { return Gm.unitInteractions.Where(i => i.origin == from).ToArray(); }
 
     [Fact]
     public void TheHeadquartersMachineGunShootsByItselfButWaitsWhileTheCannonHoldsTheirLock()
     {
         Level();
-        // A drone that stands close by is left to the machine gun (the cannon takes on what moves).
+        // A drone that stands close by: the machine gun fires first, while the cannon turns; the cannon shoots it too.
         Target(-5f, false);
         Play.Do("frames 100");
-        Assert.True(HitsByTheHeadquarters().Length >= 3);
-        Assert.All(HitsByTheHeadquarters(), h => Assert.Equal(-5f, h.value));
+        Assert.Equal(-5f, HitsByTheHeadquarters()[0].value);
+        Assert.Contains(HitsByTheHeadquarters(), h => h.value <= -20f);
 
         Target(-30f, true);
         Play.Do("frames 500");
@@ -316,6 +317,7 @@ public class UnitsFightTests
         near.AddOrder(new Order(Order.Type.Hold, Vector3.zero, null), false);
         Play.Do("frames 200");
         Assert.False(near);
+        Assert.NotEmpty(Hits(Hero(0)));
         Assert.Equal(new Vector3(-4, 0, 6), Hero(0).transform.position);
 
         Hero(1).SetOrder(new Order(Order.Type.Patrol, new Vector3(12, 0, 6), null));
@@ -352,6 +354,67 @@ public class UnitsFightTests
         Assert.Equal(0, hero.states);
         Assert.Equal(200f, Pool(hero, 0).value);
         Assert.Equal(new Vector3(-4, 0, 6), hero.transform.position);
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
+    public void UnitsIdleOnHoldOrOnPatrolShootTheEnemiesInReachEvenThoseThatStandStill()
+    {
+        Level();
+        Hero(1).SetOrder(new Order(Order.Type.Patrol, new Vector3(4, 0, 12), null));
+        Unit idle = Target(0, false), held = Target(0, false), patrol = Target(0, false);
+        idle.transform.position = new Vector3(-7, 0, 8);
+        held.transform.position = new Vector3(-1, 0, 8);
+        held.AddOrder(new Order(Order.Type.Hold, Vector3.zero, null), false);
+        patrol.transform.position = new Vector3(-4, 0, 9.5f);
+        patrol.AddOrder(new Order(Order.Type.Patrol, new Vector3(-4, 0, 8.5f), null), false);
+        Play.Do("frames 150");
+        Assert.NotEmpty(Hits(idle));
+        Assert.NotEmpty(Hits(held));
+        Assert.NotEmpty(Hits(patrol));
+        Assert.NotEmpty(Hits(Hero(1)));
+        Assert.Equal(new Vector3(-4, 0, 6), Hero(0).transform.position);
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
+    public void AnAttackOrderChasesATargetThatWalksOutOfRangeAndTheHeadquartersDropsOneOutOfItsReach()
+    {
+        Level();
+        Unit drone = Target(14, false);
+        drone.transform.position = new Vector3(-4, 0, 14);
+        drone.AddOrder(new Order(Order.Type.Move, new Vector3(-4, 0, 40), null), false);
+        Hero(0).SetOrder(new Order(Order.Type.Attack, Vector3.zero, drone.gameObject));
+        Play.Do("frames 300");
+        Assert.True(Hero(0).transform.position.z > 20f);
+        Assert.Contains(Hits(Hero(0)), h => h.time > 4f);
+
+        // The headquarters cannot walk: an order on a drone out of its reach, or one that leaves it, is dropped.
+        Unit hq = Gm.headQuarter;
+        hq.SetOrder(new Order(Order.Type.Attack, Vector3.zero, drone.gameObject));
+        Play.Do("frames 1");
+        Assert.Empty(hq.orders);
+        Unit near = Target(-8, true);
+        near.SetOrder(new Order(Order.Type.Move, new Vector3(0, 0, -30), null));
+        hq.SetOrder(new Order(Order.Type.Attack, Vector3.zero, near.gameObject));
+        Play.Do("frames 2");
+        Assert.Single(hq.orders);
+        Play.Do("frames 300");
+        Assert.Empty(hq.orders);
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
+    public void AnActionOrderOnWhatHasNoActionIsDropped()
+    {
+        Level();
+        Unit drone = Spawn(0, 0, -30);
+        drone.AddOrder(new Order(Order.Type.Action, Vector3.zero, Gm.headQuarter.gameObject), false);
+        drone.AddOrder(new Order(Order.Type.Move, new Vector3(0, 0, -25), null), false);
+        Hero(0).SetOrder(new Order(Order.Type.Action, Vector3.zero, Gm.headQuarter.gameObject));
+        Play.Do("frames 2");
+        Assert.Equal(Order.Type.Move, drone.orders[0].type);
+        Assert.Empty(Hero(0).orders);
         Assert.Empty(Engine.exceptions);
     }
 

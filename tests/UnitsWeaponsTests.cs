@@ -10,8 +10,7 @@ public class UnitsWeaponsTests
     static Unit Hero(int i) { return Gm.heroes[i]; }
     static PointsQuantifier Pool(Unit u, int index) { return u.defendHandler.pointsQuantifiers.First(q => q.index == index); }
 
-    // An enemy of that prefab ordered to attack that hero. Placed in reach it does not move, so the heroes
-    // (who only take on units that have moved) leave it alone.
+    // An enemy of that prefab ordered to attack that hero; placed in reach, it does not move.
     static Unit Spawn(string prefab, float x, float z, Unit target = null)
     {
         GameObject model = Scenes.built.unitPrefabs.First(p => p.name == prefab);
@@ -89,7 +88,8 @@ public class UnitsWeaponsTests
         Assert.Single(Hits(gun));
         Assert.Empty(gun.orders);
 
-        Play.Do("frames 100");
+        // Ordered again as the stun ends (idle, it would soon shoot by itself), it shoots.
+        Play.Do("frames 55");
         Assert.Equal(0, Hero(1).states);
         gun.SetOrder(new Order(Order.Type.Attack, Hero(1).transform.position, Hero(1).gameObject));
         Play.Do("frames 20");

@@ -91,19 +91,19 @@ namespace WelreNo.FSM.AttackState{
 		/// </summary>
 		public override void OnUpdate(){
 			Unit target = null;
-			float oldDist = 0;
+			float oldDist = -1;
 			foreach(Unit u2 in GameManager.Instance.units){
 				// Among the candidates, the unit with the largest distanceTraveled wins. A
-				// candidate is skipped unless it beats the best found so far, and the first pick
-				// must be above zero.
+				// candidate is skipped unless it beats the best found so far; one that has not
+				// moved yet (0) can be the first pick.
 				if(u2.moveHandler.distanceTraveled <= oldDist || u2 == this.unit){
 					continue;
 				}
 				float dist = Utility.HorizontalSqrDistance(u2.transform.position, this.unit.transform.position);
 				foreach(AttackHandler ah in unit.attackHandlers){
-					// Range is truncated to int before squaring so it matches the squared
-					// horizontal distance; for example, a range of 5.9 is treated as 5, giving 25.
-					if(ah.externalScript != null || (int)ah.range * (int)ah.range < dist)
+					// Range is squared so it matches the squared horizontal distance; for
+					// example, a range of 5.9 gives 34.81.
+					if(ah.externalScript != null || (float)ah.range * ah.range < dist)
 						continue;
 					if(u2 != null && u2 != this.unit && ah.CanVirtualAttack(u2)){
 						target = u2;
@@ -152,7 +152,7 @@ namespace WelreNo.FSM.AttackState{
 				}
 			}
 			Unit newtarget = null;
-			float oldDist = 0;
+			float oldDist = -1;
 			foreach(Unit u2 in GameManager.Instance.units){
 				// This is the same distanceTraveled-based pick as in State_Idle. When a new target
 				// is found, this state is replaced with a fresh one.
@@ -161,7 +161,7 @@ namespace WelreNo.FSM.AttackState{
 				}
 				float dist = Utility.HorizontalSqrDistance(u2.transform.position, this.unit.transform.position);
 				foreach(AttackHandler ah in unit.attackHandlers){
-					if(ah.externalScript != null || (int)ah.range * (int)ah.range < dist)
+					if(ah.externalScript != null || (float)ah.range * ah.range < dist)
 						continue;
 					if(u2 != null && u2 != this.unit && ah.CanVirtualAttack(u2)){
 						newtarget = u2;
@@ -214,7 +214,7 @@ namespace WelreNo.FSM.AttackState{
 		
 		/// <summary>
 		/// Turns toward the target by at most lateralAcceleration*deltaTime degrees per update,
-		/// then ends once the angle reaches exactly zero.
+		/// then ends once it has snapped onto the target (or the angle is zero).
 		/// </summary>
 		public override void OnUpdate(){
 			if(target == null){
@@ -228,6 +228,8 @@ namespace WelreNo.FSM.AttackState{
 				// it so it does not overshoot.
 				if(angle >= 0 && ang >= angle || angle < 0 && ang >= -angle){
 					unit.transform.Rotate(0,angle,0);
+					// Turned onto the target: a rounding error may leave a tiny angle, so the turn ends here.
+					sm.state_kill_me(this);
 				}
 				else{
 					//turn to target
@@ -296,8 +298,8 @@ namespace WelreNo.FSM.AttackState{
 		}
 
 		/// <summary>
-		/// If the handler cannot physically attack, no child is created and the state waits until
-		/// the next child leave.
+		/// If no handler can physically attack the target, the order is dropped as when the target
+		/// is gone: this machine cannot move to reach it.
 		/// </summary>
 		private void TakeDecision(){
 			if(this.target == null){
@@ -307,6 +309,10 @@ namespace WelreNo.FSM.AttackState{
 			else if((this.attackHandler != null && this.attackHandler.CanPhysicallyAttack(target))){
 				this.sm.state_change_son(this, new State_Attack(sm, unit, this.target,
 					this.attackHandler));
+			}
+			else{
+				unit.RemoveOrder(false);
+				this.sm.state_kill_me(this);
 			}
 		}
 	}
@@ -331,7 +337,7 @@ namespace WelreNo.FSM.AttackState{
 		}
 
 		private void TakeDecision(){
-			if(this.target == null){
+			if(this.target == null || !this.ah.CanPhysicallyAttack(this.target)){
 				this.sm.state_kill_me(this);
 			}else{
 				this.sm.state_change_son(this, new State_Action_Attack(this.sm, unit, this.target,

@@ -168,6 +168,8 @@ namespace WelreNo.FSM.MoveAndAttackState
     {
         private Vector3 startPosition;
         private Unit target;
+        // Set while an attack child runs, so that it is not replaced before it fires.
+        private bool attacking;
 
         public State_Hold_AutoAttack(StateMachine curSM, Unit curUB, Vector3 pos, Unit curtarget)
             : base(curSM, curUB)
@@ -195,7 +197,9 @@ namespace WelreNo.FSM.MoveAndAttackState
                 // another one.
                 if (target != null && AH.CanStartAttack(target))
                 {
-                    sm.state_change_son(this, new State_Action_Attack(sm, unit, target, AH));
+                    if (!attacking)
+                        sm.state_change_son(this, new State_Action_Attack(sm, unit, target, AH));
+                    attacking = true;
                     break;
                 }
 
@@ -225,6 +229,11 @@ namespace WelreNo.FSM.MoveAndAttackState
                 }
             }
         }
+
+        public override void OnChildLeaved()
+        {
+            attacking = false;
+        }
     }
 
     public class State_Order_Patrol : MoveAndAttackState
@@ -252,6 +261,8 @@ namespace WelreNo.FSM.MoveAndAttackState
     {
         private Vector3 origin;
         private Vector3 direction;
+        // Set while an attack child runs, so that it is not replaced every frame.
+        private bool engaged;
 
         public State_Patrol(StateMachine curSM, Unit curUB)
             : base(curSM, curUB)
@@ -274,6 +285,7 @@ namespace WelreNo.FSM.MoveAndAttackState
         /// </summary>
         public override void OnChildLeaved()
         {
+            engaged = false;
             SwapDirection();
             sm.state_change_son(this, new State_Action_Move(sm, unit, direction));
         }
@@ -291,8 +303,9 @@ namespace WelreNo.FSM.MoveAndAttackState
 
                 Unit target = AH.GetNearestTarget();
 
-                if (target != null && target != unit)
+                if (target != null && target != unit && !engaged)
                 {
+                    engaged = true;
                     sm.state_change_son(this, new State_AutoAttack(sm, unit, unit.transform.position, target));
                     break;
                 }

@@ -99,14 +99,14 @@ namespace WelreNo.FSM.MoveAndAttackState{
 		}
 		public override void OnUpdate(){
 			Unit target = null;
-			float oldDist = 0;
+			float oldDist = -1;
 			foreach(Unit u2 in GameManager.Instance.units){
 				if(u2.moveHandler.distanceTraveled <= oldDist || u2 == this.unit){
 					continue;
 				}
 				float dist = Utility.HorizontalSqrDistance(u2.transform.position, this.unit.transform.position);
 				foreach(AttackHandler ah in unit.attackHandlers){
-					if(ah.externalScript != null || (int)ah.range * (int)ah.range < dist)
+					if(ah.externalScript != null || (float)ah.range * ah.range < dist)
 						continue;
 					if(u2 != null && u2 != this.unit && ah.CanVirtualAttack(u2)){
 						target = u2;
@@ -150,14 +150,14 @@ namespace WelreNo.FSM.MoveAndAttackState{
 				}
 			}
 			Unit newtarget = null;
-			float oldDist = 0;
+			float oldDist = -1;
 			foreach(Unit u2 in GameManager.Instance.units){
 				if(u2.moveHandler.distanceTraveled <= oldDist || u2 == this.unit){
 					continue;
 				}
 				float dist = Utility.HorizontalSqrDistance(u2.transform.position, this.unit.transform.position);
 				foreach(AttackHandler ah in unit.attackHandlers){
-					if(ah.externalScript != null || (int)ah.range * (int)ah.range < dist)
+					if(ah.externalScript != null || (float)ah.range * ah.range < dist)
 						continue;
 					if(u2 != null && u2 != this.unit && ah.CanVirtualAttack(u2)){
 						newtarget = u2;
@@ -260,6 +260,7 @@ namespace WelreNo.FSM.MoveAndAttackState{
 				else{
 					this.sm.state_change_son(this, new State_Action_Move(this.sm, unit, this.startPosition));
 				}
+				break;
 			}
 		}
 	}
@@ -284,6 +285,8 @@ namespace WelreNo.FSM.MoveAndAttackState{
 				float ang = unit.moveHandler.lateralAcceleration * GameManager.deltaTime;
 				if(angle >= 0 && ang >= angle || angle < 0 && ang >= -angle){
 					unit.transform.Rotate(0,angle,0);
+					// Turned onto the target: a rounding error may leave a tiny angle, so the turn ends here.
+					sm.state_kill_me(this);
 				}
 				else{
 					//turn to target
@@ -647,6 +650,7 @@ namespace WelreNo.FSM.MoveAndAttackState{
 
 		private void TakeDecision(){
 			if(this.action == null){
+				unit.RemoveOrder(false);
 				this.sm.state_kill_me(this);
 			}
 			else if(this.action.CanAction(this.unit)){

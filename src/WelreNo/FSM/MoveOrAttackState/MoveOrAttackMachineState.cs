@@ -662,7 +662,8 @@ namespace WelreNo.FSM.MoveOrAttackState
 
         private void TakeDecision()
         {
-            if (target == null)
+            // Out of reach, the order's state chases the target again.
+            if (target == null || !ah.CanPhysicallyAttack(target))
             {
                 sm.state_kill_me(this);
             }
@@ -780,6 +781,7 @@ namespace WelreNo.FSM.MoveOrAttackState
         {
             if (action == null)
             {
+                unit.RemoveOrder(false);
                 sm.state_kill_me(this);
             }
             else if (action.CanAction(unit))
@@ -941,6 +943,8 @@ namespace WelreNo.FSM.MoveOrAttackState
     {
         private Vector3 startPosition;
         private Unit target;
+        // Set while an attack child runs, so that it is not replaced before it fires.
+        private bool attacking;
 
         public State_Hold_AutoAttack(StateMachine curSM, Unit curUB, Vector3 pos, Unit curtarget)
             : base(curSM, curUB)
@@ -961,7 +965,9 @@ namespace WelreNo.FSM.MoveOrAttackState
 
                 if (target != null && AH.CanStartAttack(target))
                 {
-                    sm.state_change_son(this, new State_Action_Attack(sm, unit, target, AH));
+                    if (!attacking)
+                        sm.state_change_son(this, new State_Action_Attack(sm, unit, target, AH));
+                    attacking = true;
                     break;
                 }
 
@@ -994,6 +1000,7 @@ namespace WelreNo.FSM.MoveOrAttackState
 
         public override void OnChildLeaved()
         {
+            attacking = false;
             takeDecision();
         }
 
@@ -1013,6 +1020,7 @@ namespace WelreNo.FSM.MoveOrAttackState
                 }
                 if (AH.externalScript == null && AH.CanStartAttack(target))
                 {
+                    attacking = true;
                     sm.state_change_son(this, new State_Action_Attack(sm, unit, target, AH));
                     break;
                 }

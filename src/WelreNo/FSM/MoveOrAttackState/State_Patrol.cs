@@ -12,6 +12,8 @@ namespace WelreNo.FSM.MoveOrAttackState
 	{
 		private Vector3 origin;
 		private Vector3 direction;
+		// Set while an attack child runs, so that it is not replaced every frame.
+		private bool engaged;
 
 		public State_Patrol (StateMachine curSM, Unit curUB) : base(curSM, curUB) {}	
 
@@ -30,6 +32,7 @@ namespace WelreNo.FSM.MoveOrAttackState
 		/// </summary>
 		public override void OnChildLeaved()
 		{
+			engaged = false;
 			SwapDirection();
 			sm.state_change_son(this, new global::WelreNo.FSM.MoveOrAttackState.State_Action_Move(sm, unit, direction));
 		}
@@ -48,8 +51,9 @@ namespace WelreNo.FSM.MoveOrAttackState
 				Unit target = attacker.GetNearestTarget();
 				
 				if(target != null
-				&& target != unit)
+				&& target != unit && !engaged)
 				{
+					engaged = true;
 					// The attack state gets the current position, not origin.
 					sm.state_change_son(this, new global::WelreNo.FSM.MoveOrAttackState.State_AutoAttack(sm, unit, unit.transform.position, target));
 	
