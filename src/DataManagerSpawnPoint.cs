@@ -114,8 +114,7 @@ public class DataManagerSpawnPoint : MonoBehaviour
 					m_pLinksValues.Add(p);
 					
 					m_pIfSpawnFinishKeys.Add(lstPrio[rdmIndex]);
-					// Finish flags are appended in link order but read by wave key index in
-					// NextSlave, so both orders must match.
+					// Finish flags are appended in link order and found again by their key.
 					m_pIfSpawnFinishValues.Add(true);
 					step = true;
 					
@@ -233,7 +232,7 @@ public class DataManagerSpawnPoint : MonoBehaviour
 				m_pSpawnManagers[iIndexSpawnWithString].salves[0].Reset();
 				if(m_iIndexSlave < m_pDataWaveValues[i].m_pQuotas.Count)
 				{
-					
+					step = true;
 					Debug.Log("Set Data slave"+ iIndexSpawnWithString + "QuotaSlaves" + m_pDataWaveValues[i].m_pQuotas[m_iIndexSlave]);
 				
 					
@@ -290,20 +289,21 @@ public class DataManagerSpawnPoint : MonoBehaviour
 				{
 					// Once a spawner runs out of quotas it is retired once: removed from the spawn
 					// count and flagged off.
-					if(m_pIfSpawnFinishValues[i])
+					int iFinish = m_pIfSpawnFinishKeys.IndexOf(m_pDataWavesKeys[i]);
+					if(m_pIfSpawnFinishValues[iFinish])
 					{
 						Debug.Log("SPAWN FINISH ALL WAVE !!!!!!!!!!!!!!!!!!!!!!!");
-						m_pIfSpawnFinishValues[i] = false;
+						m_pIfSpawnFinishValues[iFinish] = false;
 						m_pSpawnManagers[iIndexSpawnWithString].salves[0].active = false;
 						// Lowering the spawn count lets later waves end without this spawner.
 						m_iSpawnCount--;
-						step = true;
 					}
 				}
 			}
 		}
 		// securité pour eviter plantage jeu
-		if(!step)
+		// The wave advances while any spawner still has one.
+		if(step)
 		{
 			m_iIndexSlave++;
 			CurrentWave++;
@@ -362,7 +362,7 @@ public class DataManagerSpawnPoint : MonoBehaviour
 						}
 						else
 						{
-							if(m_pIfSpawnFinishValues[i] == true)
+							if(m_pIfSpawnFinishValues[m_pIfSpawnFinishKeys.IndexOf(m_pDataWavesKeys[i])] == true)
 							{
 								gm.HidePath(m_pSpawnsPoints[iIndexSpawnWithString]);
 							}

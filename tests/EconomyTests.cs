@@ -500,6 +500,35 @@ public class EconomyTests
     }
 
     [Fact]
+    public void ASpawnerOutOfWavesLeavesTheOthersTheirNextWaveAndTheLastOneWins()
+    {
+        Play.Start("Level1");
+        var director = Gm.GetComponent<DataManagerSpawnPoint>();
+        // A wave key that no spawner takes, and an east spawner with two waves only.
+        director.m_pDataWavesKeys.Insert(1, "Ouest");
+        director.m_pDataWaveValues.Insert(1, new DataSpawn());
+        director.m_pDataWaveValues[2].m_pQuotas.RemoveAt(2);
+        director.m_pDelayUnit = director.m_pDelayUnit.ConvertAll(d => 0.1f);
+        Play.Do("frames 2");
+        for (int wave = 1; wave <= 3; wave++)
+        {
+            Play.Click("Prêt");
+            Assert.Contains("\"Vague : " + wave + " sur 3\"", Play.Screen());
+            for (int i = 0; i < 100 && !Play.Screen().Contains("\"Prêt\""); i++)
+            {
+                foreach (SpawnManager s in Object.FindObjectsOfType(typeof(SpawnManager)))
+                    foreach (Unit u in s.salves[0].__spawnedUnits.Where(g => g).Select(g => g.GetComponent<Unit>()).Where(Gm.units.Contains).ToArray())
+                        u.OnDeath();
+                Play.Do("frames 20");
+            }
+        }
+        Assert.Equal(70f, GameObject.Find("Spawn nord").GetComponent<DynamicSpawn>().quota);
+        Play.Do("frames 110");
+        Assert.Contains("\"Niveau Suivant\"", Play.Screen());
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
     public void HoveringABuildingThatCanBeCapturedLightsItsZone()
     {
         Start();
