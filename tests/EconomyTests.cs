@@ -481,6 +481,25 @@ public class EconomyTests
     }
 
     [Fact]
+    public void ASalveOnThePreviousSalvesDeathSpawnsOnceThatSalveHasDied()
+    {
+        Play.Start("Level1");
+        var go = new GameObject("Renforts");
+        go.transform.position = new Vector3(-30f, 0f, 40f);
+        SpawnManager spawner = go.AddComponent<SpawnManager>();
+        spawner.salves = new System.Collections.Generic.List<SpawnManager.GroupUnits>();
+        for (int i = 0; i < 3; i++)
+            spawner.salves.Add(new SpawnManager.GroupUnits { units = { Scenes.built.unitPrefabs[0] }, maxCounter = 1, active = true,
+                onSpawnRule = i == 0 ? SpawnManager.ONSPAWN_RULE.START_TIME_INTERVAL : SpawnManager.ONSPAWN_RULE.ON_PREVIOUS_SALVE_DEATH });
+        for (int i = 0; i < 3; i++)
+        {
+            Play.Do("frames 3");
+            Assert.Empty(spawner.salves.Skip(i + 1).SelectMany(s => s.__spawnedUnits));
+            spawner.salves[i].__spawnedUnits.Single().GetComponent<Unit>().OnDeath();
+        }
+    }
+
+    [Fact]
     public void WaveEndsAreNumberedFromOneAndASpawnerWithoutQuotaCountsAsDone()
     {
         Start();

@@ -76,7 +76,7 @@ namespace WelreNo
                 }
                 else if (this.onSpawnRule == ONSPAWN_RULE.ON_PREVIOUS_SALVE_DEATH)
                 {
-                    // Checks the nearest active salve at or before this one.
+                    // Checks the nearest active salve before this one, or the first salve.
                     int i = this.__sm.GetPreviousActiveGU(this);
                     if (i == -1)
                     {
@@ -90,10 +90,10 @@ namespace WelreNo
                             (this.__sm.salves[0].AreSpawnedUnitsDead()))
                             return true;
                     }
-                    else if (__sm.salves[i].IsSpawned() && __sm.salves[i].AreSpawnedUnitsDead())
+                    else if (this.__setLastTimeOnSpawnPrev || (__sm.salves[i].IsSpawned() && __sm.salves[i].AreSpawnedUnitsDead()))
                     {
-                        // The first call after the previous salve dies only starts the interval;
-                        // the spawn comes on a later call.
+                        // The first call after the previous salve dies only starts the interval
+                        // (and clears that salve's spawned flag); the spawn comes on a later call.
                         if (!this.__setLastTimeOnSpawnPrev)
                         {
                             this.__setLastTimeOnSpawnPrev = true;
@@ -258,8 +258,8 @@ namespace WelreNo
         }
 
         /// <summary>
-        /// Returns the index of the nearest active salve before gu, or gu's own index if none is,
-        /// or -1 when gu is not in the list or is an inactive first salve.
+        /// Returns the index of the nearest active salve before gu, or 0 if none is (gu's own index
+        /// for the first salve), or -1 when gu is not in the list or is an inactive first salve.
         /// </summary>
         public int GetPreviousActiveGU(GroupUnits gu)
         {
@@ -269,7 +269,7 @@ namespace WelreNo
             while (i > 0 && !this.salves[i - 1].active)
                 --i;
 
-            return i;
+            return (i > 0) ? i - 1 : i;
         }
 
         /// <summary>
