@@ -40,7 +40,7 @@ public class Capture : Trigger {
 	protected override void Start () {
 		base.Start();
 		gm = GameManager.Instance;
-		if(capturedAtStart)	OnCaptured();
+		if(capturedAtStart)	{ OnCaptured(); captured = true; enabled = false; }
 	}
 	
 	void Update () {

@@ -282,6 +282,17 @@ public class EconomyTests
     }
 
     [Fact]
+    public void ABuildingCapturedAtStartIsNotCapturedAgain()
+    {
+        Play.Start("Level1");
+        GameObject outpost = GameObject.Find("Avant-poste");
+        outpost.GetComponent<Capture>().capturedAtStart = true;
+        Play.Do("frames 2");
+        Capture(-16f, 8f, 260);
+        Assert.Equal(1, Gm.buildingCaptured.Count(b => b == outpost));
+    }
+
+    [Fact]
     public void WhilePlacingTheFreePositionsOfCapturedBuildingsAreLitAndCanBeBuiltOn()
     {
         Start();
