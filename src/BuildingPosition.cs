@@ -46,7 +46,8 @@ public class BuildingPosition : MonoBehaviour
     public void hide()
     {
         m_pHightlightObject.ConstantOff();
-        gameObject.GetComponent<SphereCollider>().enabled = true;
+        // The collider stays on while the position is free, so that it can still be built on.
+        gameObject.GetComponent<SphereCollider>().enabled = !m_pTuret;
 
     }
 

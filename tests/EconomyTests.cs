@@ -79,6 +79,9 @@ public class EconomyTests
         Assert.Empty(Units("Canon"));
         Assert.Equal(350f, Money);
         Assert.Empty(Engine.exceptions);
+        // Placing another, the preview over the taken position is not lit as over a free one.
+        Play.Do("key T", "mouse " + On(-5f, 14f));
+        Assert.Same(Gm.sellSettings.towerOff, GameObject.Find("Mitrailleuse (aperçu)(Clone)").renderer.sharedMaterial);
     }
 
     [Fact]
@@ -157,6 +160,7 @@ public class EconomyTests
         Play.Do("click " + at, "frames 1");
         Assert.Equal(100f, Money);
         Assert.Equal(2, turret.GetComponent<BuildingUpgrade>().currentUpgrade);
+        Assert.False(turret.GetComponent<BuildingUpgrade>().CanUpgrade());
         Assert.False(GUI.drawn.First(d => d.texture == "GUI/upgradePortee").enabled);
         Assert.Empty(Engine.exceptions);
     }
