@@ -25,6 +25,9 @@ public class BuildingUpgrade : MonoBehaviour {
 	}
 
 	public bool CanUpgrade(){
+		if (currentUpgrade >= upgrades.Count){
+			return false;
+		}
 		// Cost index i maps to resource slot i; the resource array must be at least as long as
 		// costs.
 		for ( int i = 0 ; i < upgrades[currentUpgrade].costs.Length ; i++){
