@@ -4,7 +4,8 @@ public class PlayAudioOnDestroy : MonoBehaviour
 {
 	private void OnDestroy()
 	{
-		// Plays the AudioSource attached to this same object as it is destroyed.
-		base.audio.Play();
+		// The AudioSource attached to this same object goes with it, so its clip is played where
+		// the object was, at its volume, by a source of its own.
+		AudioSource.PlayClipAtPoint(base.audio.clip, base.transform.position, base.audio.volume);
 	}
 }

@@ -231,8 +231,10 @@ public class UnitsWeaponsTests
         Assert.False(bang.isPlaying);
         Play.Do("frames 10");
         Assert.False(mine);
-        // Its own sound plays as it goes.
-        Assert.True(bang.isPlaying);
+        // Its own sound plays as it goes, where it was: its source went with it.
+        AudioSource sound = Find("One shot audio").audio;
+        Assert.True(sound.isPlaying && !bang.isPlaying);
+        Assert.Same(bang.clip, sound.clip);
         Assert.Equal(-30f, Hits(sapper)[0].value);
         Assert.NotNull(Find("Explosion(Clone)"));
         Assert.Empty(Engine.exceptions);
@@ -274,9 +276,10 @@ public class UnitsWeaponsTests
         AudioSource burst = Find("Obus(Clone)").GetComponent<AudioSource>();
         Assert.True(Until("Givre(Clone)", true));
         Assert.True(Until("Explosion(Clone)", true));
-        // The shell bursts with one of its sounds.
-        Assert.True(burst.isPlaying);
-        Assert.StartsWith("Sounds/obus", burst.clip.name);
+        // The shell bursts with one of its sounds, where it burst: its source went with it.
+        AudioSource sound = Find("One shot audio").audio;
+        Assert.True(sound.isPlaying && !burst.isPlaying);
+        Assert.StartsWith("Sounds/obus", sound.clip.name);
         GameObject blast = Find("Explosion(Clone)");
         Assert.Equal(new Vector3(3, 3, 3), blast.transform.localScale);
         Play.Do("frames 51");

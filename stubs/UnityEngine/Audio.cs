@@ -19,7 +19,7 @@ namespace UnityEngine
         }
     }
 
-    // Plays from Play() for its clip's length in game time (Time.time); disabling it stops it.
+    // Plays from Play() for its clip's length in game time (Time.time); disabling or destroying it stops it.
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
@@ -30,7 +30,7 @@ namespace UnityEngine
         float endTime;
 
         public float volume { get { return vol; } set { vol = Mathf.Clamp01(value); } }
-        public bool isPlaying { get { return playing && Time.time < endTime; } }
+        public bool isPlaying { get { return playing && Time.time < endTime && !destroyed; } }
 
         public void Play() { Play(0UL); }
 
@@ -42,6 +42,18 @@ namespace UnityEngine
         }
 
         public void Stop() { playing = false; }
+
+        // As in Unity: an object "One shot audio" plays the clip there and goes when the clip ends.
+        public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume = 1f)
+        {
+            GameObject go = new GameObject("One shot audio");
+            go.transform.position = position;
+            AudioSource source = go.AddComponent<AudioSource>();
+            source.clip = clip;
+            source.volume = volume;
+            source.Play();
+            Destroy(go, clip.length);
+        }
 
         void OnDisable() { playing = false; }
     }
