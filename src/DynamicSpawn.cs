@@ -67,6 +67,7 @@ public class DynamicSpawn : MonoBehaviour {
 				{
 					// if possible is -1, GameObjects with CharacteristicStat less than maxTr-totalCost are available but there are not unique
 					// so the GameObject found is not suitable, we retry another random selection, with the same max
+					id = possible;
 					totalCost +=gameObjects[possible].GetComponent<MetaData>().characteristics[characteristic];
 				} else {
 					// The random pick was already refunded, so it is dropped and another is drawn.
@@ -78,7 +79,7 @@ public class DynamicSpawn : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Returns -2 when no pool object costs at most max, otherwise -1 at the first one that does.
+	/// Returns -2 when no pool object costs at most max, its index when only one does, otherwise -1.
 	/// </summary>
 	int Possible(float max)
 	{
@@ -86,7 +87,7 @@ public class DynamicSpawn : MonoBehaviour {
 		int i=0;
 		foreach(GameObject g in gameObjects) {
 			if(g.GetComponent<MetaData>().characteristics[characteristic] <= max) {
-				if(ret != -1)
+				if(ret != -2)
 				{
 					return -1;
 				}
