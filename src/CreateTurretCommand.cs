@@ -24,7 +24,7 @@ public class CreateTurretCommand : ShortcutCommand
 		// turretId is checked only against the upper bound, so a negative value would throw.
 		if (turretId < gm.turrets.Length)
 		{
-			float money = gm.resourceManagers[0].resources[0];
+			float money = gm.resourceManagers[gm.playerResourceManagerConnector].resources[0];
 			GameManager.Turret turret = gm.turrets[turretId];
 			// Money is only checked here and not subtracted; the placement context receives the
 			// chosen turret.

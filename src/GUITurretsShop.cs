@@ -51,7 +51,7 @@ public class GUITurretsShop : GUIComponent
         // ProcessLoopData sets rect to the first slot; each turret then moves it by xLoop/yLoop,
         // so the rect must be reset here every frame.
         position.ProcessLoopData(gm.turrets.Length, ref rect);
-        float resource = Singleton<GameManager>.Instance.resourceManagers[0].resources[0];
+        float resource = Singleton<GameManager>.Instance.resourceManagers[gm.playerResourceManagerConnector].resources[0];
 
         //Save previous settings
         bool prevGUIState = GUI.enabled;
