@@ -13,6 +13,11 @@ public class SaveGameOnWin : MonoBehaviour
 		GlobalHooks.onWinDelegate += OnWin;
 	}
 	
+	private void OnDestroy()
+	{
+		GlobalHooks.onWinDelegate -= OnWin;
+	}
+	
 	private void OnWin()
 	{
 		// Only the level index followed by "&" is stored.
