@@ -26,10 +26,12 @@ public class Ambianceur : MonoBehaviour
 	bool inFight = false;
 	
 	AudioClip nextClip;
+	float musicVolume;
 	
 	void Awake()
 	{
 		gm = GameManager.Instance;
+		musicVolume = source.volume;
 		
 		// Only the first quantifier of the headquarters defend handler is kept; its value over
 		// maxValue picks the loop.
@@ -174,13 +176,14 @@ public class Ambianceur : MonoBehaviour
 	
 	/// <summary>
 	/// Volume falls linearly to zero over fadeTime in game time, then is restored before the new
-	/// clip starts so it plays at full volume. nextClip is set at once so repeat calls can see the
-	/// pending target.
+	/// clip starts so it plays at full volume (the one of Awake, so that a fade started during
+	/// another does not keep its lowered volume). nextClip is set at once so repeat calls can see
+	/// the pending target.
 	/// </summary>
 	IEnumerator FadeOut(AudioClip clip, float fadeTime)
 	{
 		Debug.Log("s");
-        float restoreVolume = source.volume;
+        float restoreVolume = musicVolume;
         float timeRemaining = fadeTime;
 		
 		nextClip = clip;
