@@ -146,10 +146,11 @@ public class DataManagerSpawnPoint : MonoBehaviour
 			// detect the start of a wave
 			if(!m_bSpawnStart)
 			{
-				// A wave counts as started as soon as any active spawner is spawning.
+				// A wave counts as started as soon as any active spawner is spawning or has spawned
+				// (a salve of one unit is done spawning within the frame it starts).
 				for(int i=m_pSpawnManagers.Count-1 ; i>=0; i--)
 				{
-					if(m_pSpawnManagers[i].salves[0].active && m_pSpawnManagers[i].salves[0].IsSpawning())
+					if(m_pSpawnManagers[i].salves[0].active && (m_pSpawnManagers[i].salves[0].IsSpawning() || m_pSpawnManagers[i].salves[0].IsSpawned()))
 					{
 						Debug.Log("Wave Start !!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!");
 						m_bSpawnStart = true;

@@ -534,6 +534,20 @@ public class EconomyTests
     }
 
     [Fact]
+    public void AWaveOfASingleUnitEndsWhenItDies()
+    {
+        Play.Start("Level1");
+        Gm.GetComponent<DataManagerSpawnPoint>().m_pDataWaveValues[0].m_pQuotas[0] = 10;
+        Play.Do("frames 2");
+        Play.Click("Prêt");
+        Play.Do("frames 5");
+        Units("Drone").Single().OnDeath();
+        Play.Do("frames 5");
+        Assert.Contains("\"Prêt\"", Play.Screen());
+        Assert.Empty(Units("Drone"));
+    }
+
+    [Fact]
     public void ASpawnerOutOfWavesLeavesTheOthersTheirNextWaveAndTheLastOneWins()
     {
         Play.Start("Level1");
