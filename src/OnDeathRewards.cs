@@ -24,8 +24,9 @@ public class OnDeathRewards : MonoBehaviour
 	}
 	private void OnDestroy()
 	{
-		GetComponent<Unit>().hooks.onLateUpdateDelegate -= HookUnitLateUpdate;
-		Debug.Log(GetComponent<Unit>().hooks.onLateUpdateDelegate);
+		Unit unit = GetComponent<Unit>();
+		unit.hooks.onLateUpdateDelegate -= HookUnitLateUpdate;
+		Debug.Log(unit.hooks.onLateUpdateDelegate);
 	}
 	private void HookUnitLateUpdate(Unit u)
 	{
