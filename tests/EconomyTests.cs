@@ -430,8 +430,11 @@ public class EconomyTests
         Build("Mitrailleuse", -5f, 14f);
         Build("Mitrailleuse", 5f, 14f);
         Build("Mitrailleuse", 9f, -4f);
+        // A wave lasts as long as its random make-up takes: the next one is started once it has ended.
         for (int wave = 0; wave < 3; wave++)
         {
+            for (int i = 0; i < 60 && !Play.Screen().Contains("\"Prêt\""); i++)
+                Play.Do("frames 50");
             Play.Click("Prêt");
             Play.Do("frames 900");
         }
