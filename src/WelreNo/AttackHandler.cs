@@ -52,17 +52,17 @@ namespace WelreNo
 			gameManager = GameManager.Instance;
 			unit = gameObject.GetComponent<Unit>();
 
-            range = new StatModifier(0, 10000);
+            range = new StatModifier(0, Constants.maxRange);
             range.Set(gameManager.attackHandlerDefaultSettings.attackHandlerRange);
-            angle = new StatModifier(0, 180);
+            angle = new StatModifier(0, Constants.maxAngle);
             angle.Set(gameManager.attackHandlerDefaultSettings.attackHandlerAngle);
-			damage = new StatModifier(-10000, 10000);
+			damage = new StatModifier(Constants.minDamage, Constants.maxDamage);
 			damage.Set(gameManager.attackHandlerDefaultSettings.attackHandlerDamage);
-			cooldown = new StatModifier(0.01f, 10000);
+			cooldown = new StatModifier(Constants.minCooldown, Constants.maxCooldown);
 			cooldown.Set(gameManager.attackHandlerDefaultSettings.attackHandlerCooldown);
 			// The lower bound of -1 means unlimited ammo, which CanVirtualAttack accepts as ammo
 			// == -1.
-			maxAmmo = new StatModifier(-1, 1000, -1);
+			maxAmmo = new StatModifier(-1, Constants.maxAmmo, -1);
 			maxAmmo.Set(gameManager.attackHandlerDefaultSettings.attackHandlerMaxAmmo);
 
 			blockedByAnyTargetStates = gameManager.attackHandlerDefaultSettings.attackHandlerBlockedByAnyTargetStates;

@@ -9,7 +9,7 @@ namespace WelreNo {
 		public ConstPointsQuantifier(int i, float v = 0)
 		{
 			index = i;
-			value = new StatModifier( 0, 1000000,v );
+			value = new StatModifier( 0, Constants.maxPQValue,v );
 		}
 	}
 

@@ -33,7 +33,7 @@ namespace WelreNo
 			gameManager = GameManager.Instance;
 			unit = GetComponent<Unit>();
 
-            armor = new StatModifier(-300, 300);
+            armor = new StatModifier(Constants.minArmor, Constants.maxArmor);
             armor.Set(gameManager.defendHandlerDefaultSettings.defendHandlerArmor);
             tags = gameManager.defendHandlerDefaultSettings.defendHandlerTags;
             tagInteractor = new TagInteractor("Resistances", -100, 100);

@@ -9,7 +9,7 @@ namespace WelreNo
 		public int metaDataManagerIndex{ get; set; }
 		public MetaDataManager metaDataManager{ get; private set; }
 
-		[Characteristics(-1000, 1000)]
+		[Characteristics(Constants.minCharacteristic, Constants.maxCharacteristic)]
 		public float[] characteristics;
 
 		// We are using a hook (function pointer), to let the Engine set our metaData

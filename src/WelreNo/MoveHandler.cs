@@ -33,11 +33,11 @@ namespace WelreNo
 			gameManager = GameManager.Instance;
 			unit = gameObject.GetComponent<Unit>();
 
-            speed = new StatModifier(0, 10000);
+            speed = new StatModifier(0, Constants.maxSpeed);
             speed.Set(gameManager.moveHandlerDefaultSettings.moveHandlerSpeed);
-            acceleration = new StatModifier(0, 10000);
+            acceleration = new StatModifier(0, Constants.maxAcceleration);
             acceleration.Set(gameManager.moveHandlerDefaultSettings.moveHandlerAcceleration);
-            lateralAcceleration = new StatModifier(0, 10000);
+            lateralAcceleration = new StatModifier(0, Constants.maxLateralAcceleration);
             lateralAcceleration.Set(gameManager.moveHandlerDefaultSettings.moveHandlerLateralAcceleration);
             collisionRadius = gameManager.moveHandlerDefaultSettings.moveHandlerCollisionRadius;
             maskLayerMove = gameManager.moveHandlerDefaultSettings.moveHandlerMaskLayerMove;

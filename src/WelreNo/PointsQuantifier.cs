@@ -19,9 +19,9 @@ namespace WelreNo
 		public PointsQuantifier (int i, float mV = 0f, float v = 0f, float rV = 0f, bool aBA = false, bool c = false)
 		{
 			index = i;
-			maxValue = new StatModifier (0, 1000000f, mV);
+			maxValue = new StatModifier (0, Constants.maxPQValue, mV);
 			value = v;
-			regenValue = new StatModifier (-1000000f, 1000000f, rV);
+			regenValue = new StatModifier (Constants.minPQRegen, Constants.maxPQRegen, rV);
 			affectedByAttack = aBA;
 			critical = c;
 		}

@@ -55,7 +55,7 @@ namespace WelreNo
 
             this.team = gm.unitDefaultSettings.team;
             this.states = gm.unitDefaultSettings.states;
-            this.sightRange = new StatModifier(0, 10000, 0);
+            this.sightRange = new StatModifier(0, Constants.maxSightRange, 0);
             this.sightRange.Set(gm.unitDefaultSettings.sightRange);
             this.destroyOnDeath = gm.unitDefaultSettings.destroyOnDeath;
         }

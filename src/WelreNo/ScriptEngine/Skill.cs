@@ -46,10 +46,10 @@ namespace WelreNo.ScriptEngine
             this.autoCast = false;
 
             // Clamp bounds apply only through Set; the starting model value is stored as is.
-            this.range = new StatModifier(0.0f, 10000.0f, this.model.range);
+            this.range = new StatModifier(0.0f, Constants.maxRange, this.model.range);
             this.AOE = new StatModifier(0.0f, 10000.0f, this.model.AOE);
-            this.cooldown = new StatModifier(0.0f, 10000.0f, this.model.cooldown);
-            this.castTime = new StatModifier(0.0f, 10000.0f, this.model.castTime);
+            this.cooldown = new StatModifier(0.0f, Constants.maxCooldown, this.model.cooldown);
+            this.castTime = new StatModifier(0.0f, Constants.maxCastTime, this.model.castTime);
 
             // Passive skills are instanced right away.
             if (!this.model.activable && !this.autoCast)
