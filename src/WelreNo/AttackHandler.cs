@@ -13,7 +13,7 @@ namespace WelreNo
 	[RequireComponent(typeof(Unit))]
 	public abstract class AttackHandler : MonoBehaviour {
 		
-        [RangeString(3, 30)]
+        [RangeString(Constants.minNameLength, Constants.maxNameLength)]
 
 		// DESIGN-TIME
 		public string displayName;

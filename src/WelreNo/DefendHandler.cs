@@ -12,7 +12,7 @@ namespace WelreNo
 	public abstract class DefendHandler : MonoBehaviour {
 
 
-        [RangeString(3, 30)]
+        [RangeString(Constants.minNameLength, Constants.maxNameLength)]
 
 		// DESIGN-TIME
 		public string displayName;

@@ -6,7 +6,7 @@ namespace WelreNo
 	public abstract class MoveHandler : MonoBehaviour {
 
 		// DESIGN-TIME
-        [RangeString(3, 30)]
+        [RangeString(Constants.minNameLength, Constants.maxNameLength)]
 		public string displayName;
 		public StatModifier speed;
 		public StatModifier acceleration;

@@ -13,7 +13,7 @@ namespace WelreNo.ScriptEngine
         public string displayName;
         [Multiline(3)]
         public string description;
-        [Range(0, 100)]
+        [Range(Constants.minLevel, Constants.maxLevel)]
         public int level;
         public bool activable;                              // Can the user trigger its use via a shortcut ?
         public bool autoCastable;
@@ -24,22 +24,22 @@ namespace WelreNo.ScriptEngine
         /// 0 means no limit; once reached, casting again drops the unit's oldest instance of this
         /// skill.
         /// </summary>
-        [Range(0.0f, 10000.0f)]
+        [Range(0.0f, Constants.maxInstances)]
         public int maxInstances;
 
         /// <summary>
         /// 0 disables the range check, so the skill can target any position.
         /// </summary>
-        [Range(0.0f, 10000.0f)]
+        [Range(0.0f, Constants.maxRange)]
         public float range;
         /// <summary>
         /// Only used when above 0, to scale the preview on X and Z.
         /// </summary>
         [Range(0.0f, 10000.0f)]
         public float AOE;
-        [Range(0.0f, 10000.0f)]
+        [Range(0.0f, Constants.maxCooldown)]
         public float cooldown;
-        [Range(0.0f, 10000.0f)]
+        [Range(0.0f, Constants.maxCastTime)]
         public float castTime;
         [CustomSettingFlags(CustomSetting.State)]
         public int onCastStates;                // The unit will have this states while cast is effective.
