@@ -203,8 +203,8 @@ public class AStar
 
 			// Octile distance: with dx = 3 and dy = 1, h = 14*1 + 10*2 = 34.
 			if (t != null) {
-				float diffX = System.Math.Abs (this.x - t.x);
-				float diffY = System.Math.Abs (this.y - t.y);
+				float diffX = Math.Abs (this.x - t.x);
+				float diffY = Math.Abs (this.y - t.y);
 				if (diffX > diffY)
 					h = 14 * diffY + 10 * (diffX - diffY);
 				else

@@ -76,7 +76,7 @@ namespace WelreNo
 					// Set before the lookup, so a missing EditorManager is logged once and not
 					// retried until Uninit clears the flag.
 					__initiate = true;
-					EditorManager em = (EditorManager)base.gameObject.GetComponent<EditorManager>();
+					EditorManager em = base.gameObject.GetComponent<EditorManager>();
 					if(em != null)
 					{
 						em.AddTool(this);
@@ -95,7 +95,7 @@ namespace WelreNo
 		{
 			lock(this)
 			{
-				EditorManager em = (EditorManager)base.gameObject.GetComponent<EditorManager>();
+				EditorManager em = base.gameObject.GetComponent<EditorManager>();
 				if(em != null)
 				{ 
 					em.DelTool(this);

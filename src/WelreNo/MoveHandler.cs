@@ -24,7 +24,7 @@ namespace WelreNo
 		/// <summary>
 		/// The NavMeshAgent is optional, and every method below does nothing without it.
 		/// </summary>
-		private UnityEngine.NavMeshAgent nma;
+		private NavMeshAgent nma;
 		private bool blocked;
 
 		

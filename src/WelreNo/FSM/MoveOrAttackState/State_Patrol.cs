@@ -8,7 +8,7 @@ namespace WelreNo.FSM.MoveOrAttackState
 	/// Patrols back and forth between the position held on entry and the first order's position,
 	/// attacking any target found on the way.
 	/// </summary>
-	public class State_Patrol : global::WelreNo.FSM.MoveOrAttackState.MoveOrAttackState
+	public class State_Patrol : MoveOrAttackState
 	{
 		private Vector3 origin;
 		private Vector3 direction;
@@ -23,7 +23,7 @@ namespace WelreNo.FSM.MoveOrAttackState
 			direction = unit.orders[0].position;
 			// The unit starts by moving toward the first order point; origin stays as the return
 			// leg's destination.
-			this.sm.state_change_son(this, new global::WelreNo.FSM.MoveOrAttackState.State_Action_Move(this.sm, unit, direction));
+			this.sm.state_change_son(this, new State_Action_Move(this.sm, unit, direction));
 		}
 		
 		/// <summary>
@@ -34,7 +34,7 @@ namespace WelreNo.FSM.MoveOrAttackState
 		{
 			engaged = false;
 			SwapDirection();
-			sm.state_change_son(this, new global::WelreNo.FSM.MoveOrAttackState.State_Action_Move(sm, unit, direction));
+			sm.state_change_son(this, new State_Action_Move(sm, unit, direction));
 		}
 		
 		public override void OnUpdate ()
@@ -55,7 +55,7 @@ namespace WelreNo.FSM.MoveOrAttackState
 				{
 					engaged = true;
 					// The attack state gets the current position, not origin.
-					sm.state_change_son(this, new global::WelreNo.FSM.MoveOrAttackState.State_AutoAttack(sm, unit, unit.transform.position, target));
+					sm.state_change_son(this, new State_AutoAttack(sm, unit, unit.transform.position, target));
 	
 					break;
 				}
