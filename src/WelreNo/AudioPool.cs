@@ -55,13 +55,13 @@ namespace WelreNo {
 		}
 		
 		
-		public AudioSource Play(Vector3 pos, AudioClip source, int indexModel)
+		public AudioSource Play(Vector3 pos, AudioClip clip, int indexModel)
 		{
 			GameObject go = Lock(indexModel);
 			// Detached from the pool so it stays at a world position.
 			go.transform.parent = null;
 			go.transform.position = pos;
-			go.audio.clip = source;
+			go.audio.clip = clip;
 			go.audio.Play ();
 			return go.audio;
 		}
@@ -84,14 +84,14 @@ namespace WelreNo {
 		
 		
 		
-		public AudioSource Play(Transform parent, AudioClip source, int indexModel)
+		public AudioSource Play(Transform parent, AudioClip clip, int indexModel)
 		{
 			GameObject go = Lock(indexModel);
 			// Parented so the sound follows the given transform; if the parent is destroyed, the
 			// object goes with it and never returns to the pool.
 			go.transform.parent = parent;
 			go.transform.localPosition = Vector3.zero;
-			go.audio.clip = source;
+			go.audio.clip = clip;
 			go.audio.Play ();
 			return go.audio;
 		}
@@ -114,12 +114,12 @@ namespace WelreNo {
 		}
 		
 		// indique qu'un emetteur a fini
-		public void Unlock(GameObject model, int indexModel)
+		public void Unlock(GameObject go, int indexModel)
 		{
 			// Point de chute
-			model.transform.parent = this.transform;
-			model.SetActive(false);
-			this.pools[indexModel].Push(model);
+			go.transform.parent = this.transform;
+			go.SetActive(false);
+			this.pools[indexModel].Push(go);
 		}
 		
 	}
