@@ -94,10 +94,9 @@ namespace WelreNo
 
 		public bool CanStartAttack(Unit u)
 		{
-			bool success = true;
 			// Short-circuits in this order: cooldown and lock, then tags, states and team, then
 			// distance and cone.
-			return (CanAttackNow() && CanVirtualAttack(u) && CanPhysicallyAttack(u) == success);
+			return (CanAttackNow() && CanVirtualAttack(u) && CanPhysicallyAttack(u));
 		}
 		
 		public bool CanAttackNow()
