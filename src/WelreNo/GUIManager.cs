@@ -90,8 +90,8 @@ namespace WelreNo
 
             // This loops over a copy because RemoveInputContext can change the list during the
             // loop.
-            InputContext[] arr2 = this.__backgroundInputContexts.ToArray();
-            foreach (InputContext ic in arr2)
+            InputContext[] backgroundContexts = this.__backgroundInputContexts.ToArray();
+            foreach (InputContext ic in backgroundContexts)
                 if (ic.OnGUI())
                 {
                     if (ic.cancel)

@@ -420,9 +420,9 @@ namespace WelreNo
         {
             this.buildingCaptured = new List<GameObject>();
             // The nameless helper object gets this.skin through its UpdateGUISkin component.
-            GameObject gameObject = new GameObject(string.Empty, new Type[] { typeof(UpdateGUISkin) } );
-            UpdateGUISkin component = gameObject.GetComponent<UpdateGUISkin>();
-            component.skin = this.skin;
+            GameObject helper = new GameObject(string.Empty, new Type[] { typeof(UpdateGUISkin) } );
+            UpdateGUISkin updater = helper.GetComponent<UpdateGUISkin>();
+            updater.skin = this.skin;
         }
 
         public void AddBuilding(GameObject building)

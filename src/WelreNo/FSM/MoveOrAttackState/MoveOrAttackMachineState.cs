@@ -70,8 +70,8 @@ namespace WelreNo.FSM.MoveOrAttackState
 			{
 				// The follow distance is the smaller of the target renderer's width and depth.
 				// Example: a 2 by 3 footprint gives a stopping distance of 2.
-				float t = Mathf.Min(order.target.GetComponentInChildren<Renderer>().bounds.size.x, order.target.GetComponentInChildren<Renderer>().bounds.size.z);
-				sm.state_change_son(this, new State_Action_Follow(sm, unit, order.target.GetComponent<Unit>(), t));
+				float dist = Mathf.Min(order.target.GetComponentInChildren<Renderer>().bounds.size.x, order.target.GetComponentInChildren<Renderer>().bounds.size.z);
+				sm.state_change_son(this, new State_Action_Follow(sm, unit, order.target.GetComponent<Unit>(), dist));
 			}
             else if (order.type == Order.Type.Stop)
             {
