@@ -11,15 +11,15 @@ namespace WelreNo
 		public skillHook onCastDelegate;
 		public skillHook onInstanceDelegate;
 
-		public void OnCast(Skill u)
+		public void OnCast(Skill s)
 		{
 			if (onCastDelegate != null)
-				onCastDelegate(u);
+				onCastDelegate(s);
 		}
-		public void OnInstance(Skill u)
+		public void OnInstance(Skill s)
 		{
 			if (onInstanceDelegate != null)
-				onInstanceDelegate(u);
+				onInstanceDelegate(s);
 		}
 	}
 }

@@ -72,10 +72,10 @@ namespace WelreNo
 			if (onLateUpdateDelegate != null)
 				onLateUpdateDelegate(u);
 		}
-		public void OnInteraction(UnitInteraction u)
+		public void OnInteraction(UnitInteraction ui)
 		{
 			if (onInteractionDelegate != null)
-				onInteractionDelegate(u);
+				onInteractionDelegate(ui);
 		}
 		public void OnStatesChange(Unit u)
 		{
