@@ -20,19 +20,18 @@ public class DestroyOnTrigger : MonoBehaviour
 	/// </summary>
 	private void Start()
 	{
-		AttackTracker component = base.GetComponent<AttackTracker>();
-		int num = (int)(Singleton<GameManager>.Instance.heroLayer | Singleton<GameManager>.Instance.unitLayer);
+		AttackTracker tracker = base.GetComponent<AttackTracker>();
+		int layerMask = Singleton<GameManager>.Instance.heroLayer | Singleton<GameManager>.Instance.unitLayer;
 		base.GetComponent<SphereCollider>().radius = this.radius;
-		this.team = Singleton<GameManager>.Instance.GetTeam(component.unit.team);
-		Collider[] array = Physics.OverlapSphere(base.transform.position, this.radius, num);
-		Collider[] array2 = array;
-		for (int i = 0; i < array2.Length; i++)
+		this.team = Singleton<GameManager>.Instance.GetTeam(tracker.unit.team);
+		Collider[] colliders = Physics.OverlapSphere(base.transform.position, this.radius, layerMask);
+		for (int i = 0; i < colliders.Length; i++)
 		{
-			Collider collider = array2[i];
-			Unit component2 = collider.gameObject.GetComponent<Unit>();
+			Collider collider = colliders[i];
+			Unit unit = collider.gameObject.GetComponent<Unit>();
 			// Colliders without a Unit, units with a blocked tag, and allies when hitAlly is false
 			// never trigger destruction.
-			if (!(component2 == null) && (this.blockedByAnyTags & component2.defendHandler.tags) == 0 && (this.hitAlly || !this.team.IsAllied(component2.team)))
+			if (!(unit == null) && (this.blockedByAnyTags & unit.defendHandler.tags) == 0 && (this.hitAlly || !this.team.IsAllied(unit.team)))
 			{
 				// Several matches just schedule the same destroy again.
 				UnityEngine.Object.Destroy(base.gameObject, this.delayDestroy);
@@ -45,8 +44,8 @@ public class DestroyOnTrigger : MonoBehaviour
 	/// </summary>
 	private void OnTriggerEnter(Collider collider)
 	{
-		Unit component = collider.gameObject.GetComponent<Unit>();
-		if (!(component == null) && (this.blockedByAnyTags & component.defendHandler.tags) == 0 && (this.hitAlly || !this.team.IsAllied(component.team)))
+		Unit unit = collider.gameObject.GetComponent<Unit>();
+		if (!(unit == null) && (this.blockedByAnyTags & unit.defendHandler.tags) == 0 && (this.hitAlly || !this.team.IsAllied(unit.team)))
 		{
 			UnityEngine.Object.Destroy(base.gameObject, this.delayDestroy);
 		}
