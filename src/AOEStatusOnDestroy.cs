@@ -18,25 +18,23 @@ public class AOEStatusOnDestroy : MonoBehaviour
 	/// </summary>
 	private void OnDestroy()
 	{
-		AttackTracker component = base.GetComponent<AttackTracker>();
-		Collider[] array = Physics.OverlapSphere(component.position, this.AOE, Singleton<GameManager>.Instance.unitLayer | Singleton<GameManager>.Instance.heroLayer);
-		Team team = Singleton<GameManager>.Instance.GetTeam(component.unit.team);
-		Collider[] array2 = array;
-		for (int i = 0; i < array2.Length; i++)
+		AttackTracker tracker = base.GetComponent<AttackTracker>();
+		Collider[] colliders = Physics.OverlapSphere(tracker.position, this.AOE, Singleton<GameManager>.Instance.unitLayer | Singleton<GameManager>.Instance.heroLayer);
+		Team team = Singleton<GameManager>.Instance.GetTeam(tracker.unit.team);
+		for (int i = 0; i < colliders.Length; i++)
 		{
-			Collider collider = array2[i];
-			Unit component2 = collider.gameObject.GetComponent<Unit>();
+			Collider collider = colliders[i];
+			Unit unit = collider.gameObject.GetComponent<Unit>();
 			// A unit is skipped if it carries any blocked tag, or if it is allied to the
 			// attacker's team while hitAlly is false.
-			if ((this.blockedByAnyTags & component2.defendHandler.tags) == 0 && (this.hitAlly || !team.IsAllied(component2.team)))
+			if ((this.blockedByAnyTags & unit.defendHandler.tags) == 0 && (this.hitAlly || !team.IsAllied(unit.team)))
 			{
-				Status[] array3 = this.status;
-				for (int j = 0; j < array3.Length; j++)
+				for (int j = 0; j < this.status.Length; j++)
 				{
-					Status status = array3[j];
+					Status status = this.status[j];
 					// Each listed status is cloned onto the unit, so units never share one status
 					// instance.
-					status.CloneTo(component2);
+					status.CloneTo(unit);
 				}
 			}
 		}
