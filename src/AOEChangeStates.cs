@@ -13,15 +13,14 @@ public class AOEChangeStates : MonoBehaviour
 	private void Start()
 	{
 		this.units = new List<Unit>();
-		Collider[] array = Physics.OverlapSphere(base.transform.position, this.radius * 0.5f, Singleton<GameManager>.Instance.unitLayer | Singleton<GameManager>.Instance.heroLayer);
-		Collider[] array2 = array;
-		for (int i = 0; i < array2.Length; i++)
+		Collider[] colliders = Physics.OverlapSphere(base.transform.position, this.radius * 0.5f, Singleton<GameManager>.Instance.unitLayer | Singleton<GameManager>.Instance.heroLayer);
+		for (int i = 0; i < colliders.Length; i++)
 		{
-			Collider collider = array2[i];
-			Unit component = collider.GetComponent<Unit>();
+			Collider collider = colliders[i];
+			Unit unit = collider.GetComponent<Unit>();
 			// Every collider found must carry a Unit, and states are added with no team check.
-			component.AddStates(this.states);
-			this.units.Add(component);
+			unit.AddStates(this.states);
+			this.units.Add(unit);
 		}
 		base.transform.localScale *= this.radius;
 	}
@@ -40,22 +39,22 @@ public class AOEChangeStates : MonoBehaviour
 
 	private void OnTriggerEnter(Collider c)
 	{
-		Unit component = c.GetComponent<Unit>();
+		Unit unit = c.GetComponent<Unit>();
 		// The list keeps a unit from getting these states twice from the same zone.
-		if (component != null && !this.units.Contains(component))
+		if (unit != null && !this.units.Contains(unit))
 		{
-			component.AddStates(this.states);
-			this.units.Add(component);
+			unit.AddStates(this.states);
+			this.units.Add(unit);
 		}
 	}
 
 	private void OnTriggerExit(Collider c)
 	{
-		Unit component = c.GetComponent<Unit>();
-		if (component != null && this.units.Contains(component))
+		Unit unit = c.GetComponent<Unit>();
+		if (unit != null && this.units.Contains(unit))
 		{
-			component.DelStates(this.states);
-			this.units.Remove(component);
+			unit.DelStates(this.states);
+			this.units.Remove(unit);
 		}
 	}
 }
