@@ -24,28 +24,27 @@ public class AOEChangeMoveSpeed : MonoBehaviour
 		Vector3 localScale = base.transform.localScale;
 		// Start uses half of the x scale times radius, matching the trigger size after localScale
 		// is multiplied by radius below.
-		Collider[] array = Physics.OverlapSphere(position, localScale.x * this.radius * 0.5f, Singleton<GameManager>.Instance.unitLayer | Singleton<GameManager>.Instance.heroLayer);
+		Collider[] colliders = Physics.OverlapSphere(position, localScale.x * this.radius * 0.5f, Singleton<GameManager>.Instance.unitLayer | Singleton<GameManager>.Instance.heroLayer);
 		// Ally checks use the player's team, not the caster's.
 		Team team = Singleton<GameManager>.Instance.GetTeam(Singleton<GameManager>.Instance.playerTeam);
-		Collider[] array2 = array;
-		for (int i = 0; i < array2.Length; i++)
+		for (int i = 0; i < colliders.Length; i++)
 		{
-			Collider collider = array2[i];
-			Unit component = collider.GetComponent<Unit>();
-			if (this.hitAlly || !team.IsAllied(component.team))
+			Collider collider = colliders[i];
+			Unit unit = collider.GetComponent<Unit>();
+			if (this.hitAlly || !team.IsAllied(unit.team))
 			{
 				if (this.interconnection)
 				{
 					// The first zone to touch a unit applies the speed change and starts its count
 					// at 1; later zones only add to the count.
-					AOEChangeMoveSpeed.RefCounter refCounter = AOEChangeMoveSpeed.shareUnits.Find((AOEChangeMoveSpeed.RefCounter a) => a.unit == component);
+					AOEChangeMoveSpeed.RefCounter refCounter = AOEChangeMoveSpeed.shareUnits.Find((AOEChangeMoveSpeed.RefCounter a) => a.unit == unit);
 					if (refCounter == null)
 					{
-						component.moveHandler.speed.AddRelative(this.speed);
-						component.moveHandler.UpdateAgent();
+						unit.moveHandler.speed.AddRelative(this.speed);
+						unit.moveHandler.UpdateAgent();
 						AOEChangeMoveSpeed.shareUnits.Add(new AOEChangeMoveSpeed.RefCounter
 						{
-							unit = component,
+							unit = unit,
 							counter = 1,
 							speed = this.speed
 						});
@@ -57,10 +56,10 @@ public class AOEChangeMoveSpeed : MonoBehaviour
 				}
 				else
 				{
-					component.moveHandler.speed.AddRelative(this.speed);
-					component.moveHandler.UpdateAgent();
+					unit.moveHandler.speed.AddRelative(this.speed);
+					unit.moveHandler.UpdateAgent();
 				}
-				this.units.Add(component);
+				this.units.Add(unit);
 			}
 		}
 		// Done after the overlap test so it does not change the radius used above.
@@ -69,9 +68,8 @@ public class AOEChangeMoveSpeed : MonoBehaviour
 
 	private void OnDestroy()
 	{
-		foreach (Unit current in this.units)
+		foreach (Unit u in this.units)
 		{
-			Unit u = current;
 			// Units destroyed in the meantime are skipped, and their shared entries stay in the
 			// list.
 			if (u != null)
@@ -104,27 +102,27 @@ public class AOEChangeMoveSpeed : MonoBehaviour
 
 	private void OnTriggerEnter(Collider c)
 	{
-		Unit component = c.GetComponent<Unit>();
+		Unit unit = c.GetComponent<Unit>();
 		// The units list stops a unit already inside from being counted twice.
-		if (!(component != null) || this.units.Contains(component))
+		if (!(unit != null) || this.units.Contains(unit))
 		{
 			return;
 		}
 		Team team = Singleton<GameManager>.Instance.GetTeam(Singleton<GameManager>.Instance.playerTeam);
-		if (!this.hitAlly && team.IsAllied(component.team))
+		if (!this.hitAlly && team.IsAllied(unit.team))
 		{
 			return;
 		}
 		if (this.interconnection)
 		{
-			AOEChangeMoveSpeed.RefCounter refCounter = AOEChangeMoveSpeed.shareUnits.Find((AOEChangeMoveSpeed.RefCounter t) => t.unit == component);
+			AOEChangeMoveSpeed.RefCounter refCounter = AOEChangeMoveSpeed.shareUnits.Find((AOEChangeMoveSpeed.RefCounter t) => t.unit == unit);
 			if (refCounter == null)
 			{
-				component.moveHandler.speed.AddRelative(this.speed);
-				component.moveHandler.UpdateAgent();
+				unit.moveHandler.speed.AddRelative(this.speed);
+				unit.moveHandler.UpdateAgent();
 				AOEChangeMoveSpeed.shareUnits.Add(new AOEChangeMoveSpeed.RefCounter
 				{
-					unit = component,
+					unit = unit,
 					counter = 1,
 					speed = this.speed
 				});
@@ -136,40 +134,40 @@ public class AOEChangeMoveSpeed : MonoBehaviour
 		}
 		else
 		{
-			component.moveHandler.speed.AddRelative(this.speed);
-			component.moveHandler.UpdateAgent();
+			unit.moveHandler.speed.AddRelative(this.speed);
+			unit.moveHandler.UpdateAgent();
 		}
-		this.units.Add(component);
+		this.units.Add(unit);
 	}
 
 	private void OnTriggerExit(Collider c)
 	{
-		Unit component = c.GetComponent<Unit>();
-		if (!(component != null) || !this.units.Contains(component))
+		Unit unit = c.GetComponent<Unit>();
+		if (!(unit != null) || !this.units.Contains(unit))
 		{
 			return;
 		}
 		if (this.interconnection)
 		{
-			AOEChangeMoveSpeed.RefCounter refCounter = AOEChangeMoveSpeed.shareUnits.Find((AOEChangeMoveSpeed.RefCounter t) => t.unit == component);
+			AOEChangeMoveSpeed.RefCounter refCounter = AOEChangeMoveSpeed.shareUnits.Find((AOEChangeMoveSpeed.RefCounter t) => t.unit == unit);
 			if (refCounter != null)
 			{
 				refCounter.counter--;
 				if (refCounter.counter == 0)
 				{
-					component.moveHandler.speed.AddRelative(-refCounter.speed);
-					component.moveHandler.UpdateAgent();
+					unit.moveHandler.speed.AddRelative(-refCounter.speed);
+					unit.moveHandler.UpdateAgent();
 					AOEChangeMoveSpeed.shareUnits.Remove(refCounter);
 				}
 			}
 		}
 		else
 		{
-			component.moveHandler.speed.AddRelative(-this.speed);
-			component.moveHandler.UpdateAgent();
+			unit.moveHandler.speed.AddRelative(-this.speed);
+			unit.moveHandler.UpdateAgent();
 		}
 		// The unit is dropped last, so a later entry into the zone applies the change again.
-		this.units.Remove(component);
+		this.units.Remove(unit);
 	}
 
 	private class RefCounter
