@@ -9,12 +9,12 @@ public class BasicAttack : MonoBehaviour
 	/// </summary>
 	private void OnDestroy()
 	{
-		AttackTracker component = base.GetComponent<AttackTracker>();
+		AttackTracker tracker = base.GetComponent<AttackTracker>();
 		// Nothing is dealt when the target is gone or already dead.
-		if (component.target == null || (component.target.states & Singleton<GameManager>.Instance.gameConfigs.deadState) != 0)
+		if (tracker.target == null || (tracker.target.states & Singleton<GameManager>.Instance.gameConfigs.deadState) != 0)
 		{
 			return;
 		}
-		component.target.defendHandler.DefendFrom(component.unit, (float)component.ah.GetDamage(component.target.defendHandler));
+		tracker.target.defendHandler.DefendFrom(tracker.unit, (float)tracker.ah.GetDamage(tracker.target.defendHandler));
 	}
 }

@@ -7,8 +7,8 @@ public class DelayDestroy : MonoBehaviour
 {
 	private void Start()
 	{
-		AttackTracker component = base.GetComponent<AttackTracker>();
+		AttackTracker tracker = base.GetComponent<AttackTracker>();
 		// The projectile lives exactly one attack cooldown of the handler, in seconds.
-		UnityEngine.Object.Destroy(base.gameObject, (float)component.ah.cooldown);
+		UnityEngine.Object.Destroy(base.gameObject, (float)tracker.ah.cooldown);
 	}
 }
