@@ -25,11 +25,11 @@ public class BellMoveToPosition : MonoBehaviour
 
 	private void Update()
 	{
-		// num runs from 0 to 1 over timeToTarget; at num 0.5 the arc adds the full amplitude,
+		// progress runs from 0 to 1 over timeToTarget; at progress 0.5 the arc adds the full amplitude,
 		// while the start height fades linearly to 0.
-		float num = this.timepassed / this.timeToTarget;
-		Vector3 position = this.initPos + this.direction * num;
-		position.y = this.initPos.y * (1f - num) + this.amplitude * Mathf.Sin(num * 3.14159274f);
+		float progress = this.timepassed / this.timeToTarget;
+		Vector3 position = this.initPos + this.direction * progress;
+		position.y = this.initPos.y * (1f - progress) + this.amplitude * Mathf.Sin(progress * 3.14159274f);
 		// The timepassed check keeps a projectile starting at height 0 from being destroyed on its
 		// first frame.
 		if (this.timepassed > 0f && position.y <= 0f)

@@ -27,11 +27,11 @@ public class BellMoveToTarget : MonoBehaviour
 		// With no target left, the flight keeps heading for the last target position recorded.
 		if (this.tracker.target == null)
 		{
-			float num = this.timepassed / this.timeToTarget;
+			float progress = this.timepassed / this.timeToTarget;
 			// If the target was missing from the first frame on, lastPosition is still its default
 			// zero vector.
-			Vector3 position = this.initPos + (this.lastPosition - this.initPos) * num;
-			position.y = this.initPos.y * (1f - num) + this.amplitude * Mathf.Sin(num * 3.14159274f);
+			Vector3 position = this.initPos + (this.lastPosition - this.initPos) * progress;
+			position.y = this.initPos.y * (1f - progress) + this.amplitude * Mathf.Sin(progress * 3.14159274f);
 			if (this.timepassed > 0f && position.y <= 0f)
 			{
 				position.y = 0f;
@@ -44,18 +44,18 @@ public class BellMoveToTarget : MonoBehaviour
 		}
 		else
 		{
-			float num2 = this.timepassed / this.timeToTarget;
+			float progress = this.timepassed / this.timeToTarget;
 			// The endpoint follows the moving target each frame, so the arc bends toward where the
 			// target currently stands.
-			Vector3 position2 = this.initPos + (this.tracker.target.transform.position - this.initPos) * num2;
-			position2.y = this.initPos.y * (1f - num2) + this.amplitude * Mathf.Sin(num2 * 3.14159274f);
-			if (this.timepassed > 0f && position2.y <= 0f)
+			Vector3 position = this.initPos + (this.tracker.target.transform.position - this.initPos) * progress;
+			position.y = this.initPos.y * (1f - progress) + this.amplitude * Mathf.Sin(progress * 3.14159274f);
+			if (this.timepassed > 0f && position.y <= 0f)
 			{
-				position2.y = 0f;
+				position.y = 0f;
 				UnityEngine.Object.Destroy(base.gameObject);
 				return;
 			}
-			base.transform.position = position2;
+			base.transform.position = position;
 			this.timepassed += GameManager.deltaTime;
 			// Kept so the flight can finish toward this spot if the target disappears.
 			this.lastPosition = this.tracker.target.transform.position;
