@@ -20,15 +20,15 @@ public class DirectMoveToPosition : MonoBehaviour
 	private void Update()
 	{
 		Vector3 position = this.tracker.position;
-		Vector3 vector = position - base.transform.position;
+		Vector3 offset = position - base.transform.position;
 		// Within 1 unit (squared distance 1) the projectile is destroyed; the move below still
 		// runs this frame.
-		if (vector.sqrMagnitude <= 1f)
+		if (offset.sqrMagnitude <= 1f)
 		{
 			UnityEngine.Object.Destroy(base.gameObject);
 		}
 		// Moves speed units per second along the current direction.
-		base.transform.position += vector.normalized * GameManager.deltaTime * this.speed;
+		base.transform.position += offset.normalized * GameManager.deltaTime * this.speed;
 		base.transform.LookAt(position);
 	}
 }

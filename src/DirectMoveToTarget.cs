@@ -25,13 +25,13 @@ public class DirectMoveToTarget : MonoBehaviour
 			return;
 		}
 		Vector3 position = this.tracker.target.transform.position;
-		Vector3 vector = position - base.transform.position;
+		Vector3 offset = position - base.transform.position;
 		// Destroyed within 1 unit of the target; this frame's move still applies.
-		if (vector.sqrMagnitude <= 1f)
+		if (offset.sqrMagnitude <= 1f)
 		{
 			UnityEngine.Object.Destroy(base.gameObject);
 		}
-		base.transform.position += vector.normalized * GameManager.deltaTime * this.speed;
+		base.transform.position += offset.normalized * GameManager.deltaTime * this.speed;
 		base.transform.LookAt(position);
 	}
 }
