@@ -17,8 +17,8 @@ public class DeadZoneScript : MonoBehaviour {
 	
 	void OnTriggerEnter (Collider collision)
 	{
-		GameObject thisGameObject = collision.gameObject;
-		Unit unit = thisGameObject.GetComponent<Unit> ();
+		GameObject other = collision.gameObject;
+		Unit unit = other.GetComponent<Unit> ();
 		// Only enabled enemy units of the headquarters' team harm it.
 		if (unit == null || !unit.enabled || t.IsAllied (unit.team))
 		{
@@ -32,8 +32,8 @@ public class DeadZoneScript : MonoBehaviour {
 		}
 
 		// Death rewards and death animation are removed before the critical points are zeroed.
-		Destroy (thisGameObject.GetComponent<IncomesOnDeath>());
-		Destroy (thisGameObject.GetComponent<AnimationOnDeath>());
+		Destroy (other.GetComponent<IncomesOnDeath>());
+		Destroy (other.GetComponent<AnimationOnDeath>());
 		foreach (PointsQuantifier q in unit.defendHandler.pointsQuantifiers)
 		{
 			if (q.critical)
