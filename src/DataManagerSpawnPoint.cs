@@ -48,7 +48,7 @@ public class DataManagerSpawnPoint : MonoBehaviour
 	// indicate if a level if completed
 	private bool end_Level;
 	
-	private GUISpawnPath gm;
+	private GUISpawnPath guiPath;
 	private GUISpawnCount guiSpawn;
 
 	//for text in guiwave
@@ -58,7 +58,7 @@ public class DataManagerSpawnPoint : MonoBehaviour
 	private void Start()
 	{
 		// np check pour eviter erreur avec ancien template
-		gm = WelreNo.GUIManager.Instance.GetComponent<GUISpawnPath>();
+		guiPath = WelreNo.GUIManager.Instance.GetComponent<GUISpawnPath>();
 		guiSpawn = WelreNo.GUIManager.Instance.GetComponent<GUISpawnCount>();
 
 		m_iCountSpawnFinish = 0;
@@ -188,11 +188,11 @@ public class DataManagerSpawnPoint : MonoBehaviour
 					WelreNo.GlobalHooks.OnWaveEnd(CurrentWave);
 					
 					// hide path and start timer
-					if (gm != null) 
+					if (guiPath != null) 
 					{
 						for(int i=0; i<m_pSpawnsPoints.Count; i++)
 						{
-							gm.HidePath(m_pSpawnsPoints[i]);
+							guiPath.HidePath(m_pSpawnsPoints[i]);
 						}
 					}
 					
@@ -246,9 +246,9 @@ public class DataManagerSpawnPoint : MonoBehaviour
 						
 						m_iCountSpawnFinish++;
 						m_pSpawnManagers[iIndexSpawnWithString].salves[0].active = false;
-						if (gm != null) 
+						if (guiPath != null) 
 						{
-							gm.HidePath(m_pSpawnsPoints[iIndexSpawnWithString]);
+							guiPath.HidePath(m_pSpawnsPoints[iIndexSpawnWithString]);
 						}
 					
 					}
@@ -278,9 +278,9 @@ public class DataManagerSpawnPoint : MonoBehaviour
 						m_pSpawnManagers[iIndexSpawnWithString].salves[0].active=true;
 						// Zero delay between spawns for this salve.
 						m_pSpawnManagers[iIndexSpawnWithString].salves[0].timeBetweenSpawn = 0.0f;
-						if (gm != null) 
+						if (guiPath != null) 
 						{
-							gm.ShowPath(m_pSpawnsPoints[iIndexSpawnWithString]);
+							guiPath.ShowPath(m_pSpawnsPoints[iIndexSpawnWithString]);
 						}
 						
 					}
@@ -342,7 +342,7 @@ public class DataManagerSpawnPoint : MonoBehaviour
 			// 1 connaitre vague en cours 
 			// 2 connaitre la data "slave"
 			// 3 lien vers la data de spawn 
-			if (gm != null) 
+			if (guiPath != null) 
 			{
 				// set la data en retour
 				for(int i = 0; i < this.m_pDataWavesKeys.Count; i++)
@@ -354,18 +354,18 @@ public class DataManagerSpawnPoint : MonoBehaviour
 						{
 							if (m_pDataWaveValues[i].m_pQuotas[m_iIndexSlave] == 0 )
 							{
-								gm.HidePath(m_pSpawnsPoints[iIndexSpawnWithString]);
+								guiPath.HidePath(m_pSpawnsPoints[iIndexSpawnWithString]);
 							}
 							else
 							{
-								gm.ShowPath(m_pSpawnsPoints[iIndexSpawnWithString]);
+								guiPath.ShowPath(m_pSpawnsPoints[iIndexSpawnWithString]);
 							}
 						}
 						else
 						{
 							if(m_pIfSpawnFinishValues[m_pIfSpawnFinishKeys.IndexOf(m_pDataWavesKeys[i])] == true)
 							{
-								gm.HidePath(m_pSpawnsPoints[iIndexSpawnWithString]);
+								guiPath.HidePath(m_pSpawnsPoints[iIndexSpawnWithString]);
 							}
 						}
 					}
