@@ -13,7 +13,7 @@ public class DamageUpDownMove : MonoBehaviour {
 
 	float upperY;
 	Vector3 direction;
-	float timepassed;
+	float startTime;
 
 	// Use this for initialization
 	void Start () {
@@ -30,7 +30,7 @@ public class DamageUpDownMove : MonoBehaviour {
 
 		direction.y = 0;
 		transform.LookAt (transform.position + Vector3.up);
-		timepassed = Time.time;
+		startTime = Time.time;
 	}
 
 	// Update is called once per frame
@@ -38,17 +38,17 @@ public class DamageUpDownMove : MonoBehaviour {
 
 		// First phase, from 0 to 2 seconds: each frame lerps a growing fraction toward 30 units
 		// above the current position, so the climb accelerates rather than following a fixed path.
-		if ((Time.time - timepassed) <= 2) {
+		if ((Time.time - startTime) <= 2) {
 
-			float distCovered = (Time.time - timepassed) * 1;
+			float distCovered = (Time.time - startTime) * 1;
 			float fracJourney = distCovered / 2;
 
 			transform.position = Vector3.Lerp (transform.position, transform.position + Vector3.up * 30, fracJourney);
-		} else if ((Time.time - timepassed)  > 2) {
+		} else if ((Time.time - startTime)  > 2) {
 
 			// Second phase: fraction goes from 0 to 1 over one second, from 30 units above the
 			// skill position down to it.
-			float distCovered = (Time.time - timepassed - 2) * 1;
+			float distCovered = (Time.time - startTime - 2) * 1;
 			float fracJourney = distCovered / 1;
 
 			transform.position = Vector3.Lerp (action.skillInstance.position + Vector3.up * 30, action.skillInstance.position, fracJourney);
