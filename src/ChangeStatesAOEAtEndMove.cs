@@ -13,7 +13,7 @@ public class ChangeStatesAOEAtEndMove : MonoBehaviour {
 
 	Vector3 direction;
 
-	float startTime;
+	float timepassed;
 	float rate;
 
 	void Start () {
@@ -28,7 +28,7 @@ public class ChangeStatesAOEAtEndMove : MonoBehaviour {
 		direction.y = 0;
 		direction.Normalize();
 
-		startTime = 0;
+		timepassed = 0;
 
 		// Same arc as DoAOEDamageAtEndMove: y = -t*t + t + 1 lands at t of about 1.618 (the golden
 		// ratio), which the rate turns into the throw distance at the given speed.
@@ -41,10 +41,10 @@ public class ChangeStatesAOEAtEndMove : MonoBehaviour {
 		Vector3 next = transform.position + 
 			direction * WelreNo.GameManager.deltaTime * model.speed;
 
-		float old = startTime * model.speed * (1 / rate);
+		float t = timepassed * model.speed * (1 / rate);
 
-		next.y = -old*old + old + 1;
-		startTime += WelreNo.GameManager.deltaTime;
+		next.y = -t*t + t + 1;
+		timepassed += WelreNo.GameManager.deltaTime;
 
 		transform.position = next;
 

@@ -13,7 +13,7 @@ public class DoAOEDamageAtEndMove : MonoBehaviour {
 
 	Vector3 direction;
 
-	float startTime;
+	float timepassed;
 	float rate;
 
 	void Start () {
@@ -28,7 +28,7 @@ public class DoAOEDamageAtEndMove : MonoBehaviour {
 		direction.y = 0;
 		direction.Normalize();
 
-		startTime = 0;
+		timepassed = 0;
 
 		// Rate scales the arc to the throw distance divided by the golden ratio (about 1.618), so
 		// y = -t*t + t + 1 reaches zero at t of about 1.618, which is the full distance at the
@@ -44,12 +44,12 @@ public class DoAOEDamageAtEndMove : MonoBehaviour {
 		Vector3 next = transform.position + 
 			direction * WelreNo.GameManager.deltaTime * model.speed;
 
-		float old = startTime * model.speed * (1 / rate);
+		float t = timepassed * model.speed * (1 / rate);
 
 		// Parabola in normalized time: 1 at t = 0, peak 1.25 at t = 0.5, and 0 at about t = 1.618,
 		// when the impact code runs.
-		next.y = -old*old + old + 1;
-		startTime += WelreNo.GameManager.deltaTime;
+		next.y = -t*t + t + 1;
+		timepassed += WelreNo.GameManager.deltaTime;
 
 		transform.position = next;
 
