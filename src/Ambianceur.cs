@@ -73,7 +73,7 @@ public class Ambianceur : MonoBehaviour
 		inFight = true;
 		
 		source.clip = introFight;
-		source.Play((ulong)((float)((44100f / source.clip.samples) * source.clip.samples) * introFightDelay));
+		source.Play((ulong)((44100f / source.clip.samples) * source.clip.samples * introFightDelay));
 	}
 	
 	void OnWaveEnd(int n)
@@ -106,7 +106,7 @@ public class Ambianceur : MonoBehaviour
 	/// </summary>
 	void OnDefendHQ(Unit u)
 	{	
-		if((float)hp.value / hp.maxValue >= 0.5f)
+		if(hp.value / hp.maxValue >= 0.5f)
 		{
 			if(nextClip != loop2)
 			{
@@ -136,7 +136,7 @@ public class Ambianceur : MonoBehaviour
 				{
 					inLoop = true;
 					
-					if((float)hp.value / hp.maxValue >= 0.5f)
+					if(hp.value / hp.maxValue >= 0.5f)
 					{
 						StartCoroutine(FadeOut(loop2, 1.5f));
 					}

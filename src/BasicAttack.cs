@@ -15,6 +15,6 @@ public class BasicAttack : MonoBehaviour
 		{
 			return;
 		}
-		tracker.target.defendHandler.DefendFrom(tracker.unit, (float)tracker.ah.GetDamage(tracker.target.defendHandler));
+		tracker.target.defendHandler.DefendFrom(tracker.unit, tracker.ah.GetDamage(tracker.target.defendHandler));
 	}
 }

@@ -11,7 +11,7 @@ public class BuildingPosition : MonoBehaviour
     {
         // The highlight goes on the first child, which must exist; a component is added if that
         // child lacks one.
-        if(((GameObject)transform.GetChild(0).gameObject).GetComponent<HighlightableObject>() == null)
+        if(transform.GetChild(0).gameObject.GetComponent<HighlightableObject>() == null)
         {
             transform.GetChild(0).gameObject.AddComponent<HighlightableObject>();
         }

@@ -24,7 +24,7 @@ public class BuildingSystem : MonoBehaviour
 
         for(int i = 0; !tagMeshFind && (i < count); i++)
         {
-            GameObject obj = (GameObject)this.transform.GetChild(i).gameObject;
+            GameObject obj = this.transform.GetChild(i).gameObject;
             if (obj.tag == "mesh")
             {
                 tagMeshFind = true;
@@ -44,7 +44,7 @@ public class BuildingSystem : MonoBehaviour
         List<GameObject> tmpPositionObject = new List<GameObject>();
         for (int i = 0; i < count; i++ )
         {
-            GameObject obj = (GameObject)this.transform.GetChild(i).gameObject;
+            GameObject obj = this.transform.GetChild(i).gameObject;
             if (obj.tag == "turetPosition")
             {
                 tmpPositionObject.Add(obj);
@@ -166,10 +166,10 @@ public class BuildingSystem : MonoBehaviour
 
         // A captured building's plane turns blue; ShowCanCapture uses white.
         m_pHighLightPlane.SetActive(true);
-        int count = (int)m_pHighLightPlane.transform.GetChildCount();
+        int count = m_pHighLightPlane.transform.GetChildCount();
         for (int i = 0; i < count; i++)
         {
-            GameObject obj = (GameObject)m_pHighLightPlane.transform.GetChild(i).gameObject;
+            GameObject obj = m_pHighLightPlane.transform.GetChild(i).gameObject;
             obj.GetComponent<Renderer>().material = (Material)UnityEngine.Resources.Load("MaterialHighLight/HighLightBlue");
         }
         m_pHighLightObject.FlashingOff();
@@ -204,10 +204,10 @@ public class BuildingSystem : MonoBehaviour
         if(m_pHighLightPlane != null && GetComponent<Capture>().m_bMainBuilding)
         {
             m_pHighLightPlane.SetActive(true);
-            int count = (int)m_pHighLightPlane.transform.GetChildCount();
+            int count = m_pHighLightPlane.transform.GetChildCount();
             for(int i = 0; i < count; i++)
             {
-			GameObject obj = (GameObject)m_pHighLightPlane.transform.GetChild(i).gameObject;
+			GameObject obj = m_pHighLightPlane.transform.GetChild(i).gameObject;
 			obj.GetComponent<Renderer>().material = (Material)UnityEngine.Resources.Load("MaterialHighLight/HighLightWhite");
             }
         }

@@ -71,7 +71,7 @@ public class Capture : Trigger {
 
 	protected void OnGUI() {
 		if (units.Count > 0) {
-			float fill = timeLapsed / (float)captureTime;
+			float fill = timeLapsed / captureTime;
 			float width = Screen.width * 0.15f;
 			Vector3 pos = Camera.mainCamera.WorldToScreenPoint(transform.position);
 			// Width and texture coordinates are both cut by fill, so the bar reveals its texture
