@@ -29,7 +29,7 @@ public class BellMoveToPosition : MonoBehaviour
 		// while the start height fades linearly to 0.
 		float progress = this.timepassed / this.timeToTarget;
 		Vector3 position = this.initPos + this.direction * progress;
-		position.y = this.initPos.y * (1f - progress) + this.amplitude * Mathf.Sin(progress * 3.14159274f);
+		position.y = this.initPos.y * (1f - progress) + this.amplitude * Mathf.Sin(progress * Mathf.PI);
 		// The timepassed check keeps a projectile starting at height 0 from being destroyed on its
 		// first frame.
 		if (this.timepassed > 0f && position.y <= 0f)

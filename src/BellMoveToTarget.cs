@@ -31,7 +31,7 @@ public class BellMoveToTarget : MonoBehaviour
 			// If the target was missing from the first frame on, lastPosition is still its default
 			// zero vector.
 			Vector3 position = this.initPos + (this.lastPosition - this.initPos) * progress;
-			position.y = this.initPos.y * (1f - progress) + this.amplitude * Mathf.Sin(progress * 3.14159274f);
+			position.y = this.initPos.y * (1f - progress) + this.amplitude * Mathf.Sin(progress * Mathf.PI);
 			if (this.timepassed > 0f && position.y <= 0f)
 			{
 				position.y = 0f;
@@ -48,7 +48,7 @@ public class BellMoveToTarget : MonoBehaviour
 			// The endpoint follows the moving target each frame, so the arc bends toward where the
 			// target currently stands.
 			Vector3 position = this.initPos + (this.tracker.target.transform.position - this.initPos) * progress;
-			position.y = this.initPos.y * (1f - progress) + this.amplitude * Mathf.Sin(progress * 3.14159274f);
+			position.y = this.initPos.y * (1f - progress) + this.amplitude * Mathf.Sin(progress * Mathf.PI);
 			if (this.timepassed > 0f && position.y <= 0f)
 			{
 				position.y = 0f;
