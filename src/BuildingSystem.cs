@@ -39,7 +39,7 @@ public class BuildingSystem : MonoBehaviour
         }
         if (!tagMeshFind)
         {
-            UnityEngine.Debug.LogError("No mesh set on the Building" + this.name + " (Please check that tag \"mesh\" are set to the mesh object)");
+            Debug.LogError("No mesh set on the Building" + this.name + " (Please check that tag \"mesh\" are set to the mesh object)");
         }
         List<GameObject> tmpPositionObject = new List<GameObject>();
         for (int i = 0; i < count; i++ )
@@ -65,7 +65,7 @@ public class BuildingSystem : MonoBehaviour
 		}
 		else
 		{
-	        m_pHighLightPlane = (GameObject)Instantiate(UnityEngine.Resources.Load("HighLight"));
+	        m_pHighLightPlane = (GameObject)Instantiate(Resources.Load("HighLight"));
 	        m_pHighLightPlane.transform.parent = this.transform;
 	        m_pHighLightPlane.transform.localPosition = new Vector3(0,-7.5f,0);
 		}
@@ -159,7 +159,7 @@ public class BuildingSystem : MonoBehaviour
         }
         else
         {
-            m_pHighLightPlane = (GameObject)Instantiate(UnityEngine.Resources.Load("HighLight"));
+            m_pHighLightPlane = (GameObject)Instantiate(Resources.Load("HighLight"));
             m_pHighLightPlane.transform.parent = this.transform;
             m_pHighLightPlane.transform.localPosition = new Vector3(0, -7.5f, 0);
         }
@@ -170,7 +170,7 @@ public class BuildingSystem : MonoBehaviour
         for (int i = 0; i < count; i++)
         {
             GameObject obj = m_pHighLightPlane.transform.GetChild(i).gameObject;
-            obj.GetComponent<Renderer>().material = (Material)UnityEngine.Resources.Load("MaterialHighLight/HighLightBlue");
+            obj.GetComponent<Renderer>().material = (Material)Resources.Load("MaterialHighLight/HighLightBlue");
         }
         m_pHighLightObject.FlashingOff();
         // A single reward applies, checked in order: income, then radar, then turret slots.
@@ -208,7 +208,7 @@ public class BuildingSystem : MonoBehaviour
             for(int i = 0; i < count; i++)
             {
 			GameObject obj = m_pHighLightPlane.transform.GetChild(i).gameObject;
-			obj.GetComponent<Renderer>().material = (Material)UnityEngine.Resources.Load("MaterialHighLight/HighLightWhite");
+			obj.GetComponent<Renderer>().material = (Material)Resources.Load("MaterialHighLight/HighLightWhite");
             }
         }
     }

@@ -9,12 +9,12 @@ public class BuildingsSystem : MonoBehaviour
     public bool allZoneToCapture;
     public bool captured;
 
-    private WelreNo.GameManager gm;
+    private GameManager gm;
     private bool m_bCanCapture;
 
     void Start()
     {
-        gm = WelreNo.GameManager.Instance;
+        gm = GameManager.Instance;
         captured = false;
         if(capturedAtStart)
         {
