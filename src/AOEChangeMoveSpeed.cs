@@ -15,7 +15,7 @@ public class AOEChangeMoveSpeed : MonoBehaviour
 	/// Static and shared by every zone with interconnection, so overlapping zones change a unit's
 	/// speed only once.
 	/// </summary>
-	private static List<AOEChangeMoveSpeed.RefCounter> shareUnits = new List<AOEChangeMoveSpeed.RefCounter>();
+	private static List<RefCounter> shareUnits = new List<RefCounter>();
 
 	private void Start()
 	{
@@ -37,12 +37,12 @@ public class AOEChangeMoveSpeed : MonoBehaviour
 				{
 					// The first zone to touch a unit applies the speed change and starts its count
 					// at 1; later zones only add to the count.
-					AOEChangeMoveSpeed.RefCounter refCounter = AOEChangeMoveSpeed.shareUnits.Find((AOEChangeMoveSpeed.RefCounter a) => a.unit == unit);
+					RefCounter refCounter = shareUnits.Find((RefCounter a) => a.unit == unit);
 					if (refCounter == null)
 					{
 						unit.moveHandler.speed.AddRelative(this.speed);
 						unit.moveHandler.UpdateAgent();
-						AOEChangeMoveSpeed.shareUnits.Add(new AOEChangeMoveSpeed.RefCounter
+						shareUnits.Add(new RefCounter
 						{
 							unit = unit,
 							counter = 1,
@@ -76,7 +76,7 @@ public class AOEChangeMoveSpeed : MonoBehaviour
 			{
 				if (this.interconnection)
 				{
-					AOEChangeMoveSpeed.RefCounter refCounter = AOEChangeMoveSpeed.shareUnits.Find((AOEChangeMoveSpeed.RefCounter t) => t.unit == u);
+					RefCounter refCounter = shareUnits.Find((RefCounter t) => t.unit == u);
 					if (refCounter != null)
 					{
 						refCounter.counter--;
@@ -86,7 +86,7 @@ public class AOEChangeMoveSpeed : MonoBehaviour
 						{
 							u.moveHandler.speed.AddRelative(-refCounter.speed);
 							u.moveHandler.UpdateAgent();
-							AOEChangeMoveSpeed.shareUnits.Remove(refCounter);
+							shareUnits.Remove(refCounter);
 						}
 					}
 				}
@@ -115,12 +115,12 @@ public class AOEChangeMoveSpeed : MonoBehaviour
 		}
 		if (this.interconnection)
 		{
-			AOEChangeMoveSpeed.RefCounter refCounter = AOEChangeMoveSpeed.shareUnits.Find((AOEChangeMoveSpeed.RefCounter t) => t.unit == unit);
+			RefCounter refCounter = shareUnits.Find((RefCounter t) => t.unit == unit);
 			if (refCounter == null)
 			{
 				unit.moveHandler.speed.AddRelative(this.speed);
 				unit.moveHandler.UpdateAgent();
-				AOEChangeMoveSpeed.shareUnits.Add(new AOEChangeMoveSpeed.RefCounter
+				shareUnits.Add(new RefCounter
 				{
 					unit = unit,
 					counter = 1,
@@ -149,7 +149,7 @@ public class AOEChangeMoveSpeed : MonoBehaviour
 		}
 		if (this.interconnection)
 		{
-			AOEChangeMoveSpeed.RefCounter refCounter = AOEChangeMoveSpeed.shareUnits.Find((AOEChangeMoveSpeed.RefCounter t) => t.unit == unit);
+			RefCounter refCounter = shareUnits.Find((RefCounter t) => t.unit == unit);
 			if (refCounter != null)
 			{
 				refCounter.counter--;
@@ -157,7 +157,7 @@ public class AOEChangeMoveSpeed : MonoBehaviour
 				{
 					unit.moveHandler.speed.AddRelative(-refCounter.speed);
 					unit.moveHandler.UpdateAgent();
-					AOEChangeMoveSpeed.shareUnits.Remove(refCounter);
+					shareUnits.Remove(refCounter);
 				}
 			}
 		}
