@@ -25,7 +25,7 @@ public class CameraMover : MonoBehaviour {
 	/// <summary>
 	/// Time spent moving, fed to speedAcceleration so that held movement speeds up along the curve.
 	/// </summary>
-	private float timeStart;
+	private float timeMoving;
 	
 	
 	public KeyCode forward = KeyCode.UpArrow;
@@ -119,7 +119,7 @@ public class CameraMover : MonoBehaviour {
 					MoveCameraHorizontal(direction, mouseMove* GameManager.deltaTime * mouseMoving.magnitude);
 			}
 			lastMousePosition = Input.mousePosition;
-			// Dragging excludes edge, key and zoom input for the frame, and timeStart is not
+			// Dragging excludes edge, key and zoom input for the frame, and timeMoving is not
 			// updated.
 			return;
 		}else if (lastMousePosition != Vector3.zero) {
@@ -161,22 +161,22 @@ public class CameraMover : MonoBehaviour {
 		
 		if (Input.GetKey (verticalUp) ^ Input.GetKey (verticalDown)) {
 			if (Input.GetKey (verticalUp))
-				MoveCameraVertical( Vector3.up, speedAcceleration.Evaluate(timeStart) * GameManager.deltaTime);
+				MoveCameraVertical( Vector3.up, speedAcceleration.Evaluate(timeMoving) * GameManager.deltaTime);
 			else 
-				MoveCameraVertical(  Vector3.up,- speedAcceleration.Evaluate(timeStart) * GameManager.deltaTime);
+				MoveCameraVertical(  Vector3.up,- speedAcceleration.Evaluate(timeMoving) * GameManager.deltaTime);
 		}
 
 
 		if (direction != Vector3.zero) {
-			MoveCameraHorizontal(direction, speedAcceleration.Evaluate(timeStart) * GameManager.deltaTime);
+			MoveCameraHorizontal(direction, speedAcceleration.Evaluate(timeMoving) * GameManager.deltaTime);
 		}
 
 		// Acceleration time resets as soon as a frame has no horizontal or vertical movement; zoom
 		// does not count.
 		if (moving) {			
-			timeStart += GameManager.deltaTime;
+			timeMoving += GameManager.deltaTime;
 		}else {
-			timeStart = 0;
+			timeMoving = 0;
 		}
 
 
