@@ -104,7 +104,7 @@ public class AOEChangeMoveSpeed : MonoBehaviour
 	{
 		Unit unit = c.GetComponent<Unit>();
 		// The units list stops a unit already inside from being counted twice.
-		if (!(unit != null) || this.units.Contains(unit))
+		if (unit == null || this.units.Contains(unit))
 		{
 			return;
 		}
@@ -143,7 +143,7 @@ public class AOEChangeMoveSpeed : MonoBehaviour
 	private void OnTriggerExit(Collider c)
 	{
 		Unit unit = c.GetComponent<Unit>();
-		if (!(unit != null) || !this.units.Contains(unit))
+		if (unit == null || !this.units.Contains(unit))
 		{
 			return;
 		}

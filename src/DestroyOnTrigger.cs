@@ -31,7 +31,7 @@ public class DestroyOnTrigger : MonoBehaviour
 			Unit unit = collider.gameObject.GetComponent<Unit>();
 			// Colliders without a Unit, units with a blocked tag, and allies when hitAlly is false
 			// never trigger destruction.
-			if (!(unit == null) && (this.blockedByAnyTags & unit.defendHandler.tags) == 0 && (this.hitAlly || !this.team.IsAllied(unit.team)))
+			if (unit != null && (this.blockedByAnyTags & unit.defendHandler.tags) == 0 && (this.hitAlly || !this.team.IsAllied(unit.team)))
 			{
 				// Several matches just schedule the same destroy again.
 				UnityEngine.Object.Destroy(base.gameObject, this.delayDestroy);
@@ -45,7 +45,7 @@ public class DestroyOnTrigger : MonoBehaviour
 	private void OnTriggerEnter(Collider collider)
 	{
 		Unit unit = collider.gameObject.GetComponent<Unit>();
-		if (!(unit == null) && (this.blockedByAnyTags & unit.defendHandler.tags) == 0 && (this.hitAlly || !this.team.IsAllied(unit.team)))
+		if (unit != null && (this.blockedByAnyTags & unit.defendHandler.tags) == 0 && (this.hitAlly || !this.team.IsAllied(unit.team)))
 		{
 			UnityEngine.Object.Destroy(base.gameObject, this.delayDestroy);
 		}
