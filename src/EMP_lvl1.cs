@@ -69,11 +69,11 @@ public class EMP_lvl1 : SkillModel
 		manuallyCancelable = true;
 		maxInstances = 0;
 		// Range is 20 and the area is 6.
-		range = (float)(20);
-		AOE = (float)(6);
-		cooldown = (float)(10);
-		castTime = (float)(0);
-		onCastStates = (int)(0);
+		range = 20;
+		AOE = 6;
+		cooldown = 10;
+		castTime = 0;
+		onCastStates = 0;
 		preview = Resources.Load("ScriptEngine/Previews/DotPreview", typeof(GameObject)) as GameObject;
 		rangeFeedback = Resources.Load("ScriptEngine/RangeFeedback/CircleRangeFeedback", typeof(GameObject)) as GameObject;
 		icon = Resources.Load("ScriptEngine/SkillModels/EMP_lvl1/EMP_lvl1", typeof(Texture2D)) as Texture2D;

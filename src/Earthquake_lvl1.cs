@@ -71,12 +71,12 @@ public class Earthquake_lvl1 : SkillModel
 		autoCastable = false;
 		manuallyCancelable = true;
 		maxInstances = 0;
-		range = (float)(0);
-		AOE = (float)(0);
+		range = 0;
+		AOE = 0;
 		// A cooldown of 170 is the longest among these skills.
-		cooldown = (float)(170);
-		castTime = (float)(0);
-		onCastStates = (int)(0);
+		cooldown = 170;
+		castTime = 0;
+		onCastStates = 0;
 		icon = Resources.Load("ScriptEngine/SkillModels/Earthquake_lvl1/Earthquake_lvl1", typeof(Texture2D)) as Texture2D;
 		instanceAudio = Resources.Load("audio_file/2D/QG/TIR_DE_COMMANDEMENT/EARTHQUAKE", typeof(AudioClip)) as AudioClip;
 

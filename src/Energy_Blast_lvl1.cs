@@ -78,12 +78,12 @@ public class Energy_Blast_lvl1 : SkillModel
 		autoCastable = false;
 		manuallyCancelable = true;
 		maxInstances = 0;
-		range = (float)(0);
+		range = 0;
 		// The area is 4 and range is 0.
-		AOE = (float)(4);
-		cooldown = (float)(10);
-		castTime = (float)(0);
-		onCastStates = (int)(0);
+		AOE = 4;
+		cooldown = 10;
+		castTime = 0;
+		onCastStates = 0;
 		icon = Resources.Load("ScriptEngine/SkillModels/Energy_Blast_lvl1/Energy_Blast_lvl1", typeof(Texture2D)) as Texture2D;
 
 		values.Clear();

@@ -67,11 +67,11 @@ public class Explosive_Grenades_lvl1 : SkillModel
 		manuallyCancelable = true;
 		maxInstances = 0;
 		// Range is 25 and the area is 0.
-		range = (float)(25);
-		AOE = (float)(0);
-		cooldown = (float)(10);
-		castTime = (float)(0);
-		onCastStates = (int)(0);
+		range = 25;
+		AOE = 0;
+		cooldown = 10;
+		castTime = 0;
+		onCastStates = 0;
 		preview = Resources.Load("ScriptEngine/Previews/DotPreview", typeof(GameObject)) as GameObject;
 		rangeFeedback = Resources.Load("ScriptEngine/RangeFeedback/CircleRangeFeedback", typeof(GameObject)) as GameObject;
 		icon = Resources.Load("ScriptEngine/SkillModels/Explosive_Grenades_lvl1/Explosive_Grenade_lvl1", typeof(Texture2D)) as Texture2D;

@@ -64,11 +64,11 @@ public class Great_Health_lvl1 : SkillModel
 		autoCastable = false;
 		manuallyCancelable = false;
 		maxInstances = 0;
-		range = (float)(0);
-		AOE = (float)(0);
-		cooldown = (float)(0);
-		castTime = (float)(0);
-		onCastStates = (int)(0);
+		range = 0;
+		AOE = 0;
+		cooldown = 0;
+		castTime = 0;
+		onCastStates = 0;
 		icon = Resources.Load("Icons/terranVespene", typeof(Texture2D)) as Texture2D;
 
 		values.Clear();
