@@ -27,7 +27,7 @@ public class FogOfWarMaster : MonoBehaviour {
 	void Awake()
 	{
 			
-		gm = ((GameManager)Singleton<GameManager>.Instance);
+		gm = Singleton<GameManager>.Instance;
 		slaves = new List<FogOfWarSlave>();
 		// The main texture must be a Texture2D. It starts fully hidden.
 		Texture2D t = (renderer.sharedMaterials[0].mainTexture as Texture2D);

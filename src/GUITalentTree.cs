@@ -57,7 +57,7 @@ public class GUITalentTree : GUIComponent
 				offsetRect.width = baseRect.width;
 				offsetRect.height = baseRect.height;
 
-				GUI.DrawTexture( new Rect(((Screen.width * position.x.value)-(Screen.width*0.021f)), (baseRect.y - 0.037f * Screen.width), (float)Screen.width * 0.21f, (float)Screen.height * 0.65f ), gm.graphics.backgroundSkills);
+				GUI.DrawTexture( new Rect(((Screen.width * position.x.value)-(Screen.width*0.021f)), (baseRect.y - 0.037f * Screen.width), Screen.width * 0.21f, Screen.height * 0.65f ), gm.graphics.backgroundSkills);
 
 				foreach (var slot in skills.slots)
 				{

@@ -120,13 +120,13 @@ public class GUIToggleScripts : GUIComponent
 		{
 			// The panel starts at the bottom edge and slides up in 15 steps of 0.02 s, e.g. height
 			// 1000 and target 400 gives 40px steps; relative placement uses the same as fractions.
-			step = (((float)Screen.height - realYOffset) / (float)Screen.height) / 15;
+			step = ((Screen.height - realYOffset) / Screen.height) / 15;
 			position.y.value = 1;
 			realYOffset /= Screen.height;
 		}
 		else
 		{
-			step = ((float)Screen.height - realYOffset) / 15;
+			step = (Screen.height - realYOffset) / 15;
 			position.y.value = Screen.height;
 		}
 
