@@ -41,7 +41,7 @@ public class FadeShaderOnDefend : MonoBehaviour {
 			c.b += diff.b * rate;
 			material.SetColor("_Color", c);
 			yield return new WaitForEndOfFrame();
-			timepassed += WelreNo.GameManager.deltaTime;
+			timepassed += GameManager.deltaTime;
 		}
 		// Ends exactly on the start colour whatever the last frame step was.
 		material.SetColor("_Color", initialColor);

@@ -115,7 +115,7 @@ public class GUIMinimap : GUIComponent
 
 			// Scale grows linearly each call; on reaching 1 it restarts at 0.01 until maxRepeat
 			// runs out, then timeRemaining < 0 makes the minimap drop it.
-			scale += WelreNo.GameManager.deltaTime * speedScale;
+			scale += GameManager.deltaTime * speedScale;
 			if (scale >= 1.0f)
 			{
 				maxRepeat--;
@@ -157,7 +157,7 @@ public class GUIMinimap : GUIComponent
 		// A 1x1 white texture stretched by DrawTexture draws each one-pixel edge of the camera
 		// frame.
 		whiteTexture = new Texture2D(1, 1);
-		WelreNo.Utility.DrawSquare(whiteTexture, 0, 0, 1, 1, Color.white);
+		Utility.DrawSquare(whiteTexture, 0, 0, 1, 1, Color.white);
 	}
 	
 	//*******************************************************************
