@@ -49,7 +49,7 @@ public class GUITalentTree : GUIComponent
 				SkillSuccessor currentSuccessorTooltip = null;
 				Rect tooltipRect = new Rect();
 				
-				int num = 0;
+				int slotIndex = 0;
 
 				//First Display the Background
 				position.ProcessLoopData(skills.slots.Count, ref baseRect);
@@ -105,12 +105,12 @@ public class GUITalentTree : GUIComponent
 							if (usable)
 							{
 								Rect offset = new Rect();
-								// Finds where this slot's icon sits in the skills bar; num is the
-								// slot index, stepped num times. The loop zeroes num, which later
+								// Finds where this slot's icon sits in the skills bar; slotIndex is the
+								// slot index, stepped slotIndex times. The loop zeroes slotIndex, which later
 								// slots then keep counting from.
 								skillsComponent.position.ProcessLoopData(skills.slots.Count, ref offset);
 							
-								for (; num > 0; --num)
+								for (; slotIndex > 0; --slotIndex)
 								{
 									offset.x += skillsComponent.position.xLoop;
 									offset.y += skillsComponent.position.yLoop;
@@ -146,7 +146,7 @@ public class GUITalentTree : GUIComponent
 					baseRect.x += position.xLoop;
 					baseRect.y += position.yLoop;
 
-					++num;
+					++slotIndex;
 				}
 
 				//Special Tooltips
