@@ -56,11 +56,11 @@ public class GUIMenuEncyclopediePersonnagesDetails : WelreNo.GUIComponent {
 		
 		rect.height = 150;
 		
-		Rect tempRect2 = new Rect (rect);
-		tempRect2.height = 50;
+		Rect skillRect = new Rect (rect);
+		skillRect.height = 50;
 		// Each skill slot gets an equal-width column; a hero whose Skills component has no slots
 		// would divide by zero here.
-		tempRect2.width = rect.width / hero.gameObject.GetComponent<WelreNo.Skills> ().slots.Count;
+		skillRect.width = rect.width / hero.gameObject.GetComponent<WelreNo.Skills> ().slots.Count;
 		
 		WelreNo.ScriptEngine.SkillModel mostSkillModelMouseOver = null;
 		Rect mostSkillModelMouseOverRect = new Rect ();
@@ -72,21 +72,21 @@ public class GUIMenuEncyclopediePersonnagesDetails : WelreNo.GUIComponent {
 				// the hovered skill is found.
 				content.tooltip = " ";
 				
-				GUI.Label (tempRect2 , content);
+				GUI.Label (skillRect , content);
 				
 				if (!GUI.tooltip.Equals (string.Empty)) {
 					mostSkillModelMouseOver = sm;
-					mostSkillModelMouseOverRect = tempRect2;
-					mostSkillModelMouseOverRect.y += tempRect2.height;
+					mostSkillModelMouseOverRect = skillRect;
+					mostSkillModelMouseOverRect.y += skillRect.height;
 					// Cleared so the next label's hover test starts fresh; the last hovered skill
 					// drawn wins.
 					GUI.tooltip = string.Empty;
 				}
 				
-				tempRect2.y += 50;
+				skillRect.y += 50;
 			}
-			tempRect2.y = rect.y;
-			tempRect2.x += tempRect2.width;
+			skillRect.y = rect.y;
+			skillRect.x += skillRect.width;
 		}
 		
 		

@@ -54,20 +54,20 @@ public class GUIMenuEncyclopedieTourellesDetails : WelreNo.GUIComponent {
 		
 		rect.height = 150;
 		
-		Rect tempRect2 = new Rect (rect);
-		tempRect2.height = 50;
+		Rect statRect = new Rect (rect);
+		statRect.height = 50;
 		// Quarter width per stat, although only three stats are shown.
-		tempRect2.width = rect.width / 4;
+		statRect.width = rect.width / 4;
 		
-		GUI.Label (tempRect2 , new GUIContent (((float)attackHandler.damage).ToString ("0.#") , gm.graphics.attackDamageIcon));
-		tempRect2.x += tempRect2.width;
+		GUI.Label (statRect , new GUIContent (((float)attackHandler.damage).ToString ("0.#") , gm.graphics.attackDamageIcon));
+		statRect.x += statRect.width;
 		
-		GUI.Label (tempRect2 , new GUIContent (((float)attackHandler.range).ToString ("0.#"), gm.graphics.attackRangeIcon));
-		tempRect2.x += tempRect2.width;
+		GUI.Label (statRect , new GUIContent (((float)attackHandler.range).ToString ("0.#"), gm.graphics.attackRangeIcon));
+		statRect.x += statRect.width;
 		
 		// Shown as attacks per second; a cooldown of 0.5 reads as 2. A zero cooldown gives
 		// infinity.
-		GUI.Label (tempRect2 , new GUIContent ((1 / (float)attackHandler.cooldown).ToString ("0.#"), gm.graphics.attackSpeedIcon));
+		GUI.Label (statRect , new GUIContent ((1 / (float)attackHandler.cooldown).ToString ("0.#"), gm.graphics.attackSpeedIcon));
 		
 		rect.y += 100;
 		rect.height = tempRect.height - rect.height;
