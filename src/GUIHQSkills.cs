@@ -38,7 +38,7 @@ public class GUIHQSkills : GUIComponent
 
     private void Awake()
     {
-        Color lightBlue = Color.gray;
+        Color overlayColor = Color.gray;
 
         gm = Singleton<GameManager>.Instance;
 
@@ -52,12 +52,12 @@ public class GUIHQSkills : GUIComponent
         headQuarterSkills = gm.headQuarter.skills;
 
         //Colorize the disable skill
-        lightBlue.a = 0.5f;
-        Utility.DrawSquare(disableSkill, 0, 0, disableSkill.width, disableSkill.height, lightBlue);
+        overlayColor.a = 0.5f;
+        Utility.DrawSquare(disableSkill, 0, 0, disableSkill.width, disableSkill.height, overlayColor);
 
-        lightBlue = Color.red;
-        lightBlue.a = 0.6f;
-        Utility.DrawSquare(disableByFocus, 0, 0, disableSkill.width, disableSkill.height, lightBlue);
+        overlayColor = Color.red;
+        overlayColor.a = 0.6f;
+        Utility.DrawSquare(disableByFocus, 0, 0, disableSkill.width, disableSkill.height, overlayColor);
     }
 
     public override void OnNGNGUI()
