@@ -117,10 +117,10 @@ public class GUIHQSkills : GUIComponent
                     //Restore the size of the texture
                     textureRect.height = oldTextureHeight;
 
-                    TextAnchor utilySaver = GUI.skin.label.alignment;
+                    TextAnchor alignmentSave = GUI.skin.label.alignment;
                     GUI.skin.label.alignment = TextAnchor.MiddleCenter;
                     GUI.Label(textureRect, ((int)skillsHUD[i].skill.cooldownRemaining).ToString());
-                    GUI.skin.label.alignment = utilySaver;
+                    GUI.skin.label.alignment = alignmentSave;
                 }
 
                 GUI.color = previousColor;

@@ -135,11 +135,11 @@ public class GUIUnitSkills : GUIComponent
                     //Restore the size of the texture
                     textureRect.height = oldTextureHeight;
 
-                    TextAnchor utilySaver = GUI.skin.label.alignment;
+                    TextAnchor alignmentSave = GUI.skin.label.alignment;
                     GUI.skin.label.alignment = TextAnchor.MiddleCenter;
                     // The countdown is truncated, so it shows 0 during the last second.
                     GUI.Label(textureRect, ((int)skillsHUD[i].skill.cooldownRemaining).ToString());
-                    GUI.skin.label.alignment = utilySaver;
+                    GUI.skin.label.alignment = alignmentSave;
 
                 }
 
