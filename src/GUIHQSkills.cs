@@ -128,14 +128,14 @@ public class GUIHQSkills : GUIComponent
                 //Check if we need to display the tooltips
                 if (notifyWarning == -1 && GUI.tooltip.Equals(string.Empty) == false)
                 {
-                    Rect OldRect = new Rect(textureRect);
-                    OldRect.x += tooltipPosition.x;
-                    OldRect.y += tooltipPosition.y;
-                    OldRect.width = 150;
-                    OldRect.height = 50;
-                    GUI.DrawTexture(OldRect, gm.graphics.backgroundOpaquePopup);
+                    Rect tooltipRect = new Rect(textureRect);
+                    tooltipRect.x += tooltipPosition.x;
+                    tooltipRect.y += tooltipPosition.y;
+                    tooltipRect.width = 150;
+                    tooltipRect.height = 50;
+                    GUI.DrawTexture(tooltipRect, gm.graphics.backgroundOpaquePopup);
 
-                    GUI.Label(OldRect, GUI.tooltip, GUI.skin.FindStyle("ArialText"));
+                    GUI.Label(tooltipRect, GUI.tooltip, GUI.skin.FindStyle("ArialText"));
 
                     GUI.tooltip = string.Empty;
                     notifyWarning = i;

@@ -93,56 +93,56 @@ public class GUITurretsShop : GUIComponent
             // appears next to the hovered turret only.
             if (GUI.tooltip.Equals(string.Empty) == false)
             {
-                Rect OldRect = new Rect(rect);
+                Rect tooltipRect = new Rect(rect);
                 int prevFontSize = GUI.skin.label.fontSize;
 
                 GUI.skin.label.fontSize = 15;
-                OldRect.width = 150;
-                OldRect.height = 280;
+                tooltipRect.width = 150;
+                tooltipRect.height = 280;
                 // The popup sits left of the icon: 150 wide plus a 15 pixel gap.
-                OldRect.x -= OldRect.width + 15;
+                tooltipRect.x -= tooltipRect.width + 15;
 
-                GUI.DrawTexture(OldRect, gm.graphics.backgroundTurretsPopup);
-                Rect turretIconRect = new Rect(OldRect);
+                GUI.DrawTexture(tooltipRect, gm.graphics.backgroundTurretsPopup);
+                Rect turretIconRect = new Rect(tooltipRect);
                 turretIconRect.x += 11;
                 turretIconRect.width = 128;
                 turretIconRect.height = 128;
                 GUI.DrawTexture(turretIconRect, turret.gameObject.GetComponent<Unit>().icon);
 
-                OldRect.x += 15;
-                OldRect.width -= 30;
-                OldRect.y += turretIconRect.height;
-                OldRect.height = 48;
+                tooltipRect.x += 15;
+                tooltipRect.width -= 30;
+                tooltipRect.y += turretIconRect.height;
+                tooltipRect.height = 48;
 
                 content.text = ((float)turret.gameObject.GetComponent<AttackHandler>().damage).ToString("0.#");
                 content.image = gm.graphics.attackDamageIcon;
 
-                GUI.Label(OldRect, content);
+                GUI.Label(tooltipRect, content);
 
 
                 // Each stat line moves down by 70% of the 48 pixel label height, about 33.6
                 // pixels, so the lines overlap slightly on purpose to fit the 280 pixel popup.
-                OldRect.y += OldRect.height * 0.7f;
+                tooltipRect.y += tooltipRect.height * 0.7f;
 
                 content.text = ((float)turret.gameObject.GetComponent<AttackHandler>().range).ToString("0.#");
                 content.image = gm.graphics.attackRangeIcon;
 
-                GUI.Label(OldRect, content);
+                GUI.Label(tooltipRect, content);
 
-                OldRect.y += OldRect.height * 0.7f;
+                tooltipRect.y += tooltipRect.height * 0.7f;
 
                 // Attack speed is shown as attacks per second; a cooldown of 0.5 shows "2". A zero
                 // cooldown gives infinity.
                 content.text = (1f / (float)turret.gameObject.GetComponent<AttackHandler>().cooldown).ToString("0.#");
                 content.image = gm.graphics.attackSpeedIcon;
 
-                GUI.Label(OldRect, content);
+                GUI.Label(tooltipRect, content);
 
-                OldRect.y += OldRect.height * 0.7f;
+                tooltipRect.y += tooltipRect.height * 0.7f;
 
                 content.text = turret.cost.ToString();
                 content.image = gm.resources[0].icon;
-                GUI.Label(OldRect, content);
+                GUI.Label(tooltipRect, content);
 
                 // The tooltip is cleared so the next turret in the loop does not draw the same
                 // popup again.

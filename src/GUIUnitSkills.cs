@@ -148,7 +148,7 @@ public class GUIUnitSkills : GUIComponent
                 //Check if we need to display the tooltips
                 if (GUI.tooltip.Equals(string.Empty) == false)
                 {
-                    Rect OldRect = new Rect(textureRect);
+                    Rect tooltipRect = new Rect(textureRect);
 
                     //Generate the string of the skill properties
                     string morePopup = string.Empty;
@@ -177,17 +177,17 @@ public class GUIUnitSkills : GUIComponent
                         moreHeight -= 10;
                     }
 
-                    OldRect.width = 170;
-                    OldRect.height = 150;
+                    tooltipRect.width = 170;
+                    tooltipRect.height = 150;
                     // The popup opens above the icon.
-                    OldRect.y -= OldRect.height;
-                    GUI.DrawTexture(OldRect, gm.graphics.backgroundOpaquePopup);
+                    tooltipRect.y -= tooltipRect.height;
+                    GUI.DrawTexture(tooltipRect, gm.graphics.backgroundOpaquePopup);
 
-                    OldRect.height = 90;
-                    GUI.Label(OldRect, "<b>" + skillsHUD[i].currentSkillSuccessor.skillModel.displayName + "</b>\n" + skillsHUD[i].currentSkillSuccessor.skillModel.description, GUI.skin.FindStyle("PaddedText"));
-                    OldRect.y += OldRect.height + moreHeight;
-                    OldRect.height = 50;
-                    GUI.Label(OldRect, morePopup, GUI.skin.FindStyle("PaddedText"));
+                    tooltipRect.height = 90;
+                    GUI.Label(tooltipRect, "<b>" + skillsHUD[i].currentSkillSuccessor.skillModel.displayName + "</b>\n" + skillsHUD[i].currentSkillSuccessor.skillModel.description, GUI.skin.FindStyle("PaddedText"));
+                    tooltipRect.y += tooltipRect.height + moreHeight;
+                    tooltipRect.height = 50;
+                    GUI.Label(tooltipRect, morePopup, GUI.skin.FindStyle("PaddedText"));
 
                     GUI.tooltip = string.Empty;
                 }
