@@ -8,7 +8,7 @@ using WelreNo;
 		private GameManager gm;
 		
 		private Rect rect;
-		private Rect texture;
+		private Rect textureRect;
 		
 		public GUICastBar()
 		{
@@ -28,7 +28,7 @@ using WelreNo;
 			// screen size are not picked up.
 			position.ProcessLoopData(1, ref rect);
 			
-			texture = new Rect(0, 0, 1, 1);
+			textureRect = new Rect(0, 0, 1, 1);
 		}
 		
 		public override void OnNGNGUI ()
@@ -49,8 +49,8 @@ using WelreNo;
 					rect.width = position.absoluteWidth * rate;
 					// The texture coordinates are cropped by the same rate so the bar image is
 					// cut, not squeezed.
-					texture.width = rate;
-					GUI.DrawTextureWithTexCoords(rect, gm.graphics.captureBar, texture);
+					textureRect.width = rate;
+					GUI.DrawTextureWithTexCoords(rect, gm.graphics.captureBar, textureRect);
 					// Only the first skill that must be cast is shown.
 					break;
 				}
