@@ -25,7 +25,7 @@ public class IndirectAmmoAttackHandler : AttackHandler
 		component.ah = this;
 		component.position = u.transform.position;
 		component.target = u;
-		this.cooldownRemaining = this.unit.filters.OnAttackCooldown((float)this.cooldown);
+		this.cooldownRemaining = this.unit.filters.OnAttackCooldown(this.cooldown);
 		// Every shot spends one round of ammunition.
 		this.ammo--;
 		this.audioRandomizer.Play();

@@ -26,7 +26,7 @@ public class IndirectAttackHandler : AttackHandler
 		component.ah = this;
 		component.position = u.transform.position;
 		component.target = u;
-		this.cooldownRemaining = this.unit.filters.OnAttackCooldown((float)this.cooldown);
+		this.cooldownRemaining = this.unit.filters.OnAttackCooldown(this.cooldown);
 		this.audioRandomizer.Play();
 	}
 }

@@ -57,7 +57,7 @@ public class IndirectCriticalAttackHandler : AttackHandler, ICriticalAttackHandl
 		component.ah = this;
 		component.position = u.transform.position;
 		component.target = u;
-		this.cooldownRemaining = this.unit.filters.OnAttackCooldown((float)this.cooldown);
+		this.cooldownRemaining = this.unit.filters.OnAttackCooldown(this.cooldown);
 		this.audioRandomizer.Play();
 		// Lets the unit's hooks act on each spawned projectile.
 		this.unit.hooks.OnAttackOutputObject(gameObject);
@@ -65,12 +65,12 @@ public class IndirectCriticalAttackHandler : AttackHandler, ICriticalAttackHandl
 
 	public override float GetDamage(DefendHandler dh)
 	{
-		if (UnityEngine.Random.value * 100f <= (float)this.criticalChance)
+		if (UnityEngine.Random.value * 100f <= this.criticalChance)
 		{
 			// Integer math: damage 25 with bonus 150 gives 25 + 150*25/100 = 25 + 37 = 62 before
 			// filters.
 			return this.unit.filters.OnAttackDamage((int)this.damage + (int)this.criticalBonus * (int)this.damage / 100);
 		}
-		return this.unit.filters.OnAttackDamage((float)this.damage);
+		return this.unit.filters.OnAttackDamage(this.damage);
 	}
 }

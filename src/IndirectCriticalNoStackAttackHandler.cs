@@ -60,7 +60,7 @@ public class IndirectCriticalNoStackAttackHandler : AttackHandler, ICriticalAtta
 		component.ah = this;
 		component.position = u.transform.position;
 		component.target = u;
-		this.cooldownRemaining = this.unit.filters.OnAttackCooldown((float)this.cooldown);
+		this.cooldownRemaining = this.unit.filters.OnAttackCooldown(this.cooldown);
 		this.audioRandomizer.Play();
 		// Recorded so CanVirtualAttack can refuse this target while its states match.
 		this.targetingUnits.Add(new IndirectCriticalNoStackAttackHandler.Target
@@ -73,11 +73,11 @@ public class IndirectCriticalNoStackAttackHandler : AttackHandler, ICriticalAtta
 
 	public override float GetDamage(DefendHandler dh)
 	{
-		if (UnityEngine.Random.value * 100f <= (float)this.criticalChance)
+		if (UnityEngine.Random.value * 100f <= this.criticalChance)
 		{
 			return this.unit.filters.OnAttackDamage((int)this.damage + (int)this.criticalBonus * (int)this.damage / 100);
 		}
-		return this.unit.filters.OnAttackDamage((float)this.damage);
+		return this.unit.filters.OnAttackDamage(this.damage);
 	}
 
 	public override bool CanVirtualAttack(Unit u)

@@ -12,7 +12,7 @@ public class NearestHeroExternalUseAttackHandler : ExternalUseAttackHandler
 	{
 		// Range goes through the unit's filters and is squared, so it compares with sqrMagnitude
 		// without a square root.
-		float num = this.unit.filters.OnAttackRange((float)this.ah.range);
+		float num = this.unit.filters.OnAttackRange(this.ah.range);
 		num *= num;
 		foreach (Unit current in this.gm.units)
 		{
