@@ -12,15 +12,15 @@ public class NearestHeroExternalUseAttackHandler : ExternalUseAttackHandler
 	{
 		// Range goes through the unit's filters and is squared, so it compares with sqrMagnitude
 		// without a square root.
-		float num = this.unit.filters.OnAttackRange(this.ah.range);
-		num *= num;
-		foreach (Unit current in this.gm.units)
+		float sqrRange = this.unit.filters.OnAttackRange(this.ah.range);
+		sqrRange *= sqrRange;
+		foreach (Unit target in this.gm.units)
 		{
 			// Attacks only the first unit in the list order that passes all checks, never itself,
 			// and at most once per frame.
-			if (!(current == this.unit) && this.ah.CanAttackNow() && this.ah.CanVirtualAttack(current) && (base.transform.position - current.transform.position).sqrMagnitude <= num)
+			if (!(target == this.unit) && this.ah.CanAttackNow() && this.ah.CanVirtualAttack(target) && (base.transform.position - target.transform.position).sqrMagnitude <= sqrRange)
 			{
-				this.ah.Attack(current);
+				this.ah.Attack(target);
 				break;
 			}
 		}
