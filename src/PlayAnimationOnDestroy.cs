@@ -11,7 +11,7 @@ public class PlayAnimationOnDestroy : MonoBehaviour
 	{
 		// The effect is spawned unrotated at the destroyed object's position and removed after
 		// timeBeforeEnd seconds.
-		GameObject gameObject = UnityEngine.Object.Instantiate(this.fx, base.transform.position, Quaternion.identity) as GameObject;
-		UnityEngine.Object.Destroy(gameObject, this.timeBeforeEnd);
+		GameObject effect = UnityEngine.Object.Instantiate(this.fx, base.transform.position, Quaternion.identity) as GameObject;
+		UnityEngine.Object.Destroy(effect, this.timeBeforeEnd);
 	}
 }

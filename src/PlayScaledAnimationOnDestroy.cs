@@ -10,9 +10,9 @@ public class PlayScaledAnimationOnDestroy : MonoBehaviour
 
 	private void OnDestroy()
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate(this.fx, base.transform.position, Quaternion.identity) as GameObject;
+		GameObject effect = UnityEngine.Object.Instantiate(this.fx, base.transform.position, Quaternion.identity) as GameObject;
 		// Multiplies the prefab's own scale, so a scale of 2 doubles its size.
-		gameObject.transform.localScale *= this.scale;
-		UnityEngine.Object.Destroy(gameObject, this.timeBeforeEnd);
+		effect.transform.localScale *= this.scale;
+		UnityEngine.Object.Destroy(effect, this.timeBeforeEnd);
 	}
 }
