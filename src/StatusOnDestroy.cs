@@ -11,17 +11,16 @@ public class StatusOnDestroy : MonoBehaviour
 
 	private void OnDestroy()
 	{
-		AttackTracker component = base.GetComponent<AttackTracker>();
+		AttackTracker tracker = base.GetComponent<AttackTracker>();
 		// Nothing is applied when the target is gone or already has any of the blocking states.
-		if (component.target == null || (component.target.states & this.blockedByAnyStates) != 0)
+		if (tracker.target == null || (tracker.target.states & this.blockedByAnyStates) != 0)
 		{
 			return;
 		}
-		Status[] array = this.status;
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < this.status.Length; i++)
 		{
-			Status status = array[i];
-			status.CloneTo(component.target);
+			Status status = this.status[i];
+			status.CloneTo(tracker.target);
 		}
 	}
 }
