@@ -7,9 +7,9 @@ public class MenuCommand : ShortcutCommand
 
 	public override void OnCommand()
 	{
-		GUIMainMenu guimainMenu = FindObjectOfType(typeof(GUIMainMenu)) as GUIMainMenu;
+		GUIMainMenu mainMenu = FindObjectOfType(typeof(GUIMainMenu)) as GUIMainMenu;
 		// The menu opens only when no other menu is currently shown.
-		if (guimainMenu.currentMenu == null)
+		if (mainMenu.currentMenu == null)
 		{
 			GUIMainMenu.ChangeMenu(menu, false);
 		}
