@@ -22,7 +22,7 @@ public class LightHeroesSystem : MonoBehaviour {
             m_Ho = ho;
         }
         m_Ho.ConstantOn(NormalLight);
-        gm = ((GameManager)Singleton<GameManager>.Instance);
+        gm = Singleton<GameManager>.Instance;
         u = GetComponent<Unit>();
         GlobalHooks.onSelectionDelegate += OnSelection;
 	}

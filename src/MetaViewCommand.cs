@@ -93,7 +93,7 @@ public class MetaViewCommand : ShortcutCommand
 					{
 						// currentUpgrade is 1-based, and 0 means no upgrade, which is skipped
 						// above.
-						GUI.DrawTexture(rect, upgrade.upgrades[(int)upgrade.currentUpgrade - 1].background);
+						GUI.DrawTexture(rect, upgrade.upgrades[upgrade.currentUpgrade - 1].background);
 						rect.x += 16.0f;
 					}
 				}
