@@ -1,7 +1,7 @@
 using UnityEngine;
 using WelreNo;
 
-[RequireComponent(typeof(WelreNo.Unit), typeof(WelreNo.MetaData))]
+[RequireComponent(typeof(Unit), typeof(MetaData))]
 
 public class Leveling : MonoBehaviour
 {
@@ -111,7 +111,7 @@ public class Leveling : MonoBehaviour
         }
     }
 
-    private void HookUnitInteraction(WelreNo.UnitInteraction ui)
+    private void HookUnitInteraction(UnitInteraction ui)
     {
         // Experience is granted only for a harmful interaction by this unit that is critical and
         // leaves the target at zero or below.

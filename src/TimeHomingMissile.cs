@@ -1,7 +1,7 @@
 using UnityEngine;
 using WelreNo;
 
-[RequireComponent(typeof(UnityEngine.NavMeshAgent), typeof(AttackTracker))]
+[RequireComponent(typeof(NavMeshAgent), typeof(AttackTracker))]
 public class TimeHomingMissile : MonoBehaviour 
 {
 	public Unit target
@@ -22,7 +22,7 @@ public class TimeHomingMissile : MonoBehaviour
 		AttackTracker at = GetComponent<AttackTracker>();
 		
 	    this.target = at.target;
-	    this.nma = GetComponent<UnityEngine.NavMeshAgent>();
+	    this.nma = GetComponent<NavMeshAgent>();
 	    // The target comes from the tracker and must be set before Start.
 	    this.nma.SetDestination(this.target.transform.position);
 	    

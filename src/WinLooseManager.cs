@@ -7,13 +7,13 @@ public class WinLooseManager : MonoBehaviour
 	public GUIComponent defeatComponent;
 	public GameObject[] BuildingsToProtect;
 	public int pointQuantifierIndexToCheck;
-	private List<WelreNo.Unit> BuildingsUnit;
+	private List<Unit> BuildingsUnit;
 	
 	void Start () {
 		BuildingsUnit = new List<Unit>();
 		for(int i = 0; i < BuildingsToProtect.Length; i++)
 		{
-			BuildingsUnit.Add(BuildingsToProtect[i].GetComponent<WelreNo.Unit>());
+			BuildingsUnit.Add(BuildingsToProtect[i].GetComponent<Unit>());
 		}
 	}
 	
@@ -47,7 +47,7 @@ public class WinLooseManager : MonoBehaviour
 				if (value.index == this.pointQuantifierIndexToCheck && value.value <= 1.0f)
 				{
 					GlobalHooks.OnLose();
-					WelreNo.GUIManager.Instance.DisableComponentsExcept(defeatComponent);
+					GUIManager.Instance.DisableComponentsExcept(defeatComponent);
 					// Disabling stops further checks, though the rest of the current loop still
 					// runs.
 					this.enabled = false;
