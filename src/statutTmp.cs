@@ -4,7 +4,7 @@ public class statutTmp : MonoBehaviour {
 
 	private bool freeze;
 	private float statutTime;
-	private float count;
+	private float elapsedTime;
 
 	private float speedSave;
 	// Use this for initialization
@@ -12,7 +12,7 @@ public class statutTmp : MonoBehaviour {
 
 		freeze = false;
 		statutTime = 0.0f;
-		count = 0.0f;
+		elapsedTime = 0.0f;
 		speedSave = 0.0f;
 	
 	}
@@ -22,11 +22,11 @@ public class statutTmp : MonoBehaviour {
 
 		if (freeze) {
 				
-			count += Time.deltaTime;
-			if(count >=statutTime)
+			elapsedTime += Time.deltaTime;
+			if(elapsedTime >=statutTime)
 			{
 				freeze=false;
-				count=0.0f;
+				elapsedTime=0.0f;
 					// Restores the speed saved when the freeze began.
 					this.GetComponent<NavMeshAgent>().speed= speedSave;
 			}
