@@ -41,7 +41,7 @@ public class TutorialScript : GUIComponent
 	float m_iDelayTmp;
 	bool m_bTmp;
 	bool m_bCheckTuretCreate;
-	List<SpawnManager.GroupUnits> m_pSlaves;
+	List<SpawnManager.GroupUnits> m_pSalves;
 	bool m_bEndWave;
 	bool m_bcheckPower;
 	bool m_bWaitUpgradeBuilding;
@@ -78,7 +78,7 @@ public class TutorialScript : GUIComponent
 		m_bCheckBuildingCapture = false;
 		m_bCheckTuretCreate = false;
 		m_bWaitUpgradeBuilding = false;
-		m_pSlaves = new List<SpawnManager.GroupUnits>();
+		m_pSalves = new List<SpawnManager.GroupUnits>();
 		timeTmpFlash = 0;
 		// Starts at phase 1, which freezes the hero and camera and hides the menus.
 		NextPhase();
@@ -458,7 +458,7 @@ public class TutorialScript : GUIComponent
 						if (!m_bChangingTuto)
 						{
 							m_bChangingTuto = true;
-							// Both groups go into m_pSlaves; the phase only ends when every listed
+							// Both groups go into m_pSalves; the phase only ends when every listed
 							// group reports its spawned units dead.
 							WaitEnemyKill(m_pSpawnPoint.GetComponent<SpawnManager>().salves[2]);
 							WaitEnemyKill(m_pSpawnPoint2.GetComponent<SpawnManager>().salves[0]);
@@ -655,9 +655,9 @@ public class TutorialScript : GUIComponent
 		{
 			bool isEnd = true;
 			// An empty list counts as finished, which ends the wait on the next frame.
-			for(int i = 0; i < m_pSlaves.Count; i++)
+			for(int i = 0; i < m_pSalves.Count; i++)
 			{
-				if(!m_pSlaves[i].AreSpawnedUnitsDead())
+				if(!m_pSalves[i].AreSpawnedUnitsDead())
 				{
 					isEnd = false;
 					break;
@@ -667,7 +667,7 @@ public class TutorialScript : GUIComponent
 			if (isEnd)
 			{
 				m_bEndWave = false;
-				m_pSlaves.Clear();
+				m_pSalves.Clear();
 				NextPhase();
 			}
 		}
@@ -1011,7 +1011,7 @@ public class TutorialScript : GUIComponent
 	{
 		// Adds to the list rather than replacing, so several calls in one phase stack into a
 		// single wait.
-		m_pSlaves.Add(salve);
+		m_pSalves.Add(salve);
 		m_bEndWave = true;
 	}
 	
