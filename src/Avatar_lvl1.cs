@@ -73,11 +73,11 @@ public class Avatar_lvl1 : SkillModel
 		autoCastable = false;
 		manuallyCancelable = true;
 		maxInstances = 0;
-		range = (float)(0);
-		AOE = (float)(0);
-		cooldown = (float)(60);
-		castTime = (float)(0);
-		onCastStates = (int)(0);
+		range = 0;
+		AOE = 0;
+		cooldown = 60;
+		castTime = 0;
+		onCastStates = 0;
 		// If the asset is missing, the "as" cast leaves the icon null.
 		icon = Resources.Load("ScriptEngine/SkillModels/Avatar_lvl1/Avatar_lvl1", typeof(Texture2D)) as Texture2D;
 		instanceAudio = Resources.Load("audio_file/3D/CHARACTER/MIROSLAV VASILIEV/SKILLS/AVATAR_MIROSLAV", typeof(AudioClip)) as AudioClip;

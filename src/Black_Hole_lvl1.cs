@@ -65,11 +65,11 @@ public class Black_Hole_lvl1 : SkillModel
 		manuallyCancelable = true;
 		// At most one instance is allowed.
 		maxInstances = 1;
-		range = (float)(16);
-		AOE = (float)(8);
-		cooldown = (float)(30);
-		castTime = (float)(0);
-		onCastStates = (int)(0);
+		range = 16;
+		AOE = 8;
+		cooldown = 30;
+		castTime = 0;
+		onCastStates = 0;
 		preview = Resources.Load("ScriptEngine/Previews/DotPreview", typeof(GameObject)) as GameObject;
 		rangeFeedback = Resources.Load("ScriptEngine/RangeFeedback/CircleRangeFeedback", typeof(GameObject)) as GameObject;
 		icon = Resources.Load("ScriptEngine/SkillModels/Black_Hole_lvl1/Black_Hole_lvl1", typeof(Texture2D)) as Texture2D;

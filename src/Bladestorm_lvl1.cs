@@ -70,11 +70,11 @@ public class Bladestorm_lvl1 : SkillModel
 		// Once started, the player cannot cancel this skill.
 		manuallyCancelable = false;
 		maxInstances = 1;
-		range = (float)(0);
-		AOE = (float)(1);
-		cooldown = (float)(6);
-		castTime = (float)(0);
-		onCastStates = (int)(0);
+		range = 0;
+		AOE = 1;
+		cooldown = 6;
+		castTime = 0;
+		onCastStates = 0;
 		icon = Resources.Load("ScriptEngine/SkillModels/Bladestorm_lvl1/Bladestorm_lvl1", typeof(Texture2D)) as Texture2D;
 		instanceAudio = Resources.Load("audio_file/3D/CHARACTER/MIROSLAV VASILIEV/SKILLS/BLADE_STORM_MIROSLAV", typeof(AudioClip)) as AudioClip;
 

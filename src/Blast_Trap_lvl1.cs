@@ -64,11 +64,11 @@ public class Blast_Trap_lvl1 : SkillModel
 		manuallyCancelable = true;
 		// A maxInstances of 0 is passed on to the base class unchanged.
 		maxInstances = 0;
-		range = (float)(10);
-		AOE = (float)(0);
-		cooldown = (float)(10);
-		castTime = (float)(0);
-		onCastStates = (int)(0);
+		range = 10;
+		AOE = 0;
+		cooldown = 10;
+		castTime = 0;
+		onCastStates = 0;
 		preview = Resources.Load("ScriptEngine/Previews/DotPreview", typeof(GameObject)) as GameObject;
 		rangeFeedback = Resources.Load("ScriptEngine/RangeFeedback/CircleRangeFeedback", typeof(GameObject)) as GameObject;
 		icon = Resources.Load("ScriptEngine/SkillModels/Blast_Trap_lvl1/Blast_Trap_lvl1", typeof(Texture2D)) as Texture2D;

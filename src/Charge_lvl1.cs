@@ -79,11 +79,11 @@ public class Charge_lvl1 : SkillModel
 		// The charge cannot be cancelled manually.
 		manuallyCancelable = false;
 		maxInstances = 1;
-		range = (float)(0);
-		AOE = (float)(0);
-		cooldown = (float)(10);
-		castTime = (float)(0);
-		onCastStates = (int)(0);
+		range = 0;
+		AOE = 0;
+		cooldown = 10;
+		castTime = 0;
+		onCastStates = 0;
 		preview = Resources.Load("ScriptEngine/Previews/DotPreview", typeof(GameObject)) as GameObject;
 		icon = Resources.Load("ScriptEngine/SkillModels/Charge_lvl1/Charge_lvl1", typeof(Texture2D)) as Texture2D;
 		instanceAudio = Resources.Load("audio_file/3D/CHARACTER/MIROSLAV VASILIEV/SKILLS/CHARGE_MIROSLAV", typeof(AudioClip)) as AudioClip;

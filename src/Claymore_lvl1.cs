@@ -66,11 +66,11 @@ public class Claymore_lvl1 : SkillModel
 		manuallyCancelable = true;
 		maxInstances = 0;
 		// Range is 6 and the area is 4, both as floats.
-		range = (float)(6);
-		AOE = (float)(4);
-		cooldown = (float)(10);
-		castTime = (float)(0);
-		onCastStates = (int)(0);
+		range = 6;
+		AOE = 4;
+		cooldown = 10;
+		castTime = 0;
+		onCastStates = 0;
 		preview = Resources.Load("ScriptEngine/Previews/DotPreview", typeof(GameObject)) as GameObject;
 		rangeFeedback = Resources.Load("ScriptEngine/RangeFeedback/CircleRangeFeedback", typeof(GameObject)) as GameObject;
 		icon = Resources.Load("ScriptEngine/SkillModels/Claymore_lvl1/Claymore_lvl1", typeof(Texture2D)) as Texture2D;

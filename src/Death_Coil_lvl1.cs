@@ -62,12 +62,12 @@ public class Death_Coil_lvl1 : SkillModel
 		autoCastable = false;
 		manuallyCancelable = false;
 		maxInstances = 0;
-		range = (float)(30);
-		AOE = (float)(0);
-		cooldown = (float)(10);
+		range = 30;
+		AOE = 0;
+		cooldown = 10;
 		// The cast time is 0.2, the only nonzero cast time among these skills.
-		castTime = (float)(0.2f);
-		onCastStates = (int)(0);
+		castTime = 0.2f;
+		onCastStates = 0;
 		preview = (Resources.Load("ScriptEngine/Previews/DotPreview", typeof(GameObject))) as GameObject;
 		rangeFeedback = (Resources.Load("ScriptEngine/RangeFeedback/CircleRangeFeedback", typeof(GameObject))) as GameObject;
 
