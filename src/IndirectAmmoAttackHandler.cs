@@ -19,12 +19,12 @@ public class IndirectAmmoAttackHandler : AttackHandler
 	{
 		// The spawned prefab must carry an AttackTracker; it gets the attacker, this handler, and
 		// the target and its current position.
-		GameObject gameObject = UnityEngine.Object.Instantiate(this.outputObject, this.outputPosition.position, this.outputPosition.rotation) as GameObject;
-		AttackTracker component = gameObject.GetComponent<AttackTracker>();
-		component.unit = this.unit;
-		component.ah = this;
-		component.position = u.transform.position;
-		component.target = u;
+		GameObject bullet = UnityEngine.Object.Instantiate(this.outputObject, this.outputPosition.position, this.outputPosition.rotation) as GameObject;
+		AttackTracker tracker = bullet.GetComponent<AttackTracker>();
+		tracker.unit = this.unit;
+		tracker.ah = this;
+		tracker.position = u.transform.position;
+		tracker.target = u;
 		this.cooldownRemaining = this.unit.filters.OnAttackCooldown(this.cooldown);
 		// Every shot spends one round of ammunition.
 		this.ammo--;

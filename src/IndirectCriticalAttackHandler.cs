@@ -51,16 +51,16 @@ public class IndirectCriticalAttackHandler : AttackHandler, ICriticalAttackHandl
 
 	protected override void _Attack(Unit u)
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate(this.outputObject, this.outputPosition.position, this.outputPosition.rotation) as GameObject;
-		AttackTracker component = gameObject.GetComponent<AttackTracker>();
-		component.unit = this.unit;
-		component.ah = this;
-		component.position = u.transform.position;
-		component.target = u;
+		GameObject bullet = UnityEngine.Object.Instantiate(this.outputObject, this.outputPosition.position, this.outputPosition.rotation) as GameObject;
+		AttackTracker tracker = bullet.GetComponent<AttackTracker>();
+		tracker.unit = this.unit;
+		tracker.ah = this;
+		tracker.position = u.transform.position;
+		tracker.target = u;
 		this.cooldownRemaining = this.unit.filters.OnAttackCooldown(this.cooldown);
 		this.audioRandomizer.Play();
 		// Lets the unit's hooks act on each spawned projectile.
-		this.unit.hooks.OnAttackOutputObject(gameObject);
+		this.unit.hooks.OnAttackOutputObject(bullet);
 	}
 
 	public override float GetDamage(DefendHandler dh)

@@ -55,11 +55,11 @@ public class IndirectCriticalNoStackAttackHandler : AttackHandler, ICriticalAtta
 	protected override void _Attack(Unit u)
 	{
 		GameObject bullet = UnityEngine.Object.Instantiate(this.outputObject, this.outputPosition.position, this.outputPosition.rotation) as GameObject;
-		AttackTracker component = bullet.GetComponent<AttackTracker>();
-		component.unit = this.unit;
-		component.ah = this;
-		component.position = u.transform.position;
-		component.target = u;
+		AttackTracker tracker = bullet.GetComponent<AttackTracker>();
+		tracker.unit = this.unit;
+		tracker.ah = this;
+		tracker.position = u.transform.position;
+		tracker.target = u;
 		this.cooldownRemaining = this.unit.filters.OnAttackCooldown(this.cooldown);
 		this.audioRandomizer.Play();
 		// Recorded so CanVirtualAttack can refuse this target while its states match.
