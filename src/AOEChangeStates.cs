@@ -27,12 +27,12 @@ public class AOEChangeStates : MonoBehaviour
 
 	private void OnDestroy()
 	{
-		foreach (Unit current in this.units)
+		foreach (Unit unit in this.units)
 		{
-			if (current != null)
+			if (unit != null)
 			{
 				// Units that have been destroyed are skipped; the rest lose these states.
-				current.DelStates(this.states);
+				unit.DelStates(this.states);
 			}
 		}
 	}
