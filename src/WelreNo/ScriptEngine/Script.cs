@@ -11,9 +11,9 @@ namespace WelreNo.ScriptEngine
 		public class PipelineModel
 		{
 			public List<ActionModel> actionsModels;
-			[Range(0,10000)]
+			[Range(0, Constants.maxWaitTime)]
 			public float waitTime;
-			[Range(0,10000)]
+			[Range(0, Constants.maxDuration)]
 			public float duration;
 
 			public int actionModelIndex;
