@@ -11,7 +11,7 @@ public class DropMeteorStorm : ActionModel
 
 	[Range(0, 10000)]
 	public float radius;
-	[Range(-10000, 10000)]
+	[Range(Constants.minDamage, Constants.maxDamage)]
 	public float damage;
 	public bool hurtAlly;
 	
