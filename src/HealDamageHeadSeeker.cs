@@ -15,7 +15,7 @@ public class HealDamageHeadSeeker : ActionModel
 
 	[CustomSettingFlags(CustomSetting.Tag)]
 	public int damageAllRequiredTags;
-	[Range(-10000, 10000)]
+	[Range(Constants.minDamage, Constants.maxDamage)]
 	public float damage;
 
 	[Range(0,1000)]
